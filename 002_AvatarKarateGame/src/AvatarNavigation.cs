@@ -1,0 +1,9 @@
+namespace AvatarKarateGame
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    class AvatarNavigation
+    {
+    }
+}

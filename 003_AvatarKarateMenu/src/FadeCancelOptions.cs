@@ -1,0 +1,6 @@
+public enum FadeCancelOptions
+{
+    Source,
+    Target,
+    Current,
+}

@@ -1,0 +1,8 @@
+using System.Xml.Serialization;
+
+namespace UtilityLib 
+{
+	public sealed class GenericSerializer
+	{
+	}
+}
