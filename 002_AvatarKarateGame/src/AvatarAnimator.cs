@@ -1305,10 +1305,10 @@ namespace AvatarKarateGame
 					res = (int)CustomAnimationPreset.Walk;
 					break;
 				case AnimationType.StrafeLeft: 
-					res = (int)CustomAnimationPreset.StepLeft;
+					res = (int)CustomAnimationPreset.StrafeLeft;
 					break;
 				case AnimationType.StrafeRight: 
-					res = (int)CustomAnimationPreset.StepRight;
+					res = (int)CustomAnimationPreset.StrafeRight;
 					break;
 				case AnimationType.KickRight:
 					res = (int)CustomAnimationPreset.KickRight;

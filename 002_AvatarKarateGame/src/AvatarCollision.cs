@@ -34,9 +34,9 @@ namespace AvatarKarateGame
         private BoundingSphere boundingSphereAvatarNearByCollision;
 
         // Index of the bodily part in the hit region and hit points of a player
-        private const int hitRegionLegs = 1;
+        private const int hitRegionLegs = 3;
         private const int hitRegionStomach = 2;
-        private const int hitRegionHead = 3;
+        private const int hitRegionHead = 1;
 
         // -------------------------------------------------------
         // Collision

@@ -177,4 +177,33 @@ namespace AvatarKarateGame
     }
 
     #endregion Artificial Intelligence
+
+    #region Collision
+
+    /// <summary>
+    /// Entries of a player's row in AvatarCollision.CollisionArray; MaximumMinusOne sizes the row,
+    /// so new entries must go before it.
+    /// </summary>
+    public enum BoneIndex
+    {
+        Head,
+        Stomach,
+        Legs,
+        Opponent,
+        MaximumMinusOne
+    }
+
+    /// <summary>
+    /// The bounding sphere of each striking limb, so the values are the slots of
+    /// BodilyBoundingSphere for the same limbs.
+    /// </summary>
+    public enum HitRegionIndex
+    {
+        LEFT_FOREARM = (int)BodilyBoundingSphere.LowerArmLeft,
+        RIGHT_FOREARM = (int)BodilyBoundingSphere.LowerArmRight,
+        LEFT_FOOT = (int)BodilyBoundingSphere.LowerLegLeft,
+        RIGHT_FOOT = (int)BodilyBoundingSphere.LowerLegRight
+    }
+
+    #endregion Collision
 }

@@ -547,28 +547,28 @@ namespace AvatarKarateGame
                                 particleTime -= particleDuration;
                                 // Random.Next has an exclusive upper bound, so "+ 1" makes the
                                 // jitter symmetric. Next(-5, 6) gives -5 to 5.
-                                particleSystem[(int)Particle.ParticleSettingsEnum.FAIRY_LIGHT].AddParticle(new Vector3(396 + Utility.Random.Next(-5, 5 + 1), 75 + Utility.Random.Next(-10, 10 + 1), 96 + Utility.Random.Next(-5, 5 + 1)), Vector3.Zero);
-                                particleSystem[(int)Particle.ParticleSettingsEnum.FAIRY_LIGHT].AddParticle(new Vector3(396 + Utility.Random.Next(-5, 5 + 1), 70 + Utility.Random.Next(-10, 10 + 1), 51 + Utility.Random.Next(-5, 5 + 1)), Vector3.Zero);
-                                particleSystem[(int)Particle.ParticleSettingsEnum.FAIRY_LIGHT].AddParticle(new Vector3(220 + Utility.Random.Next(-5, 5 + 1), 165 + Utility.Random.Next(-10, 10 + 1), 659 + Utility.Random.Next(-5, 5 + 1)), Vector3.Zero);
-                                particleSystem[(int)Particle.ParticleSettingsEnum.FAIRY_LIGHT].AddParticle(new Vector3(-370 + Utility.Random.Next(-5, 5 + 1), 95 + Utility.Random.Next(-10, 10 + 1), 505 + Utility.Random.Next(-5, 5 + 1)), Vector3.Zero);
+                                particleSystem[(int)Particle.ParticleSettingsEnum.ChimneySmoke].AddParticle(new Vector3(396 + Utility.Random.Next(-5, 5 + 1), 75 + Utility.Random.Next(-10, 10 + 1), 96 + Utility.Random.Next(-5, 5 + 1)), Vector3.Zero);
+                                particleSystem[(int)Particle.ParticleSettingsEnum.ChimneySmoke].AddParticle(new Vector3(396 + Utility.Random.Next(-5, 5 + 1), 70 + Utility.Random.Next(-10, 10 + 1), 51 + Utility.Random.Next(-5, 5 + 1)), Vector3.Zero);
+                                particleSystem[(int)Particle.ParticleSettingsEnum.ChimneySmoke].AddParticle(new Vector3(220 + Utility.Random.Next(-5, 5 + 1), 165 + Utility.Random.Next(-10, 10 + 1), 659 + Utility.Random.Next(-5, 5 + 1)), Vector3.Zero);
+                                particleSystem[(int)Particle.ParticleSettingsEnum.ChimneySmoke].AddParticle(new Vector3(-370 + Utility.Random.Next(-5, 5 + 1), 95 + Utility.Random.Next(-10, 10 + 1), 505 + Utility.Random.Next(-5, 5 + 1)), Vector3.Zero);
                             }
                             break;
                         }
                      case SceneEnum.City_Lights:
                         {
-                            particleSystem[(int)Particle.ParticleSettingsEnum.SNOW_FLAKE].AddParticle(new Vector3(180 + Utility.Random.Next(-12, 12 + 1), 70, 340 + Utility.Random.Next(-12, 12 + 1)), Vector3.Zero);
-                            particleSystem[(int)Particle.ParticleSettingsEnum.FIRE_FLIES].AddParticle(new Vector3(180 + Utility.Random.Next(-10, 10 + 1), 115 + Utility.Random.Next(-20, 20 + 1), 340 + Utility.Random.Next(-10, 10 + 1)), Vector3.Zero);
+                            particleSystem[(int)Particle.ParticleSettingsEnum.BarrelFire].AddParticle(new Vector3(180 + Utility.Random.Next(-12, 12 + 1), 70, 340 + Utility.Random.Next(-12, 12 + 1)), Vector3.Zero);
+                            particleSystem[(int)Particle.ParticleSettingsEnum.BarrelSmoke].AddParticle(new Vector3(180 + Utility.Random.Next(-10, 10 + 1), 115 + Utility.Random.Next(-20, 20 + 1), 340 + Utility.Random.Next(-10, 10 + 1)), Vector3.Zero);
                             break;
                         }    
                 }
 
                 for (int i = 0; i < avatarList.Count; i++)
                 {
-                    // The trail and hit systems are laid out one per avatar from TRAY_POS_1 and
-                    // HIT_1, so avatar i uses base + i. This only works while the enum holds four
-                    // consecutive entries for each.
-                    avatarList[i].AvatarParticle.CalculateParticleTray(ref particleSystem[(int)Particle.ParticleSettingsEnum.TRAY_POS_1 + i], gameTime);
-                    avatarList[i].AvatarParticle.CalculateDust(ref particleSystem[(int)Particle.ParticleSettingsEnum.DUST], gameTime);
+                    // The trail and hit systems are laid out one per avatar from AttackPlayer1 and
+                    // Hit_Player_1, so avatar i uses base + i. This only works while the enum holds
+                    // four consecutive entries for each.
+                    avatarList[i].AvatarParticle.CalculateParticleTray(ref particleSystem[(int)Particle.ParticleSettingsEnum.AttackPlayer1 + i], gameTime);
+                    avatarList[i].AvatarParticle.CalculateDust(ref particleSystem[(int)Particle.ParticleSettingsEnum.Dust], gameTime);
 
                     if (avatarList[i].AvatarPlayer.HasAttacked)
                     {
@@ -585,7 +585,7 @@ namespace AvatarKarateGame
                         // Hit sparks from limbs at or below height 10, near the ground, are not
                         // drawn.
                         if (avatarPosition.Y > 10)
-                            particleSystem[(int)(Particle.ParticleSettingsEnum.HIT_1 + i)].AddParticle(avatarPosition, Vector3.Zero);
+                            particleSystem[(int)(Particle.ParticleSettingsEnum.Hit_Player_1 + i)].AddParticle(avatarPosition, Vector3.Zero);
                     }
                 }
 
@@ -608,7 +608,7 @@ namespace AvatarKarateGame
 
                     if (fireworkTimer <= TimeSpan.Zero)
                     {
-                        firework.Add(new Particle.Firework(particleSystem[(int)Particle.ParticleSettingsEnum.ROCKET], particleSystem[(int)Particle.ParticleSettingsEnum.STAR]));
+                        firework.Add(new Particle.Firework(particleSystem[(int)Particle.ParticleSettingsEnum.FireworkTrail], particleSystem[(int)Particle.ParticleSettingsEnum.FireworkExplosion]));
                         SoundSystem.Play2DCueAndForget("sfx_firework_trail");
                         // Each next launch comes after 0.5 to 1.5 times the 2 s span, that is 1 to
                         // 3 s. Adding to the timer keeps any overshoot.

@@ -27,11 +27,11 @@ namespace AvatarKarateGame
                 { new Vector3(82, 25, 0)/256, new Vector3(82, 25, 0)/256, new Vector3(184 , 87,155)/256 } 
             };
 
-            // The array length comes from LightSettingEnum.Count, so any new enum value needs a
-            // case in initializeLightSetting or its slot keeps the default struct.
-            lightSettings = new LightSetting[(int)LightSettingEnum.Count];
+            // The array length comes from LightSettingEnum._EnumLength, so any new enum value needs
+            // a case in initializeLightSetting or its slot keeps the default struct.
+            lightSettings = new LightSetting[(int)LightSettingEnum._EnumLength];
 
-            for (int i = 0; i < (int)LightSettingEnum.Count; i++)
+            for (int i = 0; i < (int)LightSettingEnum._EnumLength; i++)
                 initializeLightSetting((LightSettingEnum)i);
         }
 

@@ -35,11 +35,11 @@ namespace AvatarKarateGame
             onePixelWhite = new Texture2D(graphicsDevice, 1, 1, 0, TextureUsage.None, SurfaceFormat.Color);
             onePixelWhite.SetData<Color>(new Color[]{ Color.White });
 
-            // There are 13 slots, while the loop below only clears TimeSpanGpuEnum.Maximum of
-            // them. Draw reads index Maximum as the frame total and index+1 as the end of each
-            // part, so at least Maximum+1 slots are needed.
+            // There are 13 slots, while the loop below only clears TimeSpanGpuEnum._EnumLength of
+            // them. Draw reads index _EnumLength as the frame total and index+1 as the end of each
+            // part, so at least _EnumLength+1 slots are needed.
             elapsedTicks = new long[13]; // Time to process between tow draws
-            for (int index = 0; index < (int)TimeSpanGpuEnum.Maximum; index++)
+            for (int index = 0; index < (int)TimeSpanGpuEnum._EnumLength; index++)
             {
                 elapsedTicks[index] = 0;
             }
@@ -53,9 +53,9 @@ namespace AvatarKarateGame
             Vector2 position = new Vector2(50, graphicsDeviceManager.PreferredBackBufferHeight - 160);
             Vector2 size = new Vector2(graphicsDeviceManager.PreferredBackBufferWidth - 100, 15); // Height of rectangle/block
 
-            // The total is the timestamp stored at the Maximum checkpoint. If it is zero, the
+            // The total is the timestamp stored at the _EnumLength checkpoint. If it is zero, the
             // divisions below give infinity or NaN.
-            int totalElapsedTicks = (int)elapsedTicks[(int)TimeSpanGpuEnum.Maximum];
+            int totalElapsedTicks = (int)elapsedTicks[(int)TimeSpanGpuEnum._EnumLength];
             int xStart = 0;
             int xStop  = (int)size.X;
             int xWidth = xStop - xStart;
@@ -63,10 +63,10 @@ namespace AvatarKarateGame
 
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
             {
-                for (int timeSpanGpuIndex = 0; timeSpanGpuIndex < (int)TimeSpanGpuEnum.Maximum; timeSpanGpuIndex++)
+                for (int timeSpanGpuIndex = 0; timeSpanGpuIndex < (int)TimeSpanGpuEnum._EnumLength; timeSpanGpuIndex++)
                 {
                     // When dynamic shadows are off, the shadow part is neither drawn nor labelled.
-                    if ((int)TimeSpanGpuEnum.ShadowColor == timeSpanGpuIndex && Settings.WithDynamicShadow == false)
+                    if ((int)TimeSpanGpuEnum.SceneShadowMap == timeSpanGpuIndex && Settings.WithDynamicShadow == false)
                     {
                         continue;
                     }
@@ -100,9 +100,9 @@ namespace AvatarKarateGame
 
         public static void SetTimeSpanGpu(TimeSpanGpuEnum timeSpanGpuEnum)
         {
-            // None starts a new frame: every later checkpoint is measured from this timestamp, not
+            // Start starts a new frame: every later checkpoint is measured from this timestamp, not
             // from the previous checkpoint.
-            if (timeSpanGpuEnum == TimeSpanGpuEnum.None)
+            if (timeSpanGpuEnum == TimeSpanGpuEnum.Start)
             {
                 currentElapsedTicks = 0;
                 lastElapsedTicks  = Stopwatch.GetTimestamp();

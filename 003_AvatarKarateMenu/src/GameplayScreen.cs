@@ -65,16 +65,16 @@ namespace AvatarKarateMenu
             // switch keeps the current timing. UnloadContent turns both back on.
             switch (AvatarKarateGame.Settings.Scene)
             {
-                case AvatarKarateGame.SceneEnum.Karate_Dojo:
+                case AvatarKarateGame.SceneEnum.Urban_City:
                     setVerticalSync(false);
                     break;
-                case AvatarKarateGame.SceneEnum.Boxing_Octagon_Night:
+                case AvatarKarateGame.SceneEnum.City_Lights:
                     setVerticalSync(false);
                     break;
-                case AvatarKarateGame.SceneEnum.Boxing_Octagon:
+                case AvatarKarateGame.SceneEnum.Ancient_Dojo:
                     setVerticalSync(false);
                     break;
-                case AvatarKarateGame.SceneEnum.AvatarKarate_Dojo:
+                case AvatarKarateGame.SceneEnum.Playground:
                     setVerticalSync(false);
                     break;
             }
@@ -174,16 +174,16 @@ namespace AvatarKarateMenu
 
             switch (AvatarKarateGame.Settings.Scene)
             {
-                case AvatarKarateGame.SceneEnum.Karate_Dojo:
+                case AvatarKarateGame.SceneEnum.Urban_City:
                     SoundSystem.Play2DCue("ambience_city");
                     break;
-                case AvatarKarateGame.SceneEnum.Boxing_Octagon_Night:
+                case AvatarKarateGame.SceneEnum.City_Lights:
                     SoundSystem.Play2DCue("ambience_night");
                     break;
-                case AvatarKarateGame.SceneEnum.Boxing_Octagon:
+                case AvatarKarateGame.SceneEnum.Ancient_Dojo:
                     SoundSystem.Play2DCue("ambience_forest");
                     break;
-                case AvatarKarateGame.SceneEnum.AvatarKarate_Dojo:
+                case AvatarKarateGame.SceneEnum.Playground:
                     SoundSystem.Play2DCue("ambience_forest");
                     break;
             }

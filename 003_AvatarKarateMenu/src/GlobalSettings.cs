@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using UtilityLib;
-using AvatarKarateGame.Languages;
 using AvatarKarateGame;
 
 namespace AvatarKarateMenu
@@ -137,6 +136,11 @@ namespace AvatarKarateMenu
         public static Color GUIMenuColorLobbyUserLocal = Color.PaleGoldenrod;
         public static Color GUIMenuColorLobbyUserNetwork = Color.White;
         public static Color GUIMenuColorLobbyUserBorder = Color.Black;
+        /// <summary>
+        /// Pixels by which the two dark copies of a menu text are moved up-left and down-right to
+        /// outline it.
+        /// </summary>
+        public static float ShadowOffset = 1;
         #endregion
 
         #region Pause states

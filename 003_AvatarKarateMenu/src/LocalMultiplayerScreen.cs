@@ -31,7 +31,7 @@ namespace AvatarKarateMenu
         {
             // Fix trial game bug!          
             if (Guide.IsTrialMode)
-                Settings.Scene = SceneEnum.Akimitsus_date;
+                Settings.Scene = SceneEnum.Urban_City;
            
             // Menu entry goes as following:
             // Start the game / Avatar Amount / Scene selection

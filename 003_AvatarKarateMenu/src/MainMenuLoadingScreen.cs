@@ -229,7 +229,7 @@ namespace AvatarKarateMenu
             {
               // Make sure the loading screen goes away. Even though someone else may have called ExitScreen on us (for example when the user
               // has pressed "Cancel" while the load thread was activated), we want to get rid of ourselves.
-              ExitScreen();
+              ExitScreen(false);
               // Or we were removed prematurely.
               if (this.ScreenRemoved)
               {

@@ -453,7 +453,7 @@ namespace AvatarKarateMenu
                         textureStageToDisplay = MenuSettings.textureStageAnaglyphRedBlue;
                         glassTypeValue = 2;
                         break;
-                    case AvatarKarateGame.Stereo3DGlassTypeEnum.Magenta:
+                    case AvatarKarateGame.Stereo3DGlassTypeEnum.GreenMagenta:
                         textureStageToDisplay = MenuSettings.textureStageAnaglyphGreenMagenta;
                         glassTypeValue = 3;
                         break;
@@ -463,16 +463,16 @@ namespace AvatarKarateMenu
                 Vector2 colorPickingValue = Vector2.Zero;
                 switch (AvatarKarateGame.Settings.EyeDistance)
                 {
-                    case AvatarKarateGame.Stereo3EyeDistanceEnum.small:
+                    case AvatarKarateGame.Stereo3EyeDistanceEnum.Small:
                         colorPickingValue.Y = 0;
                         break;
-                    case AvatarKarateGame.Stereo3EyeDistanceEnum.standard:
+                    case AvatarKarateGame.Stereo3EyeDistanceEnum.Medium:
                         colorPickingValue.Y = 1;
                         break;
-                    case AvatarKarateGame.Stereo3EyeDistanceEnum.wide:
+                    case AvatarKarateGame.Stereo3EyeDistanceEnum.Big:
                         colorPickingValue.Y = 2;
                         break;
-                    case AvatarKarateGame.Stereo3EyeDistanceEnum.extreme:
+                    case AvatarKarateGame.Stereo3EyeDistanceEnum.Huge:
                         colorPickingValue.Y = 3;
                         break;
                 }
@@ -552,13 +552,13 @@ namespace AvatarKarateMenu
                     Texture2D textureStageToDisplay = MenuSettings.textureStageRoofDay;
                     switch (AvatarKarateGame.Settings.Scene)
                     {
-                        case AvatarKarateGame.SceneEnum.Day:
+                        case AvatarKarateGame.SceneEnum.Urban_City:
                             textureStageToDisplay = MenuSettings.textureStageRoofDay;
                             break;
-                        case AvatarKarateGame.SceneEnum.Night:
+                        case AvatarKarateGame.SceneEnum.City_Lights:
                             textureStageToDisplay = MenuSettings.textureStageRoofNight;
                             break;
-                        case AvatarKarateGame.SceneEnum.Dojo:
+                        case AvatarKarateGame.SceneEnum.Ancient_Dojo:
                             textureStageToDisplay = MenuSettings.textureStageDojo;
                             break;
                         case AvatarKarateGame.SceneEnum.Playground:

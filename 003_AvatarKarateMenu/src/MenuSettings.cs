@@ -8,9 +8,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System.Xml.Serialization;
 using UtilityLib;
-using Animation;
-using GameExtension;
-using AvatarKarate_Autorun;
 #endregion
 
 namespace AvatarKarateMenu {

@@ -308,7 +308,7 @@ namespace AvatarKarateMenu
                     MenuSoundSystem.SetMusicVolume(GlobalSettings.PlayerSettings.MusicVolume * 0.2f);
 
                     // hard user datas reset
-                    AvatarKarateGame.Settings.Scene = AvatarKarateGame.SceneEnum.Karate_Dojo;
+                    AvatarKarateGame.Settings.Scene = AvatarKarateGame.SceneEnum.Urban_City;
                     // The scene and the AI index always go back to the first entry after a load.
                     AvatarKarateGame.AiManager.CurrentAiIndex = 0;
                 }

@@ -184,10 +184,10 @@ namespace AvatarKarateMenu
             if (currentSmoothing < 0.0f)
                 currentSmoothing = 0.0f;
 
-            if (((currentSmoothing > 0.0f) && (networkAnimationType == (Int16)AnimationType.Standing)) ||
-                                             (networkAnimationType == (Int16)AnimationType.Punching) ||
-                                             (networkAnimationType == (Int16)AnimationType.Walking) ||
-                                             (networkAnimationType == (Int16)AnimationType.Turning))
+            if (((currentSmoothing > 0.0f) && (networkAnimationType == (Int16)AnimationType.Idle)) ||
+                                             (networkAnimationType == (Int16)AnimationType.PunchRight) || (networkAnimationType == (Int16)AnimationType.PunchLeft) ||
+                                             (networkAnimationType == (Int16)AnimationType.Walk) ||
+                                             (networkAnimationType == (Int16)AnimationType.StrafeLeft) || (networkAnimationType == (Int16)AnimationType.StrafeRight))
             {
                 ApplySmoothing();
             }

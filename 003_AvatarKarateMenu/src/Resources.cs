@@ -234,6 +234,42 @@ namespace AvatarKarateMenu {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Back.
+        /// </summary>
+        public static string GUI_Back {
+            get {
+                return ResourceManager.GetString("GUI_Back", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Game Settings.
+        /// </summary>
+        public static string GUI_GameSettings {
+            get {
+                return ResourceManager.GetString("GUI_GameSettings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reset.
+        /// </summary>
+        public static string GUI_Reset {
+            get {
+                return ResourceManager.GetString("GUI_Reset", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select.
+        /// </summary>
+        public static string GUI_Select {
+            get {
+                return ResourceManager.GetString("GUI_Select", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to (host).
         /// </summary>
         public static string HostSuffix {
@@ -521,6 +557,15 @@ namespace AvatarKarateMenu {
         public static string MenuEntry_multiplayer_comment {
             get {
                 return ResourceManager.GetString("MenuEntry_multiplayer_comment", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Paused.
+        /// </summary>
+        public static string MenuEntry_Paused {
+            get {
+                return ResourceManager.GetString("MenuEntry_Paused", resourceCulture);
             }
         }
         

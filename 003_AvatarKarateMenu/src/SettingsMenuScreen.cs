@@ -2,6 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using AvatarKarateGame;
+using UtilityLib;
 
 namespace AvatarKarateMenu
 {

@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Audio;
 using AvatarKarateGame;
+using UtilityLib;
 #endregion // using Statements
 
 namespace AvatarKarateMenu
@@ -99,19 +100,18 @@ namespace AvatarKarateMenu
         {
           case 0 : AvatarKarateGame.Settings.WithStereo3D = !AvatarKarateGame.Settings.WithStereo3D;
             break;
-          // Stepping down is clamped at RedCyanGreenYellow, so it stops at that end instead of
-          // wrapping.
+          // Stepping down is clamped at RedCyan, so it stops at that end instead of wrapping.
           case 1 :
             AvatarKarateGame.Settings.GlassType = (Stereo3DGlassTypeEnum)AvatarKarateGame.Settings.GlassType - 1;
-            if (AvatarKarateGame.Settings.GlassType < Stereo3DGlassTypeEnum.RedCyanGreenYellow)
-            AvatarKarateGame.Settings.GlassType = Stereo3DGlassTypeEnum.RedCyanGreenYellow;
+            if (AvatarKarateGame.Settings.GlassType < Stereo3DGlassTypeEnum.RedCyan)
+            AvatarKarateGame.Settings.GlassType = Stereo3DGlassTypeEnum.RedCyan;
             break;
-          // EyeDistance is clamped at Screenwidth312 when stepping down and at Screenwidth210 when
-          // stepping up, so enum order sets the direction.
+          // EyeDistance is clamped at Small when stepping down and at Huge when stepping up, so
+          // enum order sets the direction.
           case 2 :
             AvatarKarateGame.Settings.EyeDistance = (Stereo3EyeDistanceEnum)AvatarKarateGame.Settings.EyeDistance - 1;
-            if (AvatarKarateGame.Settings.EyeDistance < Stereo3EyeDistanceEnum.Screenwidth312)
-              AvatarKarateGame.Settings.EyeDistance = Stereo3EyeDistanceEnum.Screenwidth312;
+            if (AvatarKarateGame.Settings.EyeDistance < Stereo3EyeDistanceEnum.Small)
+              AvatarKarateGame.Settings.EyeDistance = Stereo3EyeDistanceEnum.Small;
             break;
           case 3 : AvatarKarateGame.Settings.WithBloom = !AvatarKarateGame.Settings.WithBloom; 
             break;
@@ -129,15 +129,15 @@ namespace AvatarKarateMenu
           case 0: AvatarKarateGame.Settings.WithStereo3D = !AvatarKarateGame.Settings.WithStereo3D;
             break;
           case 1 :
-            // Stepping up is clamped at LightLeftLightRight.
+            // Stepping up is clamped at GreenMagenta.
             AvatarKarateGame.Settings.GlassType = (Stereo3DGlassTypeEnum)AvatarKarateGame.Settings.GlassType + 1;
-            if (AvatarKarateGame.Settings.GlassType > Stereo3DGlassTypeEnum.LightLeftLightRight)
-              AvatarKarateGame.Settings.GlassType = Stereo3DGlassTypeEnum.LightLeftLightRight;
+            if (AvatarKarateGame.Settings.GlassType > Stereo3DGlassTypeEnum.GreenMagenta)
+              AvatarKarateGame.Settings.GlassType = Stereo3DGlassTypeEnum.GreenMagenta;
             break;
           case 2 :
             AvatarKarateGame.Settings.EyeDistance = (Stereo3EyeDistanceEnum)AvatarKarateGame.Settings.EyeDistance + 1;
-            if (AvatarKarateGame.Settings.EyeDistance > Stereo3EyeDistanceEnum.Screenwidth210)
-              AvatarKarateGame.Settings.EyeDistance = Stereo3EyeDistanceEnum.Screenwidth210;
+            if (AvatarKarateGame.Settings.EyeDistance > Stereo3EyeDistanceEnum.Huge)
+              AvatarKarateGame.Settings.EyeDistance = Stereo3EyeDistanceEnum.Huge;
             break;
           case 3 :AvatarKarateGame.Settings.WithBloom = !AvatarKarateGame.Settings.WithBloom;
             break;
@@ -163,8 +163,8 @@ namespace AvatarKarateMenu
       {
         // put defaults back in
         AvatarKarateGame.Settings.WithStereo3D = false;
-        AvatarKarateGame.Settings.GlassType = Stereo3DGlassTypeEnum.RedCyanGreenYellow;
-        AvatarKarateGame.Settings.EyeDistance = Stereo3EyeDistanceEnum.Screenwidth27;
+        AvatarKarateGame.Settings.GlassType = Stereo3DGlassTypeEnum.RedCyan;
+        AvatarKarateGame.Settings.EyeDistance = Stereo3EyeDistanceEnum.Medium;
         AvatarKarateGame.Settings.WithBloom = true;
         SetMenuEntryText();
       }

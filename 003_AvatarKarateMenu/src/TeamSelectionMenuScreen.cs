@@ -4,6 +4,7 @@ namespace AvatarKarateMenu {
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
+    using UtilityLib;
     
     
     /// <summary>

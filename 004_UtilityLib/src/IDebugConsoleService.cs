@@ -1,0 +1,10 @@
+namespace UtilityLib
+{
+	/// <summary>
+	/// Service interface for the debug console wrapper.
+	/// </summary>
+	public interface IDebugConsoleService
+	{
+		DebugConsole DebugConsole { get; }
+	}
+}

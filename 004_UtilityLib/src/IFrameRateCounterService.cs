@@ -1,0 +1,10 @@
+namespace UtilityLib
+{
+	/// <summary>
+	/// Service interface for the frame rate counter wrapper.
+	/// </summary>
+	public interface IFrameRateCounterService
+	{
+		FrameRateCounter FrameRateCounter { get; }
+	}
+}
