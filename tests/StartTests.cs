@@ -18,5 +18,19 @@ namespace AvatarKarate.Tests
                 }
             }
         }
+
+        [Fact]
+        public void BackOnTheMainMenuReturnsToTheTitleWhereAnotherPadTakesControl()
+        {
+            using (GameHarness harness = new GameHarness())
+            {
+                harness.ToMainMenu();
+                harness.Type("B");
+                Assert.True(harness.RunUntil(() => harness.Shows("to start") && !harness.Shows("single player")));
+                harness.Type("2 Start");
+                Assert.True(harness.RunUntil(() => harness.Shows("single player")));
+                Assert.Equal(Microsoft.Xna.Framework.PlayerIndex.Two, AvatarKarateMenu.GlobalSettings.controllingPlayerIndex);
+            }
+        }
     }
 }

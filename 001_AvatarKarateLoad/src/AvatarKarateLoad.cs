@@ -76,8 +76,8 @@ namespace AvatarKarateLoad
             Utility.Game = this;
 
             FrameRateCounter frameRateCounter = Utility.FrameRateCounter;
-            // Drawn last so the counter overlays everything else.
-            Utility.FrameRateCounter.DrawOrder = int.MaxValue;
+            // Drawn after the screens so the counter overlays them.
+            Utility.FrameRateCounter.DrawOrder = (int)GlobalSettings.ComponentDrawOrder.FrameRateCounter;
 
             Utility.FrameRateCounter.showFPS = Settings.showFPS;
             Utility.FrameRateCounter.showGC = Settings.showGC;

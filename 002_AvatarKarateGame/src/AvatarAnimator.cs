@@ -774,8 +774,8 @@ namespace AvatarKarateGame
 					break;
 				case AnimationType.KickHalfRotate:
 					playAnimation(gameTime, AvatarAnimationPreset, true);
-					// Both spinning kicks spin between 10% and 40% of the clip. The flag only
-					// chooses between two identical branches.
+					// Both spinning kicks spin between 10% and 40% of the clip; this one by half a
+					// turn.
 					calculateKickRotateAnimation(gameTime, AvatarAnimationPreset, 0.1f, 0.4f, false);
 
 					if (getAnimationTimeRemainingInMilliseconds(CurrentAnimationType, AvatarAnimationPreset) < blendTime[(int)CurrentAnimationType])
@@ -1016,7 +1016,7 @@ namespace AvatarKarateGame
 				}
 				else
 				{
-					avatarMovement.SetRotation(new Vector3(0.0f, (float)currentOffsetTime * MathHelper.TwoPi, 0.0f));
+					avatarMovement.SetRotation(new Vector3(0.0f, (float)currentOffsetTime * MathHelper.Pi, 0.0f));
 				}
 			}
 		}

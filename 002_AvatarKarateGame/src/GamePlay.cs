@@ -1151,7 +1151,7 @@ namespace AvatarKarateGame
                     else
                     {
                         string clientWaitText = "Wait for host to return to lobby";
-                        Vector2 clientWaitTextPos = new Vector2(Utility.GraphicsDeviceManager.PreferredBackBufferWidth / 2 - fontMiramonteBoldLarge.MeasureString(clientWaitText).X / 2, Utility.GraphicsDeviceManager.PreferredBackBufferHeight * 0.825f);
+                        Vector2 clientWaitTextPos = new Vector2(Utility.GraphicsDeviceManager.PreferredBackBufferWidth / 2 - fontMiramonteBoldMedium.MeasureString(clientWaitText).X / 2, Utility.GraphicsDeviceManager.PreferredBackBufferHeight * 0.825f);
                         // Draw shadow
                         spriteBatch.DrawString(fontMiramonteBoldMedium, clientWaitText, clientWaitTextPos - Vector2.One, Color.Black);
                         spriteBatch.DrawString(fontMiramonteBoldMedium, clientWaitText, clientWaitTextPos + Vector2.One, Color.Black);

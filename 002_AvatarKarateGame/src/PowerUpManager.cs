@@ -271,9 +271,7 @@ namespace AvatarKarateGame
 
         public void RemoveAllPowerUps()
         {
-            // The index is taken from the list being shrunk by RemoveAt, so items are skipped;
-            // Clear then drops those without pooling them.
-            for (int i = 0; i < allPowerUps.Count; i++)
+            for (int i = allPowerUps.Count - 1; i >= 0; i--)
             {
                 RemovePowerUp(i);
             }

@@ -23,6 +23,7 @@ namespace AvatarKarateMenu
         NetworkGame networkGame;
         Boolean unPauseMusic;
         int elapsedTrialTime;
+        Boolean gameStartHandled;
 
         /// <summary>
         /// For a local game this is the screen's own active state. For a network game, losing focus
@@ -127,10 +128,9 @@ namespace AvatarKarateMenu
                     AvatarKarateGame.Settings.UsePowerUps = false;
                     #endregion
 
-                    // The sign-in slot of the controlling player picks the gamer tag shown for the
-                    // human side. This needs ControllingPlayer to have a value; a null value
-                    // throws here.
-                    int islot = XboxManger.IntegerIndexOfSignedInGamer(ControllingPlayer.Value);
+                    // The pad of the controlling player picks the gamer tag shown for the human
+                    // side. This needs ControllingPlayer to have a value; a null value throws here.
+                    int islot = (int)ControllingPlayer.Value;
 
                     AvatarKarateGame.Gui.gamerTag[0 /* human ki */] = GlobalSettings.playerGamerTags[islot];
                     GlobalSettings.AvatarKarate.AddAvatar(ControllingPlayer.Value, false, AvatarKarateGame.Settings.AvatarAmount);
@@ -148,6 +148,7 @@ namespace AvatarKarateMenu
                         if (i < XboxManger.NumberOfSignedInGamers())
                         {
                             PlayerIndex index = XboxManger.PlayerIndexOfSignedInGamer(i);
+                            AvatarKarateGame.Gui.gamerTag[i] = GlobalSettings.playerGamerTags[(int)index];
 
                             if (XboxManger.IsPlayerIndexSignedIn(index))
                             {
@@ -322,6 +323,14 @@ namespace AvatarKarateMenu
 
             if (networkSession != null)
             {
+                // The lobby started the game before LoadContent subscribed GameStarted, so the start
+                // is handled here once, after the session has announced its gamers to
+                // GamerJoinedEventHandler and every gamer has its NetworkPlayer.
+                if (!gameStartHandled && networkSession.SessionState == NetworkSessionState.Playing)
+                {
+                    gameStartHandled = true;
+                    networkGame.networkSession_GameStarted(networkSession, new GameStartedEventArgs());
+                }
                 if (IsActive && networkSession.SessionState == NetworkSessionState.Playing)
                 {
                     networkGame.Update(gameTime);

@@ -190,7 +190,7 @@ namespace AvatarKarateMenu
                 menuEntries[i].Update(this, IsActive && (i == selectedEntry), gameTime);
 
             // purchase entry
-            if (menuTitle == Resources.title_MainMenu || menuTitle == Resources.title_PauseMenu)
+            if (menuTitle == Resources.title_MainMenu || menuTitle == Resources.Paused)
             {
                 if (!purchaseEntryRemoved)
                 {
@@ -259,7 +259,7 @@ namespace AvatarKarateMenu
                     if ((int)Gamer.SignedInGamers[GlobalSettings.controllingPlayerIndex].Presence.PresenceMode != 51)
                         Gamer.SignedInGamers[GlobalSettings.controllingPlayerIndex].Presence.PresenceMode = (GamerPresenceMode)(51);
                 }
-                else if (menuTitle == Resources.title_PauseMenu)
+                else if (menuTitle == Resources.Paused)
                 {
                     if ((int)Gamer.SignedInGamers[GlobalSettings.controllingPlayerIndex].Presence.PresenceMode != 48)
                         Gamer.SignedInGamers[GlobalSettings.controllingPlayerIndex].Presence.PresenceMode = (GamerPresenceMode)(48);

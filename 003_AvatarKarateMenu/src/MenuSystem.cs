@@ -296,7 +296,6 @@ namespace AvatarKarateMenu
                     {
                         GlobalSettings.PlayerSettings = new PlayerSettings();
                         GlobalSettings.PlayerSettings.CreateNewPlayerSettings();
-                        GlobalSettings.SavePlayerSettingsRequested = true;
                     }
 
                     AvatarKarateGame.Settings.CurrentOpponent = GlobalSettings.PlayerSettings.FindCurrentOpponent();

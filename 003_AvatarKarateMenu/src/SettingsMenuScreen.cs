@@ -109,9 +109,10 @@ namespace AvatarKarateMenu
                     case 0:
                         GlobalSettings.PlayerSettings.MusicVolume--;
                         // Clamped to 0, the lowest index in graduationSettings.
-                        if (GlobalSettings.PlayerSettings.MusicVolume < 0)
+                        if (GlobalSettings.PlayerSettings.MusicVolume < -1)
                             GlobalSettings.PlayerSettings.MusicVolume = 0;
                         UtilityLib.SoundSystem.SetMusicVolume(GlobalSettings.PlayerSettings.MusicVolume);
+                        MenuSoundSystem.SetMusicVolume(GlobalSettings.PlayerSettings.MusicVolume * 0.2f);
                         break;
 
                     case 1:
@@ -139,6 +140,7 @@ namespace AvatarKarateMenu
                         if (GlobalSettings.PlayerSettings.MusicVolume > 5)
                             GlobalSettings.PlayerSettings.MusicVolume = 5;
                         UtilityLib.SoundSystem.SetMusicVolume(GlobalSettings.PlayerSettings.MusicVolume);
+                        MenuSoundSystem.SetMusicVolume(GlobalSettings.PlayerSettings.MusicVolume * 0.2f);
                         break;
 
                     case 1:
@@ -175,6 +177,8 @@ namespace AvatarKarateMenu
                 currentGamma = ( int ) ( GlobalSettings.DefaultGamma * 10 );
                 UtilityLib.SoundSystem.SetDefaultVolume(GlobalSettings.DefaultSoundVolume);
                 UtilityLib.SoundSystem.SetMusicVolume(GlobalSettings.DefaultMusicVolume);
+                MenuSoundSystem.SetSoundFXVolume(GlobalSettings.DefaultSoundVolume * 0.2f);
+                MenuSoundSystem.SetMusicVolume(GlobalSettings.DefaultMusicVolume * 0.2f);
 
                 GlobalSettings.PlayerSettings.Gamma = GlobalSettings.DefaultGamma;
 

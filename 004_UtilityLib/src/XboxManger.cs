@@ -130,8 +130,8 @@ namespace UtilityLib
         //***********************************************************
         public static void SetControllingPlayerIndex(PlayerIndex playerIndex)
         {
-            // The index is overwritten on every call. The flag only ever goes from false to true,
-            // so storage handling cannot be switched off again.
+            // The index is overwritten on every call. The flag is cleared again when the
+            // controlling player signs out (MenuSystem), which stops storage handling until then.
             controllingPlayerIndex = playerIndex;
             if (!playerIndexChoosen)
             {
@@ -708,6 +708,7 @@ namespace UtilityLib
 
                         }
                     }
+                    fs.Close();
                     return false;
                 }
                 return false;

@@ -5,27 +5,15 @@ using System.Collections.Generic;
 namespace Microsoft.Xna.Framework.Audio
 {
     /// <summary>
-    /// The settings file is not read: every category and variable name resolves.
+    /// The settings file is not read: every category name resolves.
     /// </summary>
     public class AudioEngine : IDisposable
     {
         readonly Dictionary<string, float> categoryVolumes = new Dictionary<string, float>();
-        readonly Dictionary<string, bool> categoryPaused = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> globalVariables = new Dictionary<string, float>();
 
         public AudioEngine(string settingsFile)
         {
-            SettingsFile = settingsFile;
         }
-
-        public AudioEngine(string settingsFile, TimeSpan lookAheadTime, string rendererId)
-            : this(settingsFile)
-        {
-        }
-
-        internal string SettingsFile { get; private set; }
-
-        public bool IsDisposed { get; private set; }
 
         public void Update()
         {
@@ -34,22 +22,6 @@ namespace Microsoft.Xna.Framework.Audio
         public AudioCategory GetCategory(string name)
         {
             return new AudioCategory(this, name);
-        }
-
-        public float GetGlobalVariable(string name)
-        {
-            lock (globalVariables)
-            {
-                float value;
-                globalVariables.TryGetValue(name, out value);
-                return value;
-            }
-        }
-
-        public void SetGlobalVariable(string name, float value)
-        {
-            lock (globalVariables)
-                globalVariables[name] = value;
         }
 
         #region Category state
@@ -67,31 +39,15 @@ namespace Microsoft.Xna.Framework.Audio
             lock (categoryVolumes)
                 categoryVolumes[name] = volume;
         }
-
-        internal bool IsCategoryPaused(string name)
-        {
-            lock (categoryVolumes)
-            {
-                bool paused;
-                return categoryPaused.TryGetValue(name, out paused) && paused;
-            }
-        }
-
-        internal void SetCategoryPaused(string name, bool paused)
-        {
-            lock (categoryVolumes)
-                categoryPaused[name] = paused;
-        }
         #endregion
 
         public void Dispose()
         {
-            IsDisposed = true;
         }
     }
 
     /// <summary>
-    /// A handle on the engine's category state (volume, paused), as XNA's struct is.
+    /// A handle on the engine's category state (volume), as XNA's struct is.
     /// </summary>
     public struct AudioCategory : IEquatable<AudioCategory>
     {
@@ -104,39 +60,14 @@ namespace Microsoft.Xna.Framework.Audio
             this.name = name;
         }
 
-        public string Name
-        {
-            get { return name; }
-        }
-
         internal float Volume
         {
             get { return engine.GetCategoryVolume(name); }
         }
 
-        internal bool IsPaused
-        {
-            get { return engine.IsCategoryPaused(name); }
-        }
-
         public void SetVolume(float volume)
         {
             engine.SetCategoryVolume(name, volume);
-        }
-
-        public void Pause()
-        {
-            engine.SetCategoryPaused(name, true);
-        }
-
-        public void Resume()
-        {
-            engine.SetCategoryPaused(name, false);
-        }
-
-        public void Stop(AudioStopOptions options)
-        {
-            engine.SetCategoryPaused(name, false);
         }
 
         public bool Equals(AudioCategory other)
@@ -153,16 +84,6 @@ namespace Microsoft.Xna.Framework.Audio
         {
             return name == null ? 0 : name.GetHashCode();
         }
-
-        public static bool operator ==(AudioCategory value1, AudioCategory value2)
-        {
-            return value1.Equals(value2);
-        }
-
-        public static bool operator !=(AudioCategory value1, AudioCategory value2)
-        {
-            return !value1.Equals(value2);
-        }
     }
 
     /// <summary>
@@ -174,25 +95,8 @@ namespace Microsoft.Xna.Framework.Audio
         {
         }
 
-        public WaveBank(AudioEngine audioEngine, string streamingWaveBankFilename, int offset, short packetsize)
-        {
-        }
-
-        public bool IsPrepared
-        {
-            get { return true; }
-        }
-
-        public bool IsInUse
-        {
-            get { return false; }
-        }
-
-        public bool IsDisposed { get; private set; }
-
         public void Dispose()
         {
-            IsDisposed = true;
         }
     }
 
@@ -205,13 +109,6 @@ namespace Microsoft.Xna.Framework.Audio
         {
         }
 
-        public bool IsInUse
-        {
-            get { return false; }
-        }
-
-        public bool IsDisposed { get; private set; }
-
         public Cue GetCue(string name)
         {
             return new Cue(name);
@@ -222,14 +119,8 @@ namespace Microsoft.Xna.Framework.Audio
             new Cue(name).Play();
         }
 
-        public void PlayCue(string name, AudioListener listener, AudioEmitter emitter)
-        {
-            new Cue(name).Play();
-        }
-
         public void Dispose()
         {
-            IsDisposed = true;
         }
     }
 
@@ -238,9 +129,7 @@ namespace Microsoft.Xna.Framework.Audio
     /// </summary>
     public sealed class Cue : IDisposable
     {
-        readonly Dictionary<string, float> variables = new Dictionary<string, float>();
         SoundState state = SoundState.Stopped;
-        bool played;
 
         internal Cue(string name)
         {
@@ -248,21 +137,6 @@ namespace Microsoft.Xna.Framework.Audio
         }
 
         public string Name { get; private set; }
-
-        public bool IsCreated
-        {
-            get { return !IsDisposed; }
-        }
-
-        public bool IsPrepared
-        {
-            get { return !played && !IsDisposed; }
-        }
-
-        public bool IsPreparing
-        {
-            get { return false; }
-        }
 
         public bool IsPlaying
         {
@@ -274,23 +148,10 @@ namespace Microsoft.Xna.Framework.Audio
             get { return state == SoundState.Paused; }
         }
 
-        public bool IsStopping
-        {
-            get { return false; }
-        }
-
-        public bool IsStopped
-        {
-            get { return played && state == SoundState.Stopped; }
-        }
-
-        public bool IsDisposed { get; private set; }
-
         public void Play()
         {
             if (state != SoundState.Stopped)
                 return;
-            played = true;
             state = SoundState.Playing;
             HostOutput.WriteLine("sound " + Name);
         }
@@ -312,26 +173,9 @@ namespace Microsoft.Xna.Framework.Audio
             state = SoundState.Stopped;
         }
 
-        public void Apply3D(AudioListener listener, AudioEmitter emitter)
-        {
-        }
-
-        public float GetVariable(string name)
-        {
-            float value;
-            variables.TryGetValue(name, out value);
-            return value;
-        }
-
-        public void SetVariable(string name, float value)
-        {
-            variables[name] = value;
-        }
-
         public void Dispose()
         {
             state = SoundState.Stopped;
-            IsDisposed = true;
         }
     }
 }

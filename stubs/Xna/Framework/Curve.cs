@@ -20,20 +20,12 @@ namespace Microsoft.Xna.Framework
         Step,
     }
 
-    public enum CurveTangent
-    {
-        Flat,
-        Linear,
-        Smooth,
-    }
-
     [Serializable]
     public class CurveKey : IEquatable<CurveKey>, IComparable<CurveKey>
     {
         internal float position;
 
         public CurveKey(float position, float value) : this(position, value, 0f, 0f, CurveContinuity.Smooth) { }
-        public CurveKey(float position, float value, float tangentIn, float tangentOut) : this(position, value, tangentIn, tangentOut, CurveContinuity.Smooth) { }
         public CurveKey(float position, float value, float tangentIn, float tangentOut, CurveContinuity continuity)
         {
             this.position = position;
@@ -49,7 +41,6 @@ namespace Microsoft.Xna.Framework
         public float TangentOut { get; set; }
         public CurveContinuity Continuity { get; set; }
 
-        public CurveKey Clone() { return new CurveKey(position, Value, TangentIn, TangentOut, Continuity); }
         public int CompareTo(CurveKey other) { return position.CompareTo(other.position); }
         public bool Equals(CurveKey other)
         {
@@ -108,18 +99,7 @@ namespace Microsoft.Xna.Framework
         public void Clear() { keys.Clear(); }
         public bool Contains(CurveKey item) { return keys.Contains(item); }
         public void CopyTo(CurveKey[] array, int arrayIndex) { keys.CopyTo(array, arrayIndex); }
-        public int IndexOf(CurveKey item) { return keys.IndexOf(item); }
         public bool Remove(CurveKey item) { return keys.Remove(item); }
-        public void RemoveAt(int index) { keys.RemoveAt(index); }
-        public CurveKeyCollection Clone()
-        {
-            CurveKeyCollection result = new CurveKeyCollection();
-            foreach (CurveKey key in keys)
-            {
-                result.keys.Add(key.Clone());
-            }
-            return result;
-        }
         public IEnumerator<CurveKey> GetEnumerator() { return keys.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return keys.GetEnumerator(); }
     }
@@ -132,16 +112,6 @@ namespace Microsoft.Xna.Framework
         public CurveLoopType PreLoop { get; set; }
         public CurveLoopType PostLoop { get; set; }
         public CurveKeyCollection Keys { get { return keys; } }
-        public bool IsConstant { get { return keys.Count <= 1; } }
-
-        public Curve Clone()
-        {
-            Curve result = new Curve();
-            result.PreLoop = PreLoop;
-            result.PostLoop = PostLoop;
-            result.keys = keys.Clone();
-            return result;
-        }
 
         /// <summary>
         /// The value at a position: Hermite between keys (tangents per segment), the loop types outside them.
@@ -224,46 +194,6 @@ namespace Microsoft.Xna.Framework
                 return t >= 1f ? key1.Value : key0.Value;
             }
             return MathHelper.Hermite(key0.Value, key0.TangentOut, key1.Value, key1.TangentIn, t);
-        }
-
-        public void ComputeTangents(CurveTangent tangentType) { ComputeTangents(tangentType, tangentType); }
-        public void ComputeTangents(CurveTangent tangentInType, CurveTangent tangentOutType)
-        {
-            for (int i = 0; i < keys.Count; i++)
-            {
-                ComputeTangent(i, tangentInType, tangentOutType);
-            }
-        }
-        public void ComputeTangent(int keyIndex, CurveTangent tangentType) { ComputeTangent(keyIndex, tangentType, tangentType); }
-        public void ComputeTangent(int keyIndex, CurveTangent tangentInType, CurveTangent tangentOutType)
-        {
-            CurveKey key = keys[keyIndex];
-            float position = key.Position, value = key.Value;
-            float previousPosition = position, previousValue = value, nextPosition = position, nextValue = value;
-            if (keyIndex > 0)
-            {
-                previousPosition = keys[keyIndex - 1].Position;
-                previousValue = keys[keyIndex - 1].Value;
-            }
-            if (keyIndex + 1 < keys.Count)
-            {
-                nextPosition = keys[keyIndex + 1].Position;
-                nextValue = keys[keyIndex + 1].Value;
-            }
-            float span = nextPosition - previousPosition;
-            float change = nextValue - previousValue;
-            switch (tangentInType)
-            {
-                case CurveTangent.Flat: key.TangentIn = 0f; break;
-                case CurveTangent.Linear: key.TangentIn = value - previousValue; break;
-                default: key.TangentIn = span == 0f ? 0f : change * (position - previousPosition) / span; break;
-            }
-            switch (tangentOutType)
-            {
-                case CurveTangent.Flat: key.TangentOut = 0f; break;
-                case CurveTangent.Linear: key.TangentOut = nextValue - value; break;
-                default: key.TangentOut = span == 0f ? 0f : change * (nextPosition - position) / span; break;
-            }
         }
     }
 }

@@ -29,9 +29,7 @@ namespace Microsoft.Xna.Framework
         private List<IGameComponent> notYetInitialized = new List<IGameComponent>();
         private bool componentsInitialized;
         private bool started;
-        private bool suppressDraw;
         private ContentManager content;
-        private GameWindow window;
         private IGraphicsDeviceManager graphicsDeviceManager;
         private IGraphicsDeviceService graphicsDeviceService;
         private GameTime gameTime = new GameTime();
@@ -45,7 +43,6 @@ namespace Microsoft.Xna.Framework
             components.ComponentAdded += new EventHandler<GameComponentCollectionEventArgs>(GameComponentAdded);
             components.ComponentRemoved += new EventHandler<GameComponentCollectionEventArgs>(GameComponentRemoved);
             content = new ContentManager(services);
-            window = new HeadlessGameWindow(this);
             IsFixedTimeStep = true;
         }
 
@@ -76,9 +73,6 @@ namespace Microsoft.Xna.Framework
                 return graphicsDeviceService == null ? null : graphicsDeviceService.GraphicsDevice;
             }
         }
-        public GameWindow Window { get { return window; } }
-        public bool IsActive { get { return true; } }
-        public bool IsMouseVisible { get; set; }
         public bool IsFixedTimeStep { get; set; }
         public TimeSpan TargetElapsedTime
         {
@@ -92,16 +86,6 @@ namespace Microsoft.Xna.Framework
                 targetElapsedTime = value;
             }
         }
-        public TimeSpan InactiveSleepTime { get; set; }
-
-        #endregion
-
-        #region Events
-
-        public event EventHandler Activated;
-        public event EventHandler Deactivated;
-        public event EventHandler Exiting;
-        public event EventHandler Disposed;
 
         #endregion
 
@@ -187,34 +171,20 @@ namespace Microsoft.Xna.Framework
             gameTime.ElapsedRealTime = frameTime;
             gameTime.TotalRealTime += frameTime;
             Update(gameTime);
-            if (suppressDraw)
-            {
-                suppressDraw = false;
-            }
-            else if (BeginDraw())
+            if (BeginDraw())
             {
                 Draw(gameTime);
                 EndDraw();
             }
         }
 
-        /// <summary>Only sets the flag (Run stops after the current frame) and raises Exiting.</summary>
+        /// <summary>Only sets the flag: Run stops after the current frame.</summary>
         public void Exit()
         {
-            if (IsExiting)
-            {
-                return;
-            }
             IsExiting = true;
-            OnExiting(this, EventArgs.Empty);
         }
 
         public void ResetElapsedTime() { }
-
-        public void SuppressDraw()
-        {
-            suppressDraw = true;
-        }
 
         #endregion
 
@@ -290,30 +260,6 @@ namespace Microsoft.Xna.Framework
             }
         }
 
-        protected virtual void OnExiting(object sender, EventArgs args)
-        {
-            if (Exiting != null)
-            {
-                Exiting(this, args);
-            }
-        }
-
-        protected virtual void OnActivated(object sender, EventArgs args)
-        {
-            if (Activated != null)
-            {
-                Activated(this, args);
-            }
-        }
-
-        protected virtual void OnDeactivated(object sender, EventArgs args)
-        {
-            if (Deactivated != null)
-            {
-                Deactivated(this, args);
-            }
-        }
-
         #endregion
 
         #region Components and device
@@ -386,10 +332,6 @@ namespace Microsoft.Xna.Framework
                     if (graphicsDeviceService != null)
                     {
                         graphicsDeviceService.DeviceCreated -= new EventHandler(DeviceCreated);
-                    }
-                    if (Disposed != null)
-                    {
-                        Disposed(this, EventArgs.Empty);
                     }
                 }
             }

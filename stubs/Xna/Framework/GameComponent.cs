@@ -7,8 +7,6 @@ namespace Microsoft.Xna.Framework
     public class GameComponent : IGameComponent, IUpdateable, IDisposable
     {
         private Game game;
-        private bool enabled = true;
-        private int updateOrder;
 
         public GameComponent(Game game)
         {
@@ -17,55 +15,13 @@ namespace Microsoft.Xna.Framework
 
         public Game Game { get { return game; } }
 
-        public bool Enabled
-        {
-            get { return enabled; }
-            set
-            {
-                if (enabled != value)
-                {
-                    enabled = value;
-                    OnEnabledChanged(this, EventArgs.Empty);
-                }
-            }
-        }
+        public bool Enabled { get; set; } = true;
 
-        public int UpdateOrder
-        {
-            get { return updateOrder; }
-            set
-            {
-                if (updateOrder != value)
-                {
-                    updateOrder = value;
-                    OnUpdateOrderChanged(this, EventArgs.Empty);
-                }
-            }
-        }
-
-        public event EventHandler EnabledChanged;
-        public event EventHandler UpdateOrderChanged;
-        public event EventHandler Disposed;
+        public int UpdateOrder { get; set; }
 
         public virtual void Initialize() { }
 
         public virtual void Update(GameTime gameTime) { }
-
-        protected virtual void OnEnabledChanged(object sender, EventArgs args)
-        {
-            if (EnabledChanged != null)
-            {
-                EnabledChanged(this, args);
-            }
-        }
-
-        protected virtual void OnUpdateOrderChanged(object sender, EventArgs args)
-        {
-            if (UpdateOrderChanged != null)
-            {
-                UpdateOrderChanged(this, args);
-            }
-        }
 
         public void Dispose()
         {
@@ -86,10 +42,6 @@ namespace Microsoft.Xna.Framework
                     {
                         Game.Components.Remove(this);
                     }
-                    if (Disposed != null)
-                    {
-                        Disposed(this, EventArgs.Empty);
-                    }
                 }
             }
         }
@@ -98,8 +50,6 @@ namespace Microsoft.Xna.Framework
     public class DrawableGameComponent : GameComponent, IDrawable
     {
         private bool initialized;
-        private bool visible = true;
-        private int drawOrder;
         private IGraphicsDeviceService deviceService;
 
         public DrawableGameComponent(Game game)
@@ -119,34 +69,9 @@ namespace Microsoft.Xna.Framework
             }
         }
 
-        public bool Visible
-        {
-            get { return visible; }
-            set
-            {
-                if (visible != value)
-                {
-                    visible = value;
-                    OnVisibleChanged(this, EventArgs.Empty);
-                }
-            }
-        }
+        public bool Visible { get; set; } = true;
 
-        public int DrawOrder
-        {
-            get { return drawOrder; }
-            set
-            {
-                if (drawOrder != value)
-                {
-                    drawOrder = value;
-                    OnDrawOrderChanged(this, EventArgs.Empty);
-                }
-            }
-        }
-
-        public event EventHandler VisibleChanged;
-        public event EventHandler DrawOrderChanged;
+        public int DrawOrder { get; set; }
 
         /// <summary>
         /// The first call loads the content when the device exists already, otherwise once it is created.
@@ -180,22 +105,6 @@ namespace Microsoft.Xna.Framework
         protected virtual void LoadContent() { }
 
         protected virtual void UnloadContent() { }
-
-        protected virtual void OnVisibleChanged(object sender, EventArgs args)
-        {
-            if (VisibleChanged != null)
-            {
-                VisibleChanged(this, args);
-            }
-        }
-
-        protected virtual void OnDrawOrderChanged(object sender, EventArgs args)
-        {
-            if (DrawOrderChanged != null)
-            {
-                DrawOrderChanged(this, args);
-            }
-        }
 
         protected override void Dispose(bool disposing)
         {

@@ -13,8 +13,6 @@ namespace Microsoft.Xna.Framework
     {
         bool Enabled { get; }
         int UpdateOrder { get; }
-        event EventHandler EnabledChanged;
-        event EventHandler UpdateOrderChanged;
         void Update(GameTime gameTime);
     }
 
@@ -22,8 +20,6 @@ namespace Microsoft.Xna.Framework
     {
         int DrawOrder { get; }
         bool Visible { get; }
-        event EventHandler DrawOrderChanged;
-        event EventHandler VisibleChanged;
         void Draw(GameTime gameTime);
     }
 

@@ -36,11 +36,9 @@ namespace Microsoft.Xna.Framework
         public static Matrix Identity { get { return new Matrix(1f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 1f); } }
 
         public Vector3 Up { get { return new Vector3(M21, M22, M23); } set { M21 = value.X; M22 = value.Y; M23 = value.Z; } }
-        public Vector3 Down { get { return new Vector3(-M21, -M22, -M23); } set { M21 = -value.X; M22 = -value.Y; M23 = -value.Z; } }
         public Vector3 Right { get { return new Vector3(M11, M12, M13); } set { M11 = value.X; M12 = value.Y; M13 = value.Z; } }
         public Vector3 Left { get { return new Vector3(-M11, -M12, -M13); } set { M11 = -value.X; M12 = -value.Y; M13 = -value.Z; } }
         public Vector3 Forward { get { return new Vector3(-M31, -M32, -M33); } set { M31 = -value.X; M32 = -value.Y; M33 = -value.Z; } }
-        public Vector3 Backward { get { return new Vector3(M31, M32, M33); } set { M31 = value.X; M32 = value.Y; M33 = value.Z; } }
         public Vector3 Translation { get { return new Vector3(M41, M42, M43); } set { M41 = value.X; M42 = value.Y; M43 = value.Z; } }
 
         #endregion
@@ -48,7 +46,6 @@ namespace Microsoft.Xna.Framework
         #region Creation
 
         public static Matrix CreateTranslation(Vector3 position) { return CreateTranslation(position.X, position.Y, position.Z); }
-        public static void CreateTranslation(ref Vector3 position, out Matrix result) { result = CreateTranslation(position); }
         public static Matrix CreateTranslation(float xPosition, float yPosition, float zPosition)
         {
             Matrix result = Identity;
@@ -58,7 +55,6 @@ namespace Microsoft.Xna.Framework
             return result;
         }
         public static Matrix CreateScale(float scale) { return CreateScale(scale, scale, scale); }
-        public static Matrix CreateScale(Vector3 scales) { return CreateScale(scales.X, scales.Y, scales.Z); }
         public static Matrix CreateScale(float xScale, float yScale, float zScale)
         {
             Matrix result = Identity;
@@ -70,34 +66,14 @@ namespace Microsoft.Xna.Framework
         public static Matrix CreateRotationX(float radians) { return FromNumerics(N.Matrix4x4.CreateRotationX(radians)); }
         public static Matrix CreateRotationY(float radians) { return FromNumerics(N.Matrix4x4.CreateRotationY(radians)); }
         public static Matrix CreateRotationZ(float radians) { return FromNumerics(N.Matrix4x4.CreateRotationZ(radians)); }
-        public static Matrix CreateFromAxisAngle(Vector3 axis, float angle) { return FromNumerics(N.Matrix4x4.CreateFromAxisAngle(axis.ToNumerics(), angle)); }
         public static Matrix CreateFromQuaternion(Quaternion quaternion) { return FromNumerics(N.Matrix4x4.CreateFromQuaternion(quaternion.ToNumerics())); }
-        public static void CreateFromQuaternion(ref Quaternion quaternion, out Matrix result) { result = CreateFromQuaternion(quaternion); }
-        public static Matrix CreateFromYawPitchRoll(float yaw, float pitch, float roll) { return FromNumerics(N.Matrix4x4.CreateFromYawPitchRoll(yaw, pitch, roll)); }
         public static Matrix CreateLookAt(Vector3 cameraPosition, Vector3 cameraTarget, Vector3 cameraUpVector)
         {
             return FromNumerics(N.Matrix4x4.CreateLookAt(cameraPosition.ToNumerics(), cameraTarget.ToNumerics(), cameraUpVector.ToNumerics()));
         }
-        public static Matrix CreateWorld(Vector3 position, Vector3 forward, Vector3 up)
-        {
-            return FromNumerics(N.Matrix4x4.CreateWorld(position.ToNumerics(), forward.ToNumerics(), up.ToNumerics()));
-        }
-        public static Matrix CreateBillboard(Vector3 objectPosition, Vector3 cameraPosition, Vector3 cameraUpVector, Vector3? cameraForwardVector)
-        {
-            Vector3 forward = cameraForwardVector.HasValue ? cameraForwardVector.Value : Vector3.Forward;
-            return FromNumerics(N.Matrix4x4.CreateBillboard(objectPosition.ToNumerics(), cameraPosition.ToNumerics(), cameraUpVector.ToNumerics(), forward.ToNumerics()));
-        }
         public static Matrix CreatePerspectiveFieldOfView(float fieldOfView, float aspectRatio, float nearPlaneDistance, float farPlaneDistance)
         {
             return FromNumerics(N.Matrix4x4.CreatePerspectiveFieldOfView(fieldOfView, aspectRatio, nearPlaneDistance, farPlaneDistance));
-        }
-        public static Matrix CreatePerspective(float width, float height, float nearPlaneDistance, float farPlaneDistance)
-        {
-            return FromNumerics(N.Matrix4x4.CreatePerspective(width, height, nearPlaneDistance, farPlaneDistance));
-        }
-        public static Matrix CreateOrthographic(float width, float height, float zNearPlane, float zFarPlane)
-        {
-            return FromNumerics(N.Matrix4x4.CreateOrthographic(width, height, zNearPlane, zFarPlane));
         }
         public static Matrix CreateOrthographicOffCenter(float left, float right, float bottom, float top, float zNearPlane, float zFarPlane)
         {
@@ -107,43 +83,12 @@ namespace Microsoft.Xna.Framework
         {
             return FromNumerics(N.Matrix4x4.CreateShadow(lightDirection.ToNumerics(), plane.ToNumerics()));
         }
-        public static Matrix CreateReflection(Plane value) { return FromNumerics(N.Matrix4x4.CreateReflection(value.ToNumerics())); }
 
         #endregion
 
         #region Operations
 
-        public static Matrix Invert(Matrix matrix)
-        {
-            N.Matrix4x4 result;
-            N.Matrix4x4.Invert(matrix.ToNumerics(), out result);
-            return FromNumerics(result);
-        }
-        public static void Invert(ref Matrix matrix, out Matrix result) { result = Invert(matrix); }
-        public static Matrix Transpose(Matrix matrix) { return FromNumerics(N.Matrix4x4.Transpose(matrix.ToNumerics())); }
-        public float Determinant() { return ToNumerics().GetDeterminant(); }
-        public bool Decompose(out Vector3 scale, out Quaternion rotation, out Vector3 translation)
-        {
-            N.Vector3 s, t;
-            N.Quaternion r;
-            bool result = N.Matrix4x4.Decompose(ToNumerics(), out s, out r, out t);
-            scale = Vector3.FromNumerics(s);
-            rotation = Quaternion.FromNumerics(r);
-            translation = Vector3.FromNumerics(t);
-            return result;
-        }
-        public static Matrix Lerp(Matrix matrix1, Matrix matrix2, float amount) { return FromNumerics(N.Matrix4x4.Lerp(matrix1.ToNumerics(), matrix2.ToNumerics(), amount)); }
-        public static Matrix Multiply(Matrix matrix1, Matrix matrix2) { return matrix1 * matrix2; }
-        public static void Multiply(ref Matrix matrix1, ref Matrix matrix2, out Matrix result) { result = matrix1 * matrix2; }
-        public static Matrix Multiply(Matrix matrix1, float scaleFactor) { return matrix1 * scaleFactor; }
-
         public static Matrix operator *(Matrix matrix1, Matrix matrix2) { return FromNumerics(matrix1.ToNumerics() * matrix2.ToNumerics()); }
-        public static Matrix operator *(Matrix matrix, float scaleFactor) { return FromNumerics(matrix.ToNumerics() * scaleFactor); }
-        public static Matrix operator *(float scaleFactor, Matrix matrix) { return FromNumerics(matrix.ToNumerics() * scaleFactor); }
-        public static Matrix operator /(Matrix matrix1, float divider) { return FromNumerics(matrix1.ToNumerics() * (1f / divider)); }
-        public static Matrix operator +(Matrix matrix1, Matrix matrix2) { return FromNumerics(matrix1.ToNumerics() + matrix2.ToNumerics()); }
-        public static Matrix operator -(Matrix matrix1, Matrix matrix2) { return FromNumerics(matrix1.ToNumerics() - matrix2.ToNumerics()); }
-        public static Matrix operator -(Matrix matrix1) { return FromNumerics(-matrix1.ToNumerics()); }
         public static bool operator ==(Matrix matrix1, Matrix matrix2) { return matrix1.ToNumerics() == matrix2.ToNumerics(); }
         public static bool operator !=(Matrix matrix1, Matrix matrix2) { return !(matrix1 == matrix2); }
 

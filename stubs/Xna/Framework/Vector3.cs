@@ -12,20 +12,13 @@ namespace Microsoft.Xna.Framework
         public float Z;
 
         public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
-        public Vector3(float value) { X = value; Y = value; Z = value; }
-        public Vector3(Vector2 value, float z) { X = value.X; Y = value.Y; Z = z; }
 
         public static Vector3 Zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 One { get { return new Vector3(1f, 1f, 1f); } }
-        public static Vector3 UnitX { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 UnitY { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 UnitZ { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 Up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 Down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 Right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 Left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 Forward { get { return new Vector3(0f, 0f, -1f); } }
-        public static Vector3 Backward { get { return new Vector3(0f, 0f, 1f); } }
 
         internal System.Numerics.Vector3 ToNumerics() { return new System.Numerics.Vector3(X, Y, Z); }
         internal static Vector3 FromNumerics(System.Numerics.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
@@ -41,7 +34,6 @@ namespace Microsoft.Xna.Framework
         }
 
         public static Vector3 Normalize(Vector3 value) { value.Normalize(); return value; }
-        public static void Normalize(ref Vector3 value, out Vector3 result) { result = Normalize(value); }
         public static float Dot(Vector3 vector1, Vector3 vector2) { return vector1.X * vector2.X + vector1.Y * vector2.Y + vector1.Z * vector2.Z; }
         public static Vector3 Cross(Vector3 vector1, Vector3 vector2)
         {
@@ -54,29 +46,6 @@ namespace Microsoft.Xna.Framework
             return new Vector3(value1.X + (value2.X - value1.X) * amount, value1.Y + (value2.Y - value1.Y) * amount, value1.Z + (value2.Z - value1.Z) * amount);
         }
         public static void Lerp(ref Vector3 value1, ref Vector3 value2, float amount, out Vector3 result) { result = Lerp(value1, value2, amount); }
-        public static Vector3 SmoothStep(Vector3 value1, Vector3 value2, float amount)
-        {
-            return new Vector3(MathHelper.SmoothStep(value1.X, value2.X, amount), MathHelper.SmoothStep(value1.Y, value2.Y, amount), MathHelper.SmoothStep(value1.Z, value2.Z, amount));
-        }
-        public static Vector3 Hermite(Vector3 value1, Vector3 tangent1, Vector3 value2, Vector3 tangent2, float amount)
-        {
-            return new Vector3(MathHelper.Hermite(value1.X, tangent1.X, value2.X, tangent2.X, amount),
-                MathHelper.Hermite(value1.Y, tangent1.Y, value2.Y, tangent2.Y, amount),
-                MathHelper.Hermite(value1.Z, tangent1.Z, value2.Z, tangent2.Z, amount));
-        }
-        public static Vector3 CatmullRom(Vector3 value1, Vector3 value2, Vector3 value3, Vector3 value4, float amount)
-        {
-            return new Vector3(MathHelper.CatmullRom(value1.X, value2.X, value3.X, value4.X, amount),
-                MathHelper.CatmullRom(value1.Y, value2.Y, value3.Y, value4.Y, amount),
-                MathHelper.CatmullRom(value1.Z, value2.Z, value3.Z, value4.Z, amount));
-        }
-        public static Vector3 Min(Vector3 value1, Vector3 value2) { return new Vector3(Math.Min(value1.X, value2.X), Math.Min(value1.Y, value2.Y), Math.Min(value1.Z, value2.Z)); }
-        public static Vector3 Max(Vector3 value1, Vector3 value2) { return new Vector3(Math.Max(value1.X, value2.X), Math.Max(value1.Y, value2.Y), Math.Max(value1.Z, value2.Z)); }
-        public static Vector3 Clamp(Vector3 value1, Vector3 min, Vector3 max)
-        {
-            return new Vector3(MathHelper.Clamp(value1.X, min.X, max.X), MathHelper.Clamp(value1.Y, min.Y, max.Y), MathHelper.Clamp(value1.Z, min.Z, max.Z));
-        }
-        public static Vector3 Reflect(Vector3 vector, Vector3 normal) { return vector - 2f * Dot(vector, normal) * normal; }
         public static Vector3 Transform(Vector3 position, Matrix matrix)
         {
             return new Vector3(
@@ -84,32 +53,10 @@ namespace Microsoft.Xna.Framework
                 position.X * matrix.M12 + position.Y * matrix.M22 + position.Z * matrix.M32 + matrix.M42,
                 position.X * matrix.M13 + position.Y * matrix.M23 + position.Z * matrix.M33 + matrix.M43);
         }
-        public static void Transform(ref Vector3 position, ref Matrix matrix, out Vector3 result) { result = Transform(position, matrix); }
         public static Vector3 Transform(Vector3 value, Quaternion rotation)
         {
             return FromNumerics(System.Numerics.Vector3.Transform(value.ToNumerics(), rotation.ToNumerics()));
         }
-        public static void Transform(Vector3[] sourceArray, ref Matrix matrix, Vector3[] destinationArray)
-        {
-            for (int i = 0; i < sourceArray.Length; i++)
-            {
-                destinationArray[i] = Transform(sourceArray[i], matrix);
-            }
-        }
-        public static Vector3 TransformNormal(Vector3 normal, Matrix matrix)
-        {
-            return new Vector3(
-                normal.X * matrix.M11 + normal.Y * matrix.M21 + normal.Z * matrix.M31,
-                normal.X * matrix.M12 + normal.Y * matrix.M22 + normal.Z * matrix.M32,
-                normal.X * matrix.M13 + normal.Y * matrix.M23 + normal.Z * matrix.M33);
-        }
-        public static void TransformNormal(ref Vector3 normal, ref Matrix matrix, out Vector3 result) { result = TransformNormal(normal, matrix); }
-        public static Vector3 Negate(Vector3 value) { return -value; }
-        public static Vector3 Add(Vector3 value1, Vector3 value2) { return value1 + value2; }
-        public static Vector3 Subtract(Vector3 value1, Vector3 value2) { return value1 - value2; }
-        public static Vector3 Multiply(Vector3 value1, float scaleFactor) { return value1 * scaleFactor; }
-        public static Vector3 Multiply(Vector3 value1, Vector3 value2) { return value1 * value2; }
-        public static Vector3 Divide(Vector3 value1, float value2) { return value1 / value2; }
 
         public static Vector3 operator -(Vector3 value) { return new Vector3(-value.X, -value.Y, -value.Z); }
         public static Vector3 operator +(Vector3 value1, Vector3 value2) { return new Vector3(value1.X + value2.X, value1.Y + value2.Y, value1.Z + value2.Z); }
@@ -117,7 +64,6 @@ namespace Microsoft.Xna.Framework
         public static Vector3 operator *(Vector3 value1, Vector3 value2) { return new Vector3(value1.X * value2.X, value1.Y * value2.Y, value1.Z * value2.Z); }
         public static Vector3 operator *(Vector3 value, float scaleFactor) { return new Vector3(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor); }
         public static Vector3 operator *(float scaleFactor, Vector3 value) { return new Vector3(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor); }
-        public static Vector3 operator /(Vector3 value1, Vector3 value2) { return new Vector3(value1.X / value2.X, value1.Y / value2.Y, value1.Z / value2.Z); }
         public static Vector3 operator /(Vector3 value, float divider) { float num = 1f / divider; return new Vector3(value.X * num, value.Y * num, value.Z * num); }
         public static bool operator ==(Vector3 value1, Vector3 value2) { return value1.X == value2.X && value1.Y == value2.Y && value1.Z == value2.Z; }
         public static bool operator !=(Vector3 value1, Vector3 value2) { return !(value1 == value2); }

@@ -19,19 +19,9 @@ namespace Microsoft.Xna.Framework.Graphics
             this.packedValue = packedValue;
         }
 
-        public Color(byte r, byte g, byte b)
-            : this(r, g, b, (byte)255)
-        {
-        }
-
         public Color(byte r, byte g, byte b, byte a)
         {
             packedValue = ((uint)a << 24) | ((uint)r << 16) | ((uint)g << 8) | b;
-        }
-
-        public Color(float r, float g, float b)
-            : this(r, g, b, 1.0f)
-        {
         }
 
         public Color(float r, float g, float b, float a)
@@ -41,11 +31,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public Color(Vector3 vector)
             : this(vector.X, vector.Y, vector.Z, 1.0f)
-        {
-        }
-
-        public Color(Vector4 vector)
-            : this(vector.X, vector.Y, vector.Z, vector.W)
         {
         }
 
@@ -91,23 +76,12 @@ namespace Microsoft.Xna.Framework.Graphics
             get { return (byte)(packedValue >> 24); }
             set { packedValue = (packedValue & 0x00FFFFFF) | ((uint)value << 24); }
         }
-
-        public uint PackedValue
-        {
-            get { return packedValue; }
-            set { packedValue = value; }
-        }
         #endregion
 
         #region Methods
         public Vector3 ToVector3()
         {
             return new Vector3(R / 255.0f, G / 255.0f, B / 255.0f);
-        }
-
-        public Vector4 ToVector4()
-        {
-            return new Vector4(R / 255.0f, G / 255.0f, B / 255.0f, A / 255.0f);
         }
 
         public static Color Lerp(Color value1, Color value2, float amount)
@@ -140,46 +114,25 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             return "{R:" + R + " G:" + G + " B:" + B + " A:" + A + "}";
         }
-
-        public static bool operator ==(Color a, Color b)
-        {
-            return a.packedValue == b.packedValue;
-        }
-
-        public static bool operator !=(Color a, Color b)
-        {
-            return a.packedValue != b.packedValue;
-        }
         #endregion
 
         #region Named colours
-        public static Color TransparentBlack { get { return new Color(0x00000000); } }
-        public static Color TransparentWhite { get { return new Color(0x00FFFFFF); } }
         public static Color Black { get { return new Color(0xFF000000); } }
-        public static Color Blue { get { return new Color(0xFF0000FF); } }
         public static Color Coral { get { return new Color(0xFFFF7F50); } }
-        public static Color CornflowerBlue { get { return new Color(0xFF6495ED); } }
         public static Color Cyan { get { return new Color(0xFF00FFFF); } }
-        public static Color DarkGray { get { return new Color(0xFFA9A9A9); } }
         public static Color DarkGreen { get { return new Color(0xFF006400); } }
         public static Color DarkRed { get { return new Color(0xFF8B0000); } }
-        public static Color Gold { get { return new Color(0xFFFFD700); } }
-        public static Color Gray { get { return new Color(0xFF808080); } }
-        public static Color Green { get { return new Color(0xFF008000); } }
         public static Color GreenYellow { get { return new Color(0xFFADFF2F); } }
         public static Color Indigo { get { return new Color(0xFF4B0082); } }
         public static Color LawnGreen { get { return new Color(0xFF7CFC00); } }
         public static Color LightBlue { get { return new Color(0xFFADD8E6); } }
-        public static Color LightGray { get { return new Color(0xFFD3D3D3); } }
         public static Color LightGreen { get { return new Color(0xFF90EE90); } }
         public static Color LightPink { get { return new Color(0xFFFFB6C1); } }
         public static Color LightYellow { get { return new Color(0xFFFFFFE0); } }
         public static Color Lime { get { return new Color(0xFF00FF00); } }
-        public static Color Orange { get { return new Color(0xFFFFA500); } }
         public static Color PaleGoldenrod { get { return new Color(0xFFEEE8AA); } }
         public static Color Peru { get { return new Color(0xFFCD853F); } }
         public static Color Red { get { return new Color(0xFFFF0000); } }
-        public static Color Silver { get { return new Color(0xFFC0C0C0); } }
         public static Color White { get { return new Color(0xFFFFFFFF); } }
         public static Color WhiteSmoke { get { return new Color(0xFFF5F5F5); } }
         public static Color Yellow { get { return new Color(0xFFFFFF00); } }

@@ -18,7 +18,6 @@ namespace Microsoft.Xna.Framework.Graphics
         /// </summary>
         internal Effect(GraphicsDevice graphicsDevice, string assetName)
         {
-            GraphicsDevice = graphicsDevice;
             Name = assetName;
         }
 
@@ -48,15 +47,7 @@ namespace Microsoft.Xna.Framework.Graphics
         {
         }
 
-        public void Begin(SaveStateMode saveStateMode)
-        {
-        }
-
         public void End()
-        {
-        }
-
-        public void CommitChanges()
         {
         }
 
@@ -66,7 +57,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public virtual Effect Clone(GraphicsDevice device)
         {
             Effect clone = (Effect)MemberwiseClone();
-            clone.GraphicsDevice = device;
             clone.parameters = parameters.Copy();
             clone.techniques = techniques.Copy();
             clone.currentTechnique = currentTechnique == null ? null : clone.techniques[currentTechnique.Name];
@@ -109,16 +99,9 @@ namespace Microsoft.Xna.Framework.Graphics
         public void SetValue(float value) { Value = value; }
         public void SetValue(float[] value) { Value = value; }
         public void SetValue(Matrix value) { Value = value; }
-        public void SetValue(Matrix[] value) { Value = value; }
-        public void SetValue(Quaternion value) { Value = value; }
-        public void SetValue(string value) { Value = value; }
         public void SetValue(Texture value) { Value = value; }
-        public void SetValue(Vector2 value) { Value = value; }
         public void SetValue(Vector2[] value) { Value = value; }
         public void SetValue(Vector3 value) { Value = value; }
-        public void SetValue(Vector3[] value) { Value = value; }
-        public void SetValue(Vector4 value) { Value = value; }
-        public void SetValue(Vector4[] value) { Value = value; }
         #endregion
 
         internal EffectParameter Copy()
@@ -144,11 +127,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public int Count
         {
             get { lock (parameters) return parameters.Count; }
-        }
-
-        public EffectParameter this[int index]
-        {
-            get { lock (parameters) return parameters[index]; }
         }
 
         public EffectParameter this[string name]
@@ -222,11 +200,6 @@ namespace Microsoft.Xna.Framework.Graphics
             techniques.Add(new EffectTechnique("Technique1"));
         }
 
-        public int Count
-        {
-            get { lock (techniques) return techniques.Count; }
-        }
-
         public EffectTechnique this[int index]
         {
             get { lock (techniques) return techniques[index]; }
@@ -273,12 +246,9 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public sealed class EffectPass
     {
-        internal EffectPass(string name)
+        internal EffectPass()
         {
-            Name = name;
         }
-
-        public string Name { get; private set; }
 
         public void Begin()
         {
@@ -291,7 +261,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public sealed class EffectPassCollection : IEnumerable<EffectPass>
     {
-        readonly List<EffectPass> passes = new List<EffectPass> { new EffectPass("P0") };
+        readonly List<EffectPass> passes = new List<EffectPass> { new EffectPass() };
 
         internal EffectPassCollection()
         {
@@ -333,14 +303,9 @@ namespace Microsoft.Xna.Framework.Graphics
         public Matrix Projection { get; set; } = Matrix.Identity;
         public Texture2D Texture { get; set; }
         public bool TextureEnabled { get; set; }
-        public bool VertexColorEnabled { get; set; }
         public bool LightingEnabled { get; set; }
         public bool PreferPerPixelLighting { get; set; }
         public Vector3 DiffuseColor { get; set; } = Vector3.One;
-        public Vector3 AmbientLightColor { get; set; }
-        public Vector3 EmissiveColor { get; set; }
-        public Vector3 SpecularColor { get; set; } = Vector3.One;
-        public float SpecularPower { get; set; } = 16.0f;
         public float Alpha { get; set; } = 1.0f;
 
         public void EnableDefaultLighting()

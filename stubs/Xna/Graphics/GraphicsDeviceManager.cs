@@ -18,7 +18,6 @@ namespace Microsoft.Xna.Framework
                 throw new ArgumentNullException("game");
             PreferredBackBufferWidth = DefaultBackBufferWidth;
             PreferredBackBufferHeight = DefaultBackBufferHeight;
-            PreferredBackBufferFormat = SurfaceFormat.Color;
             PreferredDepthStencilFormat = DepthFormat.Depth24;
             SynchronizeWithVerticalRetrace = true;
             game.Services.AddService(typeof(IGraphicsDeviceManager), this);
@@ -31,8 +30,6 @@ namespace Microsoft.Xna.Framework
         public int PreferredBackBufferWidth { get; set; }
 
         public int PreferredBackBufferHeight { get; set; }
-
-        public SurfaceFormat PreferredBackBufferFormat { get; set; }
 
         public DepthFormat PreferredDepthStencilFormat { get; set; }
 
@@ -49,7 +46,6 @@ namespace Microsoft.Xna.Framework
         public event EventHandler DeviceDisposing;
         public event EventHandler DeviceReset;
         public event EventHandler DeviceResetting;
-        public event EventHandler Disposed;
         #endregion
 
         #region Device
@@ -80,35 +76,9 @@ namespace Microsoft.Xna.Framework
             PresentationParameters presentationParameters = new PresentationParameters();
             presentationParameters.BackBufferWidth = PreferredBackBufferWidth;
             presentationParameters.BackBufferHeight = PreferredBackBufferHeight;
-            presentationParameters.BackBufferFormat = PreferredBackBufferFormat;
             presentationParameters.AutoDepthStencilFormat = PreferredDepthStencilFormat;
-            presentationParameters.IsFullScreen = IsFullScreen;
             presentationParameters.MultiSampleType = PreferMultiSampling ? MultiSampleType.FourSamples : MultiSampleType.None;
-            presentationParameters.PresentationInterval = SynchronizeWithVerticalRetrace ? PresentInterval.One : PresentInterval.Immediate;
             return presentationParameters;
-        }
-
-        /// <summary>
-        /// Creates the device if there is none, else resets it to the current preferences (PreparingDeviceSettings is raised again).
-        /// </summary>
-        public void ApplyChanges()
-        {
-            if (GraphicsDevice == null)
-            {
-                CreateDevice();
-                return;
-            }
-            if (DeviceResetting != null)
-                DeviceResetting(this, EventArgs.Empty);
-            GraphicsDevice.Reset(PrepareDeviceSettings().PresentationParameters);
-            if (DeviceReset != null)
-                DeviceReset(this, EventArgs.Empty);
-        }
-
-        public void ToggleFullScreen()
-        {
-            IsFullScreen = !IsFullScreen;
-            ApplyChanges();
         }
 
         public bool BeginDraw()
@@ -130,8 +100,6 @@ namespace Microsoft.Xna.Framework
                     DeviceDisposing(this, EventArgs.Empty);
                 GraphicsDevice.Dispose();
             }
-            if (Disposed != null)
-                Disposed(this, EventArgs.Empty);
         }
     }
 }

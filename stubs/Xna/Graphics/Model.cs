@@ -12,22 +12,17 @@ namespace Microsoft.Xna.Framework.Graphics
         /// </summary>
         internal Model(GraphicsDevice graphicsDevice, string assetName)
         {
-            ModelBone root = new ModelBone("Root", 0);
+            ModelBone root = new ModelBone(0);
             ModelMesh mesh = new ModelMesh(assetName, root, new IndexBuffer(graphicsDevice, 12, BufferUsage.None, IndexElementSize.SixteenBits),
                                            new VertexBuffer(graphicsDevice, 96, BufferUsage.None));
             mesh.AddPart(new ModelMeshPart(new BasicEffect(graphicsDevice, null)));
             Bones = new ModelBoneCollection(new List<ModelBone> { root });
             Meshes = new ModelMeshCollection(new List<ModelMesh> { mesh });
-            Root = root;
         }
 
         public ModelBoneCollection Bones { get; private set; }
 
         public ModelMeshCollection Meshes { get; private set; }
-
-        public ModelBone Root { get; private set; }
-
-        public object Tag { get; set; }
 
         public void CopyAbsoluteBoneTransformsTo(Matrix[] destinationBoneTransforms)
         {
@@ -37,24 +32,15 @@ namespace Microsoft.Xna.Framework.Graphics
                 destinationBoneTransforms[i] = bone.Parent == null ? bone.Transform : bone.Transform * destinationBoneTransforms[bone.Parent.Index];
             }
         }
-
-        public void CopyBoneTransformsTo(Matrix[] destinationBoneTransforms)
-        {
-            for (int i = 0; i < Bones.Count; i++)
-                destinationBoneTransforms[i] = Bones[i].Transform;
-        }
     }
 
     public sealed class ModelBone
     {
-        internal ModelBone(string name, int index)
+        internal ModelBone(int index)
         {
-            Name = name;
             Index = index;
             Transform = Matrix.Identity;
         }
-
-        public string Name { get; private set; }
 
         public int Index { get; private set; }
 
@@ -119,8 +105,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public VertexBuffer VertexBuffer { get; private set; }
 
-        public object Tag { get; set; }
-
         public void Draw()
         {
         }
@@ -159,8 +143,6 @@ namespace Microsoft.Xna.Framework.Graphics
                     Mesh.UpdateEffects();
             }
         }
-
-        public object Tag { get; set; }
     }
 
     public sealed class ModelMeshPartCollection : ReadOnlyCollection<ModelMeshPart>
@@ -184,50 +166,12 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         public VertexBuffer(GraphicsDevice graphicsDevice, int sizeInBytes, BufferUsage usage)
         {
-            GraphicsDevice = graphicsDevice;
             SizeInBytes = sizeInBytes;
-            BufferUsage = usage;
         }
 
         public int SizeInBytes { get; private set; }
 
-        public BufferUsage BufferUsage { get; private set; }
-
         public void SetData<T>(T[] data) where T : struct
-        {
-        }
-
-        public void SetData<T>(T[] data, int startIndex, int elementCount) where T : struct
-        {
-        }
-
-        public void SetData<T>(int offsetInBytes, T[] data, int startIndex, int elementCount, int vertexStride) where T : struct
-        {
-        }
-    }
-
-    public class DynamicVertexBuffer : VertexBuffer
-    {
-        public DynamicVertexBuffer(GraphicsDevice graphicsDevice, int sizeInBytes, BufferUsage usage)
-            : base(graphicsDevice, sizeInBytes, usage)
-        {
-        }
-
-        /// <summary>
-        /// Never raised here: the content is never lost.
-        /// </summary>
-        public event EventHandler ContentLost;
-
-        public bool IsContentLost
-        {
-            get { return false; }
-        }
-
-        public void SetData<T>(int offsetInBytes, T[] data, int startIndex, int elementCount, int vertexStride, SetDataOptions options) where T : struct
-        {
-        }
-
-        public void SetData<T>(T[] data, int startIndex, int elementCount, SetDataOptions options) where T : struct
         {
         }
     }
@@ -236,21 +180,10 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         public IndexBuffer(GraphicsDevice graphicsDevice, int sizeInBytes, BufferUsage usage, IndexElementSize elementSize)
         {
-            GraphicsDevice = graphicsDevice;
             SizeInBytes = sizeInBytes;
-            BufferUsage = usage;
-            IndexElementSize = elementSize;
         }
 
         public int SizeInBytes { get; private set; }
-
-        public BufferUsage BufferUsage { get; private set; }
-
-        public IndexElementSize IndexElementSize { get; private set; }
-
-        public void SetData<T>(T[] data) where T : struct
-        {
-        }
     }
     #endregion
 }

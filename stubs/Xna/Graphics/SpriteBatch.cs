@@ -58,7 +58,6 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         public SpriteBatch(GraphicsDevice graphicsDevice)
         {
-            GraphicsDevice = graphicsDevice;
         }
 
         #region Begin, End
@@ -71,10 +70,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode)
-        {
-        }
-
-        public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode, Matrix transformMatrix)
         {
         }
 
@@ -113,11 +108,6 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             RecordTexture(texture);
         }
-
-        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
-        {
-            RecordTexture(texture);
-        }
         #endregion
 
         #region DrawString
@@ -127,11 +117,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
-        {
-            RecordText(spriteFont, text, position);
-        }
-
-        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
         {
             RecordText(spriteFont, text, position);
         }
@@ -184,8 +169,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public int LineSpacing { get; set; }
 
-        public float Spacing { get; set; }
-
         /// <summary>
         /// Width of the longest line ('\n' separates lines, '\r' is skipped), height LineSpacing per line.
         /// </summary>
@@ -198,8 +181,7 @@ namespace Microsoft.Xna.Framework.Graphics
             string[] lines = text.Replace("\r", "").Split('\n');
             float width = 0;
             foreach (string line in lines)
-                if (line.Length > 0)
-                    width = Math.Max(width, line.Length * GlyphWidth + (line.Length - 1) * Spacing);
+                width = Math.Max(width, line.Length * GlyphWidth);
             return new Vector2(width, lines.Length * LineSpacing);
         }
     }

@@ -7,34 +7,14 @@ namespace Microsoft.Xna.Framework.Graphics
     public abstract class GraphicsResource : IDisposable
     {
         #region Properties
-        public GraphicsDevice GraphicsDevice { get; internal set; }
-
         /// <summary>
         /// Placeholders from ContentManager carry their asset name here.
         /// </summary>
         public string Name { get; set; }
-
-        public object Tag { get; set; }
-
-        public bool IsDisposed { get; private set; }
         #endregion
-
-        public event EventHandler Disposing;
 
         public void Dispose()
         {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
-
-        protected virtual void Dispose(bool disposing)
-        {
-            if (!IsDisposed)
-            {
-                if (Disposing != null)
-                    Disposing(this, EventArgs.Empty);
-                IsDisposed = true;
-            }
         }
     }
 
@@ -61,12 +41,8 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public Texture2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels, TextureUsage usage, SurfaceFormat format)
         {
-            GraphicsDevice = graphicsDevice;
             Width = width;
             Height = height;
-            LevelCount = numberLevels;
-            TextureUsage = usage;
-            Format = format;
         }
 
         /// <summary>
@@ -83,12 +59,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public int Width { get; private set; }
 
         public int Height { get; private set; }
-
-        public int LevelCount { get; private set; }
-
-        public TextureUsage TextureUsage { get; private set; }
-
-        public SurfaceFormat Format { get; private set; }
         #endregion
 
         #region Data
@@ -97,29 +67,19 @@ namespace Microsoft.Xna.Framework.Graphics
         /// </summary>
         public void SetData<T>(T[] data) where T : struct
         {
-            SetData(data, 0, data.Length, SetDataOptions.None);
-        }
-
-        public void SetData<T>(T[] data, int startIndex, int elementCount, SetDataOptions options) where T : struct
-        {
             lock (this)
             {
-                this.data = MemoryMarshal.AsBytes(new ReadOnlySpan<T>(data, startIndex, elementCount)).ToArray();
+                this.data = MemoryMarshal.AsBytes(new ReadOnlySpan<T>(data)).ToArray();
             }
         }
 
         public void GetData<T>(T[] data) where T : struct
         {
-            GetData(data, 0, data.Length);
-        }
-
-        public void GetData<T>(T[] data, int startIndex, int elementCount) where T : struct
-        {
             lock (this)
             {
                 if (this.data == null)
                     this.data = new byte[Width * Height * 4];
-                Span<byte> target = MemoryMarshal.AsBytes(new Span<T>(data, startIndex, elementCount));
+                Span<byte> target = MemoryMarshal.AsBytes(new Span<T>(data));
                 target.Clear();
                 int count = Math.Min(target.Length, this.data.Length);
                 this.data.AsSpan(0, count).CopyTo(target);
@@ -149,12 +109,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public int Width { get; protected set; }
 
         public int Height { get; protected set; }
-
-        public SurfaceFormat Format { get; protected set; }
-
-        public MultiSampleType MultiSampleType { get; protected set; }
-
-        public int MultiSampleQuality { get; protected set; }
     }
 
     public sealed class RenderTarget2D : RenderTarget
@@ -163,19 +117,10 @@ namespace Microsoft.Xna.Framework.Graphics
         Texture2D texture;
         #endregion
 
-        public RenderTarget2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels, SurfaceFormat format)
-            : this(graphicsDevice, width, height, numberLevels, format, MultiSampleType.None, 0)
-        {
-        }
-
         public RenderTarget2D(GraphicsDevice graphicsDevice, int width, int height, int numberLevels, SurfaceFormat format, MultiSampleType multiSampleType, int multiSampleQuality)
         {
-            GraphicsDevice = graphicsDevice;
             Width = width;
             Height = height;
-            Format = format;
-            MultiSampleType = multiSampleType;
-            MultiSampleQuality = multiSampleQuality;
             texture = new Texture2D(graphicsDevice, width, height, numberLevels, TextureUsage.None, format);
         }
 
@@ -191,29 +136,11 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public sealed class DepthStencilBuffer : GraphicsResource
     {
-        public DepthStencilBuffer(GraphicsDevice graphicsDevice, int width, int height, DepthFormat format)
-            : this(graphicsDevice, width, height, format, MultiSampleType.None, 0)
-        {
-        }
-
         public DepthStencilBuffer(GraphicsDevice graphicsDevice, int width, int height, DepthFormat format, MultiSampleType multiSampleType, int multiSampleQuality)
         {
-            GraphicsDevice = graphicsDevice;
-            Width = width;
-            Height = height;
             Format = format;
-            MultiSampleType = multiSampleType;
-            MultiSampleQuality = multiSampleQuality;
         }
 
-        public int Width { get; private set; }
-
-        public int Height { get; private set; }
-
         public DepthFormat Format { get; private set; }
-
-        public MultiSampleType MultiSampleType { get; private set; }
-
-        public int MultiSampleQuality { get; private set; }
     }
 }

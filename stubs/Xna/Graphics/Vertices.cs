@@ -9,60 +9,13 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod, VertexElementUsage elementUsage, byte usageIndex)
         {
-            Stream = stream;
-            Offset = offset;
-            VertexElementFormat = elementFormat;
-            VertexElementMethod = elementMethod;
-            VertexElementUsage = elementUsage;
-            UsageIndex = usageIndex;
         }
-
-        public short Stream { get; set; }
-        public short Offset { get; set; }
-        public VertexElementFormat VertexElementFormat { get; set; }
-        public VertexElementMethod VertexElementMethod { get; set; }
-        public VertexElementUsage VertexElementUsage { get; set; }
-        public byte UsageIndex { get; set; }
     }
 
     public sealed class VertexDeclaration : GraphicsResource
     {
-        readonly VertexElement[] elements;
-
         public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements)
         {
-            GraphicsDevice = graphicsDevice;
-            this.elements = (VertexElement[])elements.Clone();
-        }
-
-        public VertexElement[] GetVertexElements()
-        {
-            return (VertexElement[])elements.Clone();
-        }
-    }
-
-    [Serializable]
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct VertexPositionColor
-    {
-        public Vector3 Position;
-        public Color Color;
-
-        public VertexPositionColor(Vector3 position, Color color)
-        {
-            Position = position;
-            Color = color;
-        }
-
-        public static readonly VertexElement[] VertexElements = new VertexElement[]
-        {
-            new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
-            new VertexElement(0, 12, VertexElementFormat.Color, VertexElementMethod.Default, VertexElementUsage.Color, 0),
-        };
-
-        public static int SizeInBytes
-        {
-            get { return 16; }
         }
     }
 
@@ -84,11 +37,6 @@ namespace Microsoft.Xna.Framework.Graphics
             new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
             new VertexElement(0, 12, VertexElementFormat.Vector2, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 0),
         };
-
-        public static int SizeInBytes
-        {
-            get { return 20; }
-        }
     }
 
     [Serializable]

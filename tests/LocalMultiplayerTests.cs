@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using AvatarKarateGame;
+using AvatarKarateMenu;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Net;
+using UtilityLib;
+using Xunit;
+
+namespace AvatarKarate.Tests
+{
+    /// <summary>
+    /// Main menu → multiplayer → play local multiplayer with two pads, the game settings and power-ups.
+    /// </summary>
+    public class LocalMultiplayerTests
+    {
+        /// <summary>
+        /// A new game as in a new process: UtilityLib's lazily made components (XboxManger with the storage selector,
+        /// InputState…) and the open storage container are forgotten, and the rules and stage this class changes go back
+        /// to their first values.
+        /// </summary>
+        static GameHarness NewGame(bool purchased = false)
+        {
+            foreach (FieldInfo field in typeof(Utility).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+            {
+                if (!field.FieldType.IsValueType && field.FieldType.Assembly != typeof(object).Assembly)
+                {
+                    field.SetValue(null, null);
+                }
+            }
+            typeof(XboxManger).GetField("container", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            XboxManger.StorageDevice = null;
+            Settings.numberOfRounds = 3;
+            Settings.numberOfKnockouts = 0;
+            Settings.timeLimit = 3;
+            Settings.UsePowerUps = true;
+            Settings.Scene = SceneEnum.Urban_City;
+            return new GameHarness(purchased);
+        }
+
+        /// <summary>From the start to the local multiplayer menu with pads 1 and 2 signed in.</summary>
+        static void ToLocalMultiplayer(GameHarness harness)
+        {
+            harness.ToMainMenu();
+            harness.Type("wait 30", "Down", "A");
+            Assert.True(harness.RunUntil(() => harness.Shows("Play Local Multiplayer")));
+            harness.Type("A");
+            Assert.True(harness.RunUntil(() => harness.Shows("Player Amount: 1")));
+            // Pad 2 connects; selecting "Player Amount" opens the Guide sign-in, which signs it in.
+            harness.Type("2 stick L 0 0 1", "Down", "A");
+            Assert.True(harness.RunUntil(() => harness.Shows("Player Amount: 2")), "pad 2 signs in");
+        }
+
+        /// <summary>Start Game, then run until the countdown has ended.</summary>
+        static void StartMatch(GameHarness harness)
+        {
+            harness.Type("Up", "A");
+            Assert.True(harness.RunUntil(() => harness.Shows("Fight!")), "the match starts");
+            Assert.True(harness.RunUntil(() => !harness.Shows("Fight!")));
+        }
+
+        /// <summary>Tilts pad 1's left stick toward the target (the stick turns with the camera) until the walker is close.</summary>
+        static void WalkUpTo(GameHarness harness, Avatar walker, Avatar target)
+        {
+            AvatarKarateGame.Camera camera = (AvatarKarateGame.Camera)typeof(AvatarKarateGame.AvatarKarate)
+                .GetField("camera", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GlobalSettings.AvatarKarate);
+            for (int i = 0; i < 100 && Vector3.Distance(walker.AvatarMovement.Position, target.AvatarMovement.Position) > 60; i++)
+            {
+                Vector3 way = Vector3.Transform(Vector3.Normalize(target.AvatarMovement.Position - walker.AvatarMovement.Position),
+                    Matrix.CreateRotationY(-camera.Rotation));
+                harness.Type(FormattableString.Invariant($"stick L {way.X:F2} {-way.Z:F2} 4"));
+            }
+        }
+
+        /// <summary>The y of the first line drawing the text on the last printed screen.</summary>
+        static int Y(string text)
+        {
+            string line = ScreenLog.Current.First(l => l.StartsWith("text \"" + text + "\""));
+            return int.Parse(line.Substring(line.LastIndexOf(' ') + 1).TrimEnd(')'));
+        }
+
+        [Fact]
+        public void TwoPadsPlayALocalMatchUnderTheChosenRulesToARankingAndBackToTheMenu()
+        {
+            using (GameHarness harness = NewGame(true))
+            {
+                ToLocalMultiplayer(harness);
+                harness.Type("X");
+                Assert.True(harness.RunUntil(() => harness.Shows("Rounds: 3") && harness.Shows("Game Settings")));
+                // Rounds 3 → no limit, knockouts → 1, time 3 → 1 min, power-ups → off.
+                harness.Type("Left", "Left", "Left", "Left", "Down", "Right", "Down", "Left", "Left", "Down", "Left");
+                foreach (string entry in new[] { "Rounds: No limit", "Knockouts: 1", "Time Limit: 1 min", "Power-Ups: Off" })
+                {
+                    Assert.True(harness.Shows(entry), entry);
+                }
+                harness.Type("B");
+                Assert.True(harness.RunUntil(() => harness.Shows("LOCAL MULTIPLAYER") && !harness.Shows("Rounds")));
+
+                StartMatch(harness);
+                List<Avatar> avatars = GlobalSettings.AvatarKarate.avatarList;
+                Assert.Equal(new[] { 230f, -200f }, avatars.Select(a => a.AvatarMovement.Position.X));
+                Assert.True(harness.Shows("Player1") && harness.Shows("Player2") && harness.Shows("00:59"), "gamertags and the clock");
+                Assert.True(harness.RunUntil(() => harness.Shows("NO ROUND LIMIT")));
+                Assert.True(harness.RunUntil(() => harness.Shows("KNOCKOUT LIMIT IS 1")));
+
+                // Pad 1 walks up to pad 2 and punches until the knockout limit ends the match.
+                for (int i = 0; i < 40 && !harness.Shows("Knockout limit reached!"); i++)
+                {
+                    WalkUpTo(harness, avatars[0], avatars[1]);
+                    harness.Type("A", "wait 10");
+                }
+                Assert.True(harness.Shows("Knockout limit reached!"));
+                Assert.Empty(GlobalSettings.AvatarKarate.powerUpManager.allPowerUps);
+                Assert.True(Y("Player1") < Y("Player2"), "the winner is ranked first");
+                Assert.Equal(0, avatars[0].AvatarPlayer.FinalPlacing);
+
+                Assert.True(harness.RunUntil(() => harness.Shows("to Continue")));
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("LOCAL MULTIPLAYER") && harness.Shows("Player Amount: 2")), "back to the local multiplayer menu");
+                Assert.Equal(1, Settings.numberOfKnockouts);
+                Assert.False(Settings.UsePowerUps);
+            }
+        }
+
+        [Fact]
+        public void TheLobbyHostsGameSettingsAlsoPickTheStageAndTheRulesGoToTheOtherMachineAtTheStart()
+        {
+            using (GameHarness harness = NewGame(true))
+            {
+                // A gamer of another machine: signed in on pad 4 before the session, so that signing out leaves nothing.
+                SignedInGamer.HostSignIn(PlayerIndex.Four);
+                SignedInGamer other = SignedInGamer.SignedInGamers[PlayerIndex.Four];
+                SignedInGamer.HostSignOut(PlayerIndex.Four);
+                harness.ToMainMenu();
+                harness.Type("wait 30", "Down", "A", "wait 30", "Down", "A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Create a Session")));
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Player1(host)")), "the lobby");
+                harness.Type("X");
+                Assert.True(harness.RunUntil(() => harness.Shows("Game Settings") && harness.Shows("Stage: Urban City")));
+                harness.Type("Right", "Down", "Down", "Down", "Down", "Right", "B");
+                Assert.True(harness.RunUntil(() => harness.Shows("Lobby") && !harness.Shows("Rounds")));
+
+                // Another machine's gamer joins and gets ready; the host starts.
+                NetworkSession remote = NetworkSession.Join(NetworkSession.EndFind(
+                    NetworkSession.BeginFind(NetworkSessionType.SystemLink, new[] { other }, null, null, null))[0]);
+                remote.LocalGamers[0].IsReady = true;
+                harness.Type("wait 10", "A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Fight!")));
+                PacketReader reader = new PacketReader();
+                NetworkGamer sender;
+                remote.LocalGamers[0].ReceiveData(reader, out sender);
+                Assert.Equal((byte)NetworkSettings.PacketTypes.GamePlaySettings, reader.ReadByte());
+                Assert.Equal(new[] { (int)SceneEnum.City_Lights, 4, 0, 3 }, new int[] { reader.ReadByte(), reader.ReadByte(), reader.ReadByte(), reader.ReadByte() });
+                Assert.True(reader.ReadBoolean());
+                remote.Dispose();
+            }
+        }
+
+        [Fact]
+        public void APlayerWhoTouchesAPowerUpGetsItsEffectAndIcon()
+        {
+            using (GameHarness harness = NewGame(true))
+            {
+                ToLocalMultiplayer(harness);
+                StartMatch(harness);
+                List<PowerUp> powerUps = GlobalSettings.AvatarKarate.powerUpManager.allPowerUps;
+                Assert.True(harness.RunUntil(() => powerUps.Count > 0), "power-ups are on by default and spawn");
+                Assert.False(harness.Shows("Texture\\Gui\\PowerUps"));
+
+                // The power-up is put where player 2 stands, as if player 2 had walked into it.
+                Avatar player = GlobalSettings.AvatarKarate.avatarList[1];
+                PowerUp powerUp = powerUps[0];
+                powerUp.SetValues(player.AvatarMovement.Position, PowerUp.PowerUpTypeEnum.Damage);
+                Assert.True(harness.RunUntil(() => player.AvatarPlayer.HasStrengthPowerUp, 5));
+                Assert.Equal(3, player.AvatarPlayer.StrengthPowerUp);
+                Assert.DoesNotContain(powerUp, powerUps);
+                Assert.True(harness.RunUntil(() => harness.Shows("Texture\\Gui\\PowerUps"), 5), "the icon shows");
+                Assert.True(harness.Printed("sound powerup_power"));
+            }
+        }
+
+        [Fact]
+        public void RemovingAllPowerUpsReturnsEveryOneToThePool()
+        {
+            using (GameHarness harness = NewGame(true))
+            {
+                ToLocalMultiplayer(harness);
+                StartMatch(harness);
+                PowerUpManager manager = GlobalSettings.AvatarKarate.powerUpManager;
+                Assert.True(harness.RunUntil(() => manager.allPowerUps.Count >= 2));
+                List<PowerUp> removed = manager.allPowerUps.ToList();
+
+                manager.RemoveAllPowerUps();
+                Assert.Empty(manager.allPowerUps);
+                Assert.True(harness.RunUntil(() => manager.allPowerUps.Count >= 2, 6000));
+                Assert.All(manager.allPowerUps, p => Assert.Contains(p, removed));
+            }
+        }
+
+        [Fact]
+        public void StagesAreClampedAndALockedStageIsRefusedWithAnOfferToBuy()
+        {
+            using (GameHarness harness = NewGame())
+            {
+                ToLocalMultiplayer(harness);
+                harness.Type("Down", "Left");
+                Assert.True(harness.Shows("Stage: Urban City"));
+                harness.Type("Right", "Right", "Right", "Right");
+                Assert.True(harness.RunUntil(() => harness.Shows("Stage: Playground")), "the last stage");
+                Assert.Equal(SceneEnum.Playground, Settings.Scene);
+
+                harness.Type("Up", "Up", "A");
+                Assert.True(harness.RunUntil(() => harness.Shows("This stage is locked in the trial game.")));
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Printed("guide: marketplace")));
+                Assert.False(harness.Printed("sound ambience"), "no match was loaded");
+            }
+        }
+    }
+}

@@ -1,0 +1,202 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using AvatarKarateGame;
+using AvatarKarateMenu;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Net;
+using UtilityLib;
+using Xunit;
+
+namespace AvatarKarate.Tests
+{
+    /// <summary>
+    /// Network play (purchased): System Link sessions of the stand-in, in this process. Another machine is played by the
+    /// test through the stand-in's NetworkSession with a profile that is not signed in on this one.
+    /// </summary>
+    public class NetworkTests
+    {
+        /// <summary>A purchased game as in a new process: UtilityLib's lazily made components and storage are forgotten.</summary>
+        static GameHarness NewGame()
+        {
+            foreach (FieldInfo field in typeof(Utility).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+            {
+                if (!field.FieldType.IsValueType && field.FieldType.Assembly != typeof(object).Assembly)
+                {
+                    field.SetValue(null, null);
+                }
+            }
+            typeof(XboxManger).GetField("container", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            XboxManger.StorageDevice = null;
+            return new GameHarness(true);
+        }
+
+        /// <summary>The profile of another machine: signed in there, so not on this one.</summary>
+        static SignedInGamer OtherMachineGamer()
+        {
+            SignedInGamer.HostSignIn(PlayerIndex.Four);
+            SignedInGamer gamer = SignedInGamer.SignedInGamers[PlayerIndex.Four];
+            SignedInGamer.HostSignOut(PlayerIndex.Four);
+            return gamer;
+        }
+
+        /// <summary>Main menu → multiplayer → System Link → "Create a Session" (or "Find Sessions").</summary>
+        static void SystemLink(GameHarness harness, bool find)
+        {
+            harness.ToMainMenu();
+            harness.Type("Down", "A");
+            Assert.True(harness.RunUntil(() => harness.Shows("Play Local Multiplayer")));
+            harness.Type("Down", "A");
+            Assert.True(harness.RunUntil(() => harness.Shows("Create a Session") && harness.Shows("Find Sessions")));
+            harness.Type(find ? "Down" : "wait 1", "A");
+        }
+
+        /// <summary>The packet types (first bytes) that have reached the gamer.</summary>
+        static List<int> Received(LocalNetworkGamer gamer)
+        {
+            List<int> types = new List<int>();
+            PacketReader reader = new PacketReader();
+            NetworkGamer sender;
+            while (gamer.ReceiveData(reader, out sender) > 0)
+            {
+                types.Add(reader.ReadByte());
+            }
+            return types;
+        }
+
+        static List<Avatar> Avatars
+        {
+            get { return GlobalSettings.AvatarKarate.avatarList; }
+        }
+
+        [Fact]
+        public void TwoPadsCreateASessionGetReadyFightAndTheHostReturnsToTheLobby()
+        {
+            using (GameHarness harness = NewGame())
+            {
+                harness.Type("signin 2");
+                SystemLink(harness, false);
+                Assert.True(harness.RunUntil(() => harness.Shows("Player1(host)") && harness.Shows("Player2")), "the lobby");
+                harness.Type("A", "2 A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Fight!")), "everyone ready starts the match");
+                Assert.Equal(2, Avatars.Count);
+                Assert.Equal(2, Avatars.Count(a => !a.networkPlayer));
+                harness.Type("Start");
+                Assert.True(harness.RunUntil(() => harness.Shows("Return to Lobby")));
+                harness.Type("Down", "Down", "A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Lobby") && harness.Shows("Player2")), "back in the lobby");
+                Assert.Equal(NetworkSessionState.Lobby, GlobalSettings.AvatarKarate.networkSession.SessionState);
+            }
+        }
+
+        [Fact]
+        public void AnotherMachineGetsTheGameSettingsItsStateMovesItsAvatarAndLeavingRemovesIt()
+        {
+            using (GameHarness harness = NewGame())
+            {
+                SignedInGamer other = OtherMachineGamer();
+                SystemLink(harness, false);
+                Assert.True(harness.RunUntil(() => harness.Shows("Player1(host)")));
+                NetworkSession remote = NetworkSession.Join(NetworkSession.EndFind(
+                    NetworkSession.BeginFind(NetworkSessionType.SystemLink, new[] { other }, null, null, null))[0]);
+                LocalNetworkGamer gamer = remote.LocalGamers[0];
+                gamer.IsReady = true;
+                Assert.True(harness.RunUntil(() => harness.Shows("Player4 [0 ms]")));
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Fight!")));
+
+                // The host announced the game settings at the start, and then the states of every gamer.
+                List<int> packets = Received(gamer);
+                Assert.Equal((int)NetworkSettings.PacketTypes.GamePlaySettings, packets.First());
+                Assert.Contains((int)NetworkSettings.PacketTypes.PlayerDataServerPacket, packets);
+                Assert.Equal(2, Settings.AvatarAmount);
+
+                PacketWriter writer = new PacketWriter();
+                writer.Write((byte)NetworkSettings.PacketTypes.PlayerData);
+                writer.Write(new Vector3(40, 0, -30));
+                writer.Write(Quaternion.Identity);
+                writer.Write((byte)AnimationType.Idle);
+                gamer.SendData(writer, SendDataOptions.InOrder, remote.Host);
+                Avatar avatar = Avatars.Single(a => a.networkPlayer);
+                Assert.True(harness.RunUntil(() => avatar.AvatarMovement.TranslationNetwork == new Vector3(40, 0, -30), 60));
+
+                remote.Dispose();
+                Assert.True(harness.RunUntil(() => harness.Shows("Lobby")), "a gamer leaving ends the match");
+                Assert.DoesNotContain(avatar, Avatars);
+            }
+        }
+
+        [Fact]
+        public void FindsAndJoinsAnotherMachinesSessionAndSendsItsSetupWhenTheHostStarts()
+        {
+            using (GameHarness harness = NewGame())
+            {
+                NetworkSession host = NetworkSession.EndCreate(NetworkSession.BeginCreate(
+                    NetworkSessionType.SystemLink, new[] { OtherMachineGamer() }, 4, 0, null, null, null));
+                SystemLink(harness, true);
+                Assert.True(harness.RunUntil(() => harness.Shows("Player4 (3 open)")), "the session found");
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Player4(host) [0 ms]") && harness.Shows("Player1")), "the lobby");
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => host.AllGamers[1].IsReady));
+                host.StartGame();
+                Assert.True(harness.RunUntil(() => harness.Shows("Fight!")));
+                Assert.Contains((int)NetworkSettings.PacketTypes.SetupData, Received(host.LocalGamers[0]));
+                Assert.Equal(2, Avatars.Count);
+
+                host.Dispose();
+                Assert.True(harness.RunUntil(() => harness.Shows("single player")), "the host ending the session leaves it");
+                Assert.Null(GlobalSettings.AvatarKarate.networkSession);
+            }
+        }
+
+        [Fact]
+        public void SearchingShowsNoSessionsAndAJoinErrorShowsItsMessage()
+        {
+            using (GameHarness harness = NewGame())
+            {
+                SignedInGamer other = OtherMachineGamer();
+                SystemLink(harness, true);
+                Assert.True(harness.RunUntil(() => harness.Shows("No Sessions Found")));
+                harness.Type("B");
+                Assert.True(harness.RunUntil(() => harness.Shows("Create a Session")));
+                NetworkSession host = NetworkSession.EndCreate(NetworkSession.BeginCreate(
+                    NetworkSessionType.SystemLink, new[] { other }, 4, 0, null, null, null));
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Player4 (3 open)")));
+                host.StartGame();
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("This session is not in a joinable state.")));
+            }
+        }
+
+        [Fact]
+        public void TheLobbySignsInAPadOpensSettingsForcesTheStartAndTheHostEndsTheSession()
+        {
+            using (GameHarness harness = NewGame())
+            {
+                SystemLink(harness, false);
+                Assert.True(harness.RunUntil(() => harness.Shows("Player1(host)")));
+                harness.Type("2 Y");
+                Assert.True(harness.RunUntil(() => harness.Shows("Player2")), "Y signs in pad 2, who joins");
+                harness.Type("X");
+                Assert.True(harness.RunUntil(() => harness.Shows("Rounds: ")), "X opens the game settings");
+                harness.Type("B");
+                Assert.True(harness.RunUntil(() => harness.Shows("Players: ")));
+                harness.Type("A", "A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Only one gamer is currently ready.")));
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Fight!")), "the forced start");
+                Assert.Equal(2, Avatars.Count);
+                harness.Type("Start");
+                Assert.True(harness.RunUntil(() => harness.Shows("End Session")));
+                harness.Type("Down", "Down", "Down", "A");
+                Assert.True(harness.RunUntil(() => harness.Shows("The current session has ended. Are you sure?")));
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("single player")));
+                Assert.Null(GlobalSettings.AvatarKarate.networkSession);
+            }
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using AvatarKarateMenu;
+using UtilityLib;
+using Xunit;
+
+namespace AvatarKarate.Tests
+{
+    /// <summary>
+    /// UtilityLib as the program uses it: the debug console, the frame-rate overlay and the storage of the settings.
+    /// </summary>
+    public class UtilityTests
+    {
+        /// <summary>The console's chatpad map is German: the underscore is Shift and the OemQuestion key.</summary>
+        internal static readonly string[] ShowFps = { "text show", "key LeftShift+OemQuestion", "text fps", "key Enter" };
+
+        /// <summary>
+        /// Utility keeps the components it creates in static fields, so a game made after another would get the first
+        /// game's. Clears them, as a freshly started program has them.
+        /// </summary>
+        internal static void ResetUtility()
+        {
+            foreach (FieldInfo field in typeof(Utility).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                if (field.FieldType.Assembly != typeof(string).Assembly)
+                {
+                    field.SetValue(null, null);
+                }
+            }
+        }
+
+        internal static GameHarness Start(bool purchased = false)
+        {
+            ResetUtility();
+            return new GameHarness(purchased);
+        }
+
+        [Fact]
+        public void TheConsoleRunsATypedCommandAndAnswersAnUnknownOne()
+        {
+            using (GameHarness harness = Start())
+            {
+                harness.Type("key OemTilde", "text help", "key Enter");
+                Assert.True(harness.Shows("\"# \""), "the tilde key opens the console");
+                foreach (string command in new[] { "help", "history", "clear", "quit", "show_fps", "show_gc", "show_mem", "show_safearea" })
+                {
+                    Assert.True(harness.Shows("text \"" + command + "\""), command);
+                }
+                harness.Type("text nonsense", "key Enter");
+                Assert.True(harness.Shows("unknown command: 'nonsense'"));
+            }
+        }
+
+        [Fact]
+        public void AConsoleCommandTogglesTheFrameRateOverlay()
+        {
+            using (GameHarness harness = Start())
+            {
+                harness.Type("key OemTilde");
+                harness.Type(ShowFps);
+                Assert.True(harness.Shows("\"FPS: 60\" at (70, 20)"));
+                harness.Type(ShowFps);
+                Assert.False(harness.Shows("at (70, 20)"));
+            }
+        }
+
+        [Fact]
+        public void XboxMangerSavesTheSettingsToAContainerAndLoadsThemBack()
+        {
+            using (GameHarness harness = Start(purchased: true))
+            {
+                harness.ToMainMenu();
+                string file = null;
+                Assert.True(harness.RunUntil(() => Directory.Exists(harness.StorageRoot) && (file = Directory
+                    .EnumerateFiles(harness.StorageRoot, "PlayerSettings.xml", SearchOption.AllDirectories).FirstOrDefault()) != null),
+                    "a new profile's settings are written under the storage root");
+                Assert.Equal(3, GlobalSettings.PlayerSettings.SFXVolume);
+                File.WriteAllText(file, File.ReadAllText(file).Replace("<SFXVolume>3<", "<SFXVolume>5<"));
+
+                harness.Type("signout 1");
+                harness.ToMainMenu();
+                Assert.Equal(5, GlobalSettings.PlayerSettings.SFXVolume);
+            }
+        }
+    }
+}
