@@ -18,7 +18,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void TheConsoleOpensOverTheMenusAndQuitEndsTheGame()
         {
-            using (GameHarness harness = UtilityTests.Start())
+            using (GameHarness harness = new GameHarness())
             {
                 harness.ToMainMenu();
                 harness.Type("key OemTilde");
@@ -33,7 +33,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void AnEmptyLineRunsNothingHistoryNumbersTheLinesAndClearEmptiesTheConsole()
         {
-            using (GameHarness harness = UtilityTests.Start())
+            using (GameHarness harness = new GameHarness())
             {
                 // The chatpad map swaps Z and Y, so the y of history is the Z key.
                 harness.Type("key OemTilde", "text clear", "key Enter", "key Enter", "text histor", "key Z", "key Enter");
@@ -50,7 +50,7 @@ namespace AvatarKarate.Tests
             AvatarKarateLoad.Settings.showSafeArea = true;
             try
             {
-                using (GameHarness harness = UtilityTests.Start())
+                using (GameHarness harness = new GameHarness())
                 {
                     harness.Game.Tick();
                     Assert.Equal(8, ScreenLog.Current.Count(line => line == "texture Texture2D"));
@@ -69,11 +69,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void AnExceptionEscapingTheGameShowsTheCrashScreenAndBackExits()
         {
-            HostOutput.ResetHost();
-            TypedInput.ResetHost();
-            Guide.ResetHost();
-            ScreenLog.ResetHost();
-            UtilityTests.ResetUtility();
+            GameHarness.ResetHost();
             Exception escaped = null;
             Thread program = new Thread(delegate()
             {

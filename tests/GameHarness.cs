@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -25,6 +28,36 @@ namespace AvatarKarate.Tests
 
         public GameHarness(bool purchased = false)
         {
+            ResetHost();
+            Environment.SetEnvironmentVariable("AVATARKARATE_STORAGE_ROOT", StorageRoot);
+            if (purchased)
+            {
+                Guide.SetPurchased();
+            }
+            Game = new global::AvatarKarateLoad.AvatarKarateLoad();
+            if (pristine == null)
+            {
+                pristine = StaticFields().Select(field => (field, Copy(field.GetValue(null)))).ToList();
+            }
+            foreach ((FieldInfo field, object value) in pristine)
+            {
+                if (field.IsInitOnly && value is Array array)
+                {
+                    Array.Copy(array, (Array)field.GetValue(null), array.Length);
+                }
+                else if (!field.IsInitOnly)
+                {
+                    field.SetValue(null, Copy(value));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The stand-in as a new process has it. UtilityLib keeps the game and its components in static fields, and so do
+        /// the settings of every part: each game starts from them as a new process would.
+        /// </summary>
+        public static void ResetHost()
+        {
             HostOutput.ResetHost();
             TypedInput.ResetHost();
             Guide.ResetHost();
@@ -32,12 +65,40 @@ namespace AvatarKarate.Tests
             ScreenLog.ResetHost();
             MediaPlayer.ResetHost();
             StorageDevice.ResetHost();
-            Environment.SetEnvironmentVariable("AVATARKARATE_STORAGE_ROOT", StorageRoot);
-            if (purchased)
+            foreach (FieldInfo field in typeof(UtilityLib.Utility).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
             {
-                Guide.SetPurchased();
+                if (!field.FieldType.IsValueType && field.FieldType.Assembly != typeof(object).Assembly)
+                {
+                    field.SetValue(null, null);
+                }
             }
-            Game = new global::AvatarKarateLoad.AvatarKarateLoad();
+        }
+
+        static List<(FieldInfo, object)> pristine;
+
+        static IEnumerable<FieldInfo> StaticFields()
+        {
+            foreach (Type owner in new[] { typeof(UtilityLib.XboxManger), typeof(AvatarKarateGame.Settings), typeof(AvatarKarateMenu.GlobalSettings) })
+            {
+                foreach (Type type in owner.Assembly.GetTypes())
+                {
+                    if (type != typeof(UtilityLib.Utility) && !type.IsGenericTypeDefinition && !type.IsDefined(typeof(CompilerGeneratedAttribute)))
+                    {
+                        foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                        {
+                            if (!field.IsLiteral && !field.IsDefined(typeof(CompilerGeneratedAttribute)))
+                            {
+                                yield return field;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        static object Copy(object value)
+        {
+            return value is Array array ? array.Clone() : value;
         }
 
         /// <summary>Feeds the lines and runs frames until they are all played.</summary>

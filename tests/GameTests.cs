@@ -1,44 +1,115 @@
-using System;
-using System.Linq;
+using System.Collections.Generic;
 using AvatarKarateGame;
 using AvatarKarateMenu;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace AvatarKarate.Tests
 {
+    /// <summary>The fighting as AvatarKarate joins it, in a match against the computer started from the single-player menu.</summary>
     public class GameTests
     {
-        readonly ITestOutputHelper output;
-        public GameTests(ITestOutputHelper output) { this.output = output; }
-
-        static BoundingSphere[][] Spheres()
+        static List<Avatar> Fighters(GameHarness harness)
         {
-            return (BoundingSphere[][])typeof(Avatar).Assembly.GetType("AvatarKarateGame.BoundingSphereAvatar")
-                .GetField("boundingSpherePlayer").GetValue(null);
+            SinglePlayerTests.StartMatch(harness);
+            return GlobalSettings.AvatarKarate.avatarList;
+        }
+
+        /// <summary>
+        /// Puts the computer's avatar in front of the player's (it idles for its first frames), presses the button and
+        /// runs until the computer takes hit points; each frame first moves the computer's drawn figure by lift.
+        /// </summary>
+        static void Strike(GameHarness harness, List<Avatar> fighters, string button, float lift = 0f)
+        {
+            Matrix player = fighters[0].AvatarMovement.WorldNormalized;
+            fighters[1].AvatarMovement.WorldNormalized.Translation = player.Translation + player.Forward * 75f;
+            TypedInput.Feed(button);
+            for (int i = 0; i < 30 && fighters[1].AvatarPlayer.HitPointsTotal == 0; i++)
+            {
+                fighters[1].AvatarRenderer.World *= Matrix.CreateTranslation(0f, lift, 0f);
+                harness.Game.Tick();
+            }
+            Assert.True(fighters[1].AvatarPlayer.HitPointsTotal > 0, "the strike hits");
         }
 
         [Fact]
-        public void Explore()
+        public void TheComputerWalksTowardsThePlayer()
         {
             using (GameHarness harness = new GameHarness())
             {
-                AiManager.CurrentAiIndex = 0;
-                harness.ToMainMenu();
-                harness.Type("wait 60", "A", "Down", "Down", "A");
-                bool ok = harness.RunUntil(() => harness.Shows("Fight!"), 3000);
-                lock (HostOutput.Lines) System.IO.File.WriteAllLines("/tmp/fight-dump-explore.txt", HostOutput.Lines);
-                Assert.True(ok);
-                var list = GlobalSettings.AvatarKarate.avatarList;
-                harness.Type("wait 120", "Start");
-                Assert.True(harness.RunUntil(() => harness.Shows("Paused")));
-                for (int f = 0; f < 200; f++)
+                List<Avatar> fighters = Fighters(harness);
+                Vector3 player = fighters[0].AvatarMovement.WorldNormalized.Translation;
+                Vector3 computer = fighters[1].AvatarMovement.WorldNormalized.Translation;
+                harness.Type("wait 100");
+                Vector3 walked = fighters[1].AvatarMovement.WorldNormalized.Translation - computer;
+                Assert.True(Vector3.Dot(walked, Vector3.Normalize(player - computer)) > 150f, "the computer walked 150 towards the player");
+            }
+        }
+
+        [Fact]
+        public void AKickAtCloseRangeHitsTheComputerUntilItFaintsAndRecovers()
+        {
+            using (GameHarness harness = new GameHarness())
+            {
+                List<Avatar> fighters = Fighters(harness);
+                AvatarPlayer computer = fighters[1].AvatarPlayer;
+                Strike(harness, fighters, "B");
+                // The fist reaches the stomach: body hit points from the player, in steps of the player's strength.
+                Assert.True(computer.IsHitted && computer.IsHittedBody);
+                Assert.Equal(computer.HitPointsTotal, computer.HitPoints[0][2]);
+                Assert.Equal(0, computer.HitPointsTotal % fighters[0].AvatarPlayer.Strength);
+                Assert.Equal(0, fighters[0].AvatarPlayer.HitPointsTotal);
+                for (int i = 0; i < 20 && !computer.IsFainting; i++)
                 {
-                    if (f % 10 == 0) output.WriteLine(f + " frame " + HostOutput.Frame + " active " + GlobalSettings.AvatarKarate.IsActive + " paused " + GlobalSettings.AvatarKarate.IsGamePaused + " playing " + GlobalSettings.AvatarKarate.IsGamePlaying + " p1 " + list[1].AvatarMovement.WorldNormalized.Translation + " shows " + harness.Shows("Paused") + " idle " + TypedInput.IsIdle);
-                    harness.Game.Tick();
+                    harness.Type("B");
                 }
+                Assert.True(computer.IsFainting);
+                Assert.Equal(1, computer.Downs[0]);
+                Assert.Equal(1, fighters[0].AvatarPlayer.KnockoutPoints);
+                Assert.True(harness.RunUntil(() => !computer.IsFainting, 400));
+                Assert.Equal(0, computer.HitPointsTotal);
+            }
+        }
+
+        [Fact]
+        public void ABlowAtTheHeadBoneIsAHeadHit()
+        {
+            using (GameHarness harness = new GameHarness())
+            {
+                List<Avatar> fighters = Fighters(harness);
+                // Lowered by 35, the computer's head is at the height of the player's fists.
+                Strike(harness, fighters, "A", -35f);
+                AvatarPlayer computer = fighters[1].AvatarPlayer;
+                Assert.True(computer.IsHittedHead);
+                Assert.False(computer.IsHittedBody || computer.IsHittedLegs);
+                Assert.Equal(computer.HitPointsTotal, computer.HitPoints[0][1]);
+            }
+        }
+
+        [Fact]
+        public void APowerUpWalkedIntoChangesThePlayersValues()
+        {
+            using (GameHarness harness = new GameHarness())
+            {
+                List<Avatar> fighters = Fighters(harness);
+                AvatarPlayer player = fighters[0].AvatarPlayer;
+                List<PowerUp> powerUps = GlobalSettings.AvatarKarate.powerUpManager.allPowerUps;
+                Settings.UsePowerUps = true;
+                // Health takes 100 from each hit-point entry, down to 0.
+                player.HitPoints[1][2] = 150;
+                player.HitPoints[1][3] = 40;
+                powerUps.Add(new PowerUp(fighters[0].AvatarMovement.WorldNormalized.Translation, PowerUp.PowerUpTypeEnum.Health));
+                harness.Game.Tick();
+                Assert.Equal(new short[] { 50, 0, 50, 0 }, player.HitPoints[1]);
+                // Damage adds 3 to the player's strength, so the next strike takes strength + 3 a frame.
+                powerUps.Add(new PowerUp(fighters[0].AvatarMovement.WorldNormalized.Translation, PowerUp.PowerUpTypeEnum.Damage));
+                harness.Game.Tick();
+                Assert.True(player.HasStrengthPowerUp);
+                Assert.Equal(3, player.StrengthPowerUp);
+                Assert.True(harness.Printed("sound powerup_power"));
+                Strike(harness, fighters, "A");
+                Assert.Equal(player.Strength + 3, fighters[1].AvatarPlayer.HitPointsTotal);
             }
         }
     }

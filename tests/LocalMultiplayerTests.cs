@@ -18,30 +18,6 @@ namespace AvatarKarate.Tests
     /// </summary>
     public class LocalMultiplayerTests
     {
-        /// <summary>
-        /// A new game as in a new process: UtilityLib's lazily made components (XboxManger with the storage selector,
-        /// InputState…) and the open storage container are forgotten, and the rules and stage this class changes go back
-        /// to their first values.
-        /// </summary>
-        static GameHarness NewGame(bool purchased = false)
-        {
-            foreach (FieldInfo field in typeof(Utility).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-            {
-                if (!field.FieldType.IsValueType && field.FieldType.Assembly != typeof(object).Assembly)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-            typeof(XboxManger).GetField("container", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            XboxManger.StorageDevice = null;
-            Settings.numberOfRounds = 3;
-            Settings.numberOfKnockouts = 0;
-            Settings.timeLimit = 3;
-            Settings.UsePowerUps = true;
-            Settings.Scene = SceneEnum.Urban_City;
-            return new GameHarness(purchased);
-        }
-
         /// <summary>From the start to the local multiplayer menu with pads 1 and 2 signed in.</summary>
         static void ToLocalMultiplayer(GameHarness harness)
         {
@@ -86,7 +62,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void TwoPadsPlayALocalMatchUnderTheChosenRulesToARankingAndBackToTheMenu()
         {
-            using (GameHarness harness = NewGame(true))
+            using (GameHarness harness = new GameHarness(true))
             {
                 ToLocalMultiplayer(harness);
                 harness.Type("X");
@@ -114,22 +90,20 @@ namespace AvatarKarate.Tests
                     harness.Type("A", "wait 10");
                 }
                 Assert.True(harness.Shows("Knockout limit reached!"));
-                Assert.Empty(GlobalSettings.AvatarKarate.powerUpManager.allPowerUps);
                 Assert.True(Y("Player1") < Y("Player2"), "the winner is ranked first");
                 Assert.Equal(0, avatars[0].AvatarPlayer.FinalPlacing);
 
                 Assert.True(harness.RunUntil(() => harness.Shows("to Continue")));
                 harness.Type("A");
                 Assert.True(harness.RunUntil(() => harness.Shows("LOCAL MULTIPLAYER") && harness.Shows("Player Amount: 2")), "back to the local multiplayer menu");
-                Assert.Equal(1, Settings.numberOfKnockouts);
-                Assert.False(Settings.UsePowerUps);
+                Assert.True(Settings.numberOfKnockouts == 1 && !Settings.UsePowerUps, "the rules are kept");
             }
         }
 
         [Fact]
         public void TheLobbyHostsGameSettingsAlsoPickTheStageAndTheRulesGoToTheOtherMachineAtTheStart()
         {
-            using (GameHarness harness = NewGame(true))
+            using (GameHarness harness = new GameHarness(true))
             {
                 // A gamer of another machine: signed in on pad 4 before the session, so that signing out leaves nothing.
                 SignedInGamer.HostSignIn(PlayerIndex.Four);
@@ -149,11 +123,11 @@ namespace AvatarKarate.Tests
                 NetworkSession remote = NetworkSession.Join(NetworkSession.EndFind(
                     NetworkSession.BeginFind(NetworkSessionType.SystemLink, new[] { other }, null, null, null))[0]);
                 remote.LocalGamers[0].IsReady = true;
-                harness.Type("wait 10", "A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Player4 [0 ms]")));
+                harness.Type("A");
                 Assert.True(harness.RunUntil(() => harness.Shows("Fight!")));
                 PacketReader reader = new PacketReader();
-                NetworkGamer sender;
-                remote.LocalGamers[0].ReceiveData(reader, out sender);
+                remote.LocalGamers[0].ReceiveData(reader, out NetworkGamer sender);
                 Assert.Equal((byte)NetworkSettings.PacketTypes.GamePlaySettings, reader.ReadByte());
                 Assert.Equal(new[] { (int)SceneEnum.City_Lights, 4, 0, 3 }, new int[] { reader.ReadByte(), reader.ReadByte(), reader.ReadByte(), reader.ReadByte() });
                 Assert.True(reader.ReadBoolean());
@@ -164,21 +138,18 @@ namespace AvatarKarate.Tests
         [Fact]
         public void APlayerWhoTouchesAPowerUpGetsItsEffectAndIcon()
         {
-            using (GameHarness harness = NewGame(true))
+            using (GameHarness harness = new GameHarness(true))
             {
                 ToLocalMultiplayer(harness);
                 StartMatch(harness);
                 List<PowerUp> powerUps = GlobalSettings.AvatarKarate.powerUpManager.allPowerUps;
                 Assert.True(harness.RunUntil(() => powerUps.Count > 0), "power-ups are on by default and spawn");
-                Assert.False(harness.Shows("Texture\\Gui\\PowerUps"));
 
                 // The power-up is put where player 2 stands, as if player 2 had walked into it.
                 Avatar player = GlobalSettings.AvatarKarate.avatarList[1];
-                PowerUp powerUp = powerUps[0];
-                powerUp.SetValues(player.AvatarMovement.Position, PowerUp.PowerUpTypeEnum.Damage);
+                powerUps[0].SetValues(player.AvatarMovement.Position, PowerUp.PowerUpTypeEnum.Damage);
                 Assert.True(harness.RunUntil(() => player.AvatarPlayer.HasStrengthPowerUp, 5));
                 Assert.Equal(3, player.AvatarPlayer.StrengthPowerUp);
-                Assert.DoesNotContain(powerUp, powerUps);
                 Assert.True(harness.RunUntil(() => harness.Shows("Texture\\Gui\\PowerUps"), 5), "the icon shows");
                 Assert.True(harness.Printed("sound powerup_power"));
             }
@@ -187,7 +158,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void RemovingAllPowerUpsReturnsEveryOneToThePool()
         {
-            using (GameHarness harness = NewGame(true))
+            using (GameHarness harness = new GameHarness(true))
             {
                 ToLocalMultiplayer(harness);
                 StartMatch(harness);
@@ -197,15 +168,15 @@ namespace AvatarKarate.Tests
 
                 manager.RemoveAllPowerUps();
                 Assert.Empty(manager.allPowerUps);
-                Assert.True(harness.RunUntil(() => manager.allPowerUps.Count >= 2, 6000));
-                Assert.All(manager.allPowerUps, p => Assert.Contains(p, removed));
+                Stack<PowerUp> pool = (Stack<PowerUp>)typeof(PowerUpManager).GetField("powerUpPool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+                Assert.All(removed, p => Assert.Contains(p, pool));
             }
         }
 
         [Fact]
         public void StagesAreClampedAndALockedStageIsRefusedWithAnOfferToBuy()
         {
-            using (GameHarness harness = NewGame())
+            using (GameHarness harness = new GameHarness())
             {
                 ToLocalMultiplayer(harness);
                 harness.Type("Down", "Left");

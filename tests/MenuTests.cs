@@ -51,7 +51,7 @@ namespace AvatarKarate.Tests
                 harness.Type("B");
                 Assert.True(harness.RunUntil(() => !Screens(harness).Contains("MessageBoxScreen")), "cancel closes the box");
                 Assert.False(harness.Printed("guide: marketplace"));
-                Assert.True(harness.Shows(Resources.MenuEntry_highscores_purchase_comment), "the menu below kept its entry");
+                Assert.True(harness.Shows(Resources.MenuEntry_highscores_purchase_comment), "Up went to the box, not the menu below");
 
                 harness.Type("A");
                 Assert.True(harness.RunUntil(() => harness.Shows(Resources.ConfirmMarketplaceHighscore)));

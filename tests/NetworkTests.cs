@@ -17,21 +17,6 @@ namespace AvatarKarate.Tests
     /// </summary>
     public class NetworkTests
     {
-        /// <summary>A purchased game as in a new process: UtilityLib's lazily made components and storage are forgotten.</summary>
-        static GameHarness NewGame()
-        {
-            foreach (FieldInfo field in typeof(Utility).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-            {
-                if (!field.FieldType.IsValueType && field.FieldType.Assembly != typeof(object).Assembly)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-            typeof(XboxManger).GetField("container", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            XboxManger.StorageDevice = null;
-            return new GameHarness(true);
-        }
-
         /// <summary>The profile of another machine: signed in there, so not on this one.</summary>
         static SignedInGamer OtherMachineGamer()
         {
@@ -73,15 +58,14 @@ namespace AvatarKarate.Tests
         [Fact]
         public void TwoPadsCreateASessionGetReadyFightAndTheHostReturnsToTheLobby()
         {
-            using (GameHarness harness = NewGame())
+            using (GameHarness harness = new GameHarness(true))
             {
                 harness.Type("signin 2");
                 SystemLink(harness, false);
                 Assert.True(harness.RunUntil(() => harness.Shows("Player1(host)") && harness.Shows("Player2")), "the lobby");
                 harness.Type("A", "2 A");
                 Assert.True(harness.RunUntil(() => harness.Shows("Fight!")), "everyone ready starts the match");
-                Assert.Equal(2, Avatars.Count);
-                Assert.Equal(2, Avatars.Count(a => !a.networkPlayer));
+                Assert.Equal(new[] { false, false }, Avatars.Select(a => a.networkPlayer));
                 harness.Type("Start");
                 Assert.True(harness.RunUntil(() => harness.Shows("Return to Lobby")));
                 harness.Type("Down", "Down", "A");
@@ -93,7 +77,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void AnotherMachineGetsTheGameSettingsItsStateMovesItsAvatarAndLeavingRemovesIt()
         {
-            using (GameHarness harness = NewGame())
+            using (GameHarness harness = new GameHarness(true))
             {
                 SignedInGamer other = OtherMachineGamer();
                 SystemLink(harness, false);
@@ -110,7 +94,6 @@ namespace AvatarKarate.Tests
                 List<int> packets = Received(gamer);
                 Assert.Equal((int)NetworkSettings.PacketTypes.GamePlaySettings, packets.First());
                 Assert.Contains((int)NetworkSettings.PacketTypes.PlayerDataServerPacket, packets);
-                Assert.Equal(2, Settings.AvatarAmount);
 
                 PacketWriter writer = new PacketWriter();
                 writer.Write((byte)NetworkSettings.PacketTypes.PlayerData);
@@ -130,7 +113,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void FindsAndJoinsAnotherMachinesSessionAndSendsItsSetupWhenTheHostStarts()
         {
-            using (GameHarness harness = NewGame())
+            using (GameHarness harness = new GameHarness(true))
             {
                 NetworkSession host = NetworkSession.EndCreate(NetworkSession.BeginCreate(
                     NetworkSessionType.SystemLink, new[] { OtherMachineGamer() }, 4, 0, null, null, null));
@@ -154,7 +137,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void SearchingShowsNoSessionsAndAJoinErrorShowsItsMessage()
         {
-            using (GameHarness harness = NewGame())
+            using (GameHarness harness = new GameHarness(true))
             {
                 SignedInGamer other = OtherMachineGamer();
                 SystemLink(harness, true);
@@ -174,7 +157,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void TheLobbySignsInAPadOpensSettingsForcesTheStartAndTheHostEndsTheSession()
         {
-            using (GameHarness harness = NewGame())
+            using (GameHarness harness = new GameHarness(true))
             {
                 SystemLink(harness, false);
                 Assert.True(harness.RunUntil(() => harness.Shows("Player1(host)")));

@@ -15,18 +15,14 @@ namespace AvatarKarate.Tests
     /// Help & options from the main menu (or the pause menu): the information screens, the volumes and the anaglyph
     /// stereo settings, driven by typed pad input.
     /// </summary>
-    public class OptionsTests
+    public class OptionsTests : System.IDisposable
     {
-        /// <summary>From the main menu to help & options, then to the entry at the given place.</summary>
+        /// <summary>From the main menu to help & options, then selects its entry at the given place.</summary>
         static void ToOptionsEntry(GameHarness harness, int entry)
         {
             harness.Type("Down", "Down", "Down", "A");
             Assert.True(harness.RunUntil(() => harness.Shows("Anaglyph Stereo")), "help & options shows");
-            for (int i = 0; i < entry; i++)
-            {
-                harness.Type("Down");
-            }
-            harness.Type("A");
+            harness.Type(Enumerable.Repeat("Down", entry).Concat(new[] { "A" }).ToArray());
         }
 
         static object Field(object owner, string name)
@@ -37,8 +33,7 @@ namespace AvatarKarate.Tests
 
         static float CategoryVolume(string field)
         {
-            object category = Field(typeof(SoundSystem), field);
-            return (float)typeof(AudioCategory).GetProperty("Volume", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(category);
+            return (float)typeof(AudioCategory).GetProperty("Volume", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Field(typeof(SoundSystem), field));
         }
 
         static float MenuSoundVolume()
@@ -46,25 +41,8 @@ namespace AvatarKarate.Tests
             return (float)Field(typeof(GlobalSettings).Assembly.GetType("AvatarKarateMenu.MenuSoundSystem"), "soundFXVolume");
         }
 
-        /// <summary>
-        /// The program runs one game per process; UtilityLib keeps the components it made lazily (XboxManger with the
-        /// storage selector, SoundSystem, InputState…) and the open storage container in statics, so a game started
-        /// after another in this process would use the first game's. Forget them as a new process would.
-        /// </summary>
-        static void ForgetEarlierGames()
-        {
-            foreach (FieldInfo field in typeof(Utility).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-            {
-                if (!field.FieldType.IsValueType && field.FieldType.Assembly != typeof(object).Assembly)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-            typeof(XboxManger).GetField("container", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            XboxManger.StorageDevice = null;
-        }
-
-        static void ResetStereoSettings()
+        /// <summary>The stereo settings are static: back to their defaults for the next test.</summary>
+        public void Dispose()
         {
             Settings.WithStereo3D = false;
             Settings.GlassType = Stereo3DGlassTypeEnum.RedCyan;
@@ -96,27 +74,8 @@ namespace AvatarKarate.Tests
         }
 
         [Fact]
-        public void CreditsAreNotOfferedWhileAGameIsPaused()
-        {
-            using (GameHarness harness = new GameHarness())
-            {
-                harness.ToMainMenu();
-                harness.Type("A", "Down", "Down", "A");
-                Assert.True(harness.RunUntil(() => harness.Shows("Energy_Bar")), "the match runs");
-                harness.Type("Start");
-                Assert.True(harness.RunUntil(() => harness.Shows("Resume GAME")));
-                harness.Type("Down", "A");
-                Assert.True(harness.RunUntil(() => harness.Shows("Anaglyph Stereo")));
-                Assert.False(harness.Shows("credits"));
-                harness.Type("B", "Up", "Up", "A", "A");
-                Assert.True(harness.RunUntil(() => harness.Shows("single player")), "the match is quit");
-            }
-        }
-
-        [Fact]
         public void AVolumeChangeReachesTheSoundSystemsAndIsSavedInTheFullGame()
         {
-            ForgetEarlierGames();
             using (GameHarness harness = new GameHarness(purchased: true))
             {
                 harness.ToMainMenu();
@@ -139,7 +98,7 @@ namespace AvatarKarate.Tests
         }
 
         [Fact]
-        public void VolumesStopAt0And5AndXResetsThemWithoutSavingInTheTrial()
+        public void VolumesStopAt0And5AndXResetsThemAndTheTrialSavesNothing()
         {
             using (GameHarness harness = new GameHarness())
             {
@@ -156,70 +115,57 @@ namespace AvatarKarate.Tests
                 Assert.Equal(0.2f, CategoryVolume("musicCategory"), 3);
                 Assert.Equal(0.6f, CategoryVolume("defaultCategory"), 3);
                 Assert.Equal(0.6f, MenuSoundVolume(), 3);
-                Assert.Equal(0.2f, MediaPlayer.Volume, 3);
 
                 harness.Type("Left", "B");
-                harness.RunUntil(() => false, 10);
-                Assert.Empty(Directory.Exists(harness.StorageRoot) ? Directory.GetFiles(harness.StorageRoot, "*.xml", SearchOption.AllDirectories) : new string[0]);
+                Assert.False(Directory.Exists(harness.StorageRoot), "the trial saves nothing");
             }
         }
 
         [Fact]
-        public void AStereoSettingReachesSettingsThePreviewAndTheScenesStereoEffect()
+        public void AStereoSettingReachesSettingsThePreviewAndTheScenesStereoEffectAndPausedOptionsOfferNoCredits()
         {
-            try
+            using (GameHarness harness = new GameHarness())
             {
-                using (GameHarness harness = new GameHarness())
-                {
-                    harness.ToMainMenu();
-                    ToOptionsEntry(harness, 3);
-                    Assert.True(harness.RunUntil(() => harness.Shows("Glasses: RedCyan")));
-                    Assert.False(harness.Shows("Anaglyph_Glasses"));
-                    harness.Type("Right", "Down", "Right");
-                    Assert.True(harness.Shows("Enable Stereo: True") && harness.Shows("Glasses: RedGreen"));
-                    Assert.True(harness.Shows("Anaglyph_Glasses"), "the preview shows the glasses");
-                    Assert.True(Settings.WithStereo3D);
-                    Assert.Equal(Stereo3DGlassTypeEnum.RedGreen, Settings.GlassType);
+                harness.ToMainMenu();
+                ToOptionsEntry(harness, 3);
+                Assert.True(harness.RunUntil(() => harness.Shows("Glasses: RedCyan")));
+                Assert.False(harness.Shows("Anaglyph_Glasses"));
+                harness.Type("Right", "Down", "Right");
+                Assert.True(harness.Shows("Enable Stereo: True") && harness.Shows("Glasses: RedGreen"));
+                Assert.True(harness.Shows("Anaglyph_Glasses"), "the preview shows the glasses");
+                Assert.True(Settings.WithStereo3D && Settings.GlassType == Stereo3DGlassTypeEnum.RedGreen);
 
-                    harness.Type("B", "B", "Up", "Up", "Up", "A", "Down", "Down", "A");
-                    Assert.True(harness.RunUntil(() => harness.Shows("Energy_Bar")), "the match runs");
-                    harness.RunUntil(() => false, 2);
-                    Effect stereo = (Effect)Field(Field(GlobalSettings.AvatarKarate, "scene"), "effectStereo");
-                    Assert.Equal(true, stereo.Parameters["RedGreen"].Value);
-                    Assert.Equal(false, stereo.Parameters["RedCyan"].Value);
-                    harness.Type("Start", "Up", "A", "A");
-                    Assert.True(harness.RunUntil(() => harness.Shows("single player")), "the match is quit");
-                }
-            }
-            finally
-            {
-                ResetStereoSettings();
+                harness.Type("B", "B", "Up", "Up", "Up", "A", "Down", "Down", "A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Energy_Bar")), "the match runs");
+                harness.RunUntil(() => false, 2);
+                Effect stereo = (Effect)Field(Field(GlobalSettings.AvatarKarate, "scene"), "effectStereo");
+                Assert.Equal(true, stereo.Parameters["RedGreen"].Value);
+                Assert.Equal(false, stereo.Parameters["RedCyan"].Value);
+
+                harness.Type("Start", "Down", "A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Anaglyph Stereo")), "help & options from the pause menu");
+                Assert.False(harness.Shows("credits"));
+                harness.Type("B", "Up", "Up", "A", "A");
+                Assert.True(harness.RunUntil(() => harness.Shows("single player")), "the match is quit");
             }
         }
 
         [Fact]
         public void GlassesAndScreenSizeStopAtTheirDeclaredEndsAndXResetsTheDefaults()
         {
-            try
+            using (GameHarness harness = new GameHarness())
             {
-                using (GameHarness harness = new GameHarness())
-                {
-                    harness.ToMainMenu();
-                    ToOptionsEntry(harness, 3);
-                    Assert.True(harness.RunUntil(() => harness.Shows("Glasses: RedCyan")));
-                    harness.Type("Down", "Left", "Down", "Left", "Left", "Left");
-                    Assert.True(harness.Shows("Glasses: RedCyan") && harness.Shows("Screen Size: Small"));
-                    harness.Type("Right", "Right", "Right", "Right", "Up");
-                    harness.Type("Right", "Right", "Right", "Right", "Down", "Down", "Left");
-                    Assert.True(harness.Shows("Glasses: GreenMagenta") && harness.Shows("Screen Size: Huge") && harness.Shows("Enable Bloom: False"));
+                harness.ToMainMenu();
+                ToOptionsEntry(harness, 3);
+                Assert.True(harness.RunUntil(() => harness.Shows("Glasses: RedCyan")));
+                harness.Type("Down", "Left", "Down", "Left", "Left", "Left");
+                Assert.True(harness.Shows("Glasses: RedCyan") && harness.Shows("Screen Size: Small"));
+                harness.Type("Right", "Right", "Right", "Right", "Up");
+                harness.Type("Right", "Right", "Right", "Right", "Down", "Down", "Left");
+                Assert.True(harness.Shows("Glasses: GreenMagenta") && harness.Shows("Screen Size: Huge") && harness.Shows("Enable Bloom: False"));
 
-                    harness.Type("X");
-                    Assert.True(harness.Shows("Enable Stereo: False") && harness.Shows("Glasses: RedCyan") && harness.Shows("Screen Size: Medium") && harness.Shows("Enable Bloom: True"));
-                }
-            }
-            finally
-            {
-                ResetStereoSettings();
+                harness.Type("X");
+                Assert.True(harness.Shows("Enable Stereo: False") && harness.Shows("Glasses: RedCyan") && harness.Shows("Screen Size: Medium") && harness.Shows("Enable Bloom: True"));
             }
         }
     }

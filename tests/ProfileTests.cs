@@ -15,19 +15,6 @@ namespace AvatarKarate.Tests
     /// </summary>
     public class ProfileTests
     {
-        /// <summary>
-        /// A fresh program in the full game. Utility keeps the components it made (XboxManger among them) in static fields,
-        /// so they are cleared first, or the storage selector would wait on an earlier game's XboxManger.
-        /// </summary>
-        internal static GameHarness Start(bool purchased = true)
-        {
-            foreach (FieldInfo field in typeof(Utility).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => f.FieldType.IsSubclassOf(typeof(GameComponent))))
-            {
-                field.SetValue(null, null);
-            }
-            return new GameHarness(purchased);
-        }
-
         /// <summary>The game's container: the title's folder under the storage root, container "Avatar Karate".</summary>
         static string SaveFile(GameHarness harness, string name)
         {
@@ -45,7 +32,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void TheFirstStartWritesNewSettingsAndHighscores()
         {
-            using (GameHarness harness = Start())
+            using (GameHarness harness = new GameHarness(true))
             {
                 harness.ToMainMenu();
                 Assert.True(harness.RunUntil(() => Saved(harness, "PlayerSettings.xml", "<SFXVolume>3</SFXVolume>")
@@ -57,7 +44,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void ALaterStartReadsTheSavedDataBack()
         {
-            using (GameHarness harness = Start())
+            using (GameHarness harness = new GameHarness(true))
             {
                 PlayerSettings settings = new PlayerSettings();
                 settings.CreateNewPlayerSettings();
@@ -77,7 +64,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void AnEmptyOrUnreadableSaveFileGivesNewDataThatIsWrittenAnew()
         {
-            using (GameHarness harness = Start())
+            using (GameHarness harness = new GameHarness(true))
             {
                 File.WriteAllText(SaveFile(harness, "PlayerSettings.xml"), "");
                 File.WriteAllText(SaveFile(harness, "Highscore.xml"), "<Highscore><HighscoreValue>");
@@ -91,10 +78,10 @@ namespace AvatarKarate.Tests
         [Fact]
         public void AnAcceptedHighscoreIsSavedAndShownBestFirstInTheTable()
         {
-            using (GameHarness harness = Start())
+            using (GameHarness harness = new GameHarness(true))
             {
                 harness.ToMainMenu();
-                foreach (int value in new[] { 6727, 513, 5000 })
+                foreach (int value in new[] { 6727, 5000, 514 })
                 {
                     // As GamePlay and GameplayScreen hand over a won match.
                     Settings.HighscoreGamertag = "Score" + value;
@@ -104,7 +91,7 @@ namespace AvatarKarate.Tests
                     harness.RunUntil(() => !Settings.StoreHighscore);
                 }
                 Assert.True(harness.RunUntil(() => Saved(harness, "Highscore.xml", "Score5000")), "the accepted score is saved");
-                Assert.False(Saved(harness, "Highscore.xml", "Score513"), "a score that ties the lowest is refused");
+                Assert.False(Saved(harness, "Highscore.xml", "Score514"), "a score that ties the lowest is refused");
 
                 harness.Type("Down", "Down", "A");
                 Assert.True(harness.RunUntil(() => harness.Shows(AiManager.aiPlayers[1].name)), "the table opens on the match's opponent");
@@ -120,7 +107,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void TheControllingPadsSignoutReturnsToTheTitleWhereAnotherSignedInPadTakesOver()
         {
-            using (GameHarness harness = Start())
+            using (GameHarness harness = new GameHarness(true))
             {
                 harness.ToMainMenu();
                 GlobalSettings.playerGamerTags[1] = "Player Two";

@@ -4,7 +4,6 @@ using System.Linq;
 using AvatarKarateGame;
 using AvatarKarateMenu;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -12,21 +11,15 @@ namespace AvatarKarate.Tests
 {
     public class SinglePlayerTests
     {
-        /// <summary>Main menu → single player with the first opponent and stage → start, until the fight begins.</summary>
-        static void Dump(string name) { lock (HostOutput.Lines) File.WriteAllLines("/tmp/fight-dump-" + name + ".txt", HostOutput.Lines); }
-        static void StartMatch(GameHarness harness, string pad = "1")
+        /// <summary>Title → main menu → single player → start, until the fight begins.</summary>
+        internal static void StartMatch(GameHarness harness, string pad = "1")
         {
-            try { StartMatch2(harness, pad); } finally { Dump("start" + pad); }
-        }
-        static void StartMatch2(GameHarness harness, string pad = "1")
-        {
-            AiManager.CurrentAiIndex = 0;
-            Settings.Scene = SceneEnum.Urban_City;
             Assert.True(harness.RunUntil(() => harness.Shows("to start")));
             harness.Type(pad + " Start");
             Assert.True(harness.RunUntil(() => harness.Shows("single player")));
             harness.Type("wait 60", pad + " A", pad + " Down", pad + " Down", pad + " A");
             Assert.True(harness.RunUntil(() => harness.Shows("Fight!")), "the countdown ends in Fight!");
+            Assert.True(harness.RunUntil(() => !GamePlay.ShowCountDown));
         }
 
         /// <summary>Kicks until the match is over and "Press A to Continue" shows.</summary>
@@ -36,7 +29,6 @@ namespace AvatarKarate.Tests
             {
                 harness.Type("B");
             }
-            Dump("kick");
             Assert.True(harness.Shows("to Continue"));
         }
 
@@ -73,7 +65,6 @@ namespace AvatarKarate.Tests
         {
             using (GameHarness harness = new GameHarness())
             {
-                AiManager.CurrentAiIndex = 0;
                 harness.ToMainMenu();
                 harness.Type("A", "Right");
                 Assert.True(harness.RunUntil(() => harness.Shows("Win matches to unlock opponent")));
@@ -97,7 +88,8 @@ namespace AvatarKarate.Tests
                 PlayerSettings settings = Load<PlayerSettings>(harness, "PlayerSettings.xml");
                 Highscore highscore = Load<Highscore>(harness, "Highscore.xml");
                 Assert.True(settings.OpponentsUnlocked[1]);
-                Assert.Equal("Player1", highscore.HighscoreGamertag[0][9]);
+                int entry = Array.IndexOf(highscore.HighscoreGamertag[0], "Player1");
+                Assert.Equal(Settings.HighscoreValue, highscore.HighscoreValue[0][entry]);
             }
         }
 
@@ -115,7 +107,6 @@ namespace AvatarKarate.Tests
                 AvatarMovement computer = GlobalSettings.AvatarKarate.avatarList[1].AvatarMovement;
                 Vector3 position = computer.WorldNormalized.Translation;
                 harness.Type("wait 200");
-                Dump("pause");
                 Assert.Equal(position, computer.WorldNormalized.Translation);
                 harness.Type("Down", "Down", "Down", "A");
                 Assert.True(harness.RunUntil(() => harness.Shows("Do you really want to quit this fight?")));
@@ -134,6 +125,8 @@ namespace AvatarKarate.Tests
         {
             using (GameHarness harness = new GameHarness())
             {
+                // Only pad 3 signs in: first in the signed-in list, third by PlayerIndex.
+                harness.Type("signin 3");
                 StartMatch(harness, "3");
                 Assert.Equal(GlobalSettings.playerGamerTags[2], Gui.gamerTag[0]);
                 Assert.True(harness.Shows("\"" + GlobalSettings.playerGamerTags[2] + "\""));

@@ -15,19 +15,19 @@ namespace AvatarKarate.Tests
             return harness.Game.Components.OfType<ScreenManager>().Single().GetScreens().Any(s => s.GetType().Name == screen);
         }
 
-        /// <summary>From the main menu into a single player match, until its first frame shows.</summary>
+        /// <summary>From the main menu into a single player match, until its screen is there.</summary>
         static void ToMatch(GameHarness harness)
         {
             harness.Type("A");
             Assert.True(harness.RunUntil(() => harness.Shows("Start Game")));
             harness.Type("Down", "Down", "A");
-            Assert.True(harness.RunUntil(() => harness.Shows("Round 01")), "the match starts");
+            Assert.True(harness.RunUntil(() => Has(harness, "GameplayScreen")), "the match starts");
         }
 
         [Fact]
         public void TheTrialsQuitShowsThePurchaseScreenWhoseXEndsTheProgram()
         {
-            using (GameHarness harness = ProfileTests.Start(false))
+            using (GameHarness harness = new GameHarness())
             {
                 harness.ToMainMenu();
                 harness.Type("Up", "A");
@@ -43,7 +43,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void InTheFullGameQuitAsksFirstThenEndsTheProgram()
         {
-            using (GameHarness harness = ProfileTests.Start())
+            using (GameHarness harness = new GameHarness(true))
             {
                 harness.ToMainMenu();
                 Assert.False(harness.Shows("\"purchase\""));
@@ -58,7 +58,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void AfterAPurchaseTheMainMenuDropsItsPurchaseEntryAndHighscoresOpensTheTable()
         {
-            using (GameHarness harness = ProfileTests.Start(false))
+            using (GameHarness harness = new GameHarness())
             {
                 harness.ToMainMenu();
                 Assert.True(harness.Shows("\"purchase\""));
@@ -74,13 +74,14 @@ namespace AvatarKarate.Tests
         [Fact]
         public void ANagScreenComesAfter60sOfATrialMatchAndThePauseMenuLosesPurchaseOnceBought()
         {
-            using (GameHarness harness = ProfileTests.Start(false))
+            using (GameHarness harness = new GameHarness())
             {
                 harness.ToMainMenu();
                 ToMatch(harness);
-                long fight = Microsoft.Xna.Framework.HostOutput.Frame;
+                long start = Microsoft.Xna.Framework.HostOutput.Frame;
                 Assert.True(harness.RunUntil(() => Has(harness, "PurchaseGameScreen"), 4000));
-                Assert.InRange(Microsoft.Xna.Framework.HostOutput.Frame - fight, 3600, 3800);
+                long frames = Microsoft.Xna.Framework.HostOutput.Frame - start;
+                Assert.True(frames > 3600 && frames < 3800, frames + " frames");
                 harness.Type("A");
                 Assert.False(harness.Printed("guide: marketplace"), "no buttons during the first 3 s");
                 Assert.True(harness.RunUntil(() => harness.Shows("to purchase or")), "then its buttons show");
@@ -99,7 +100,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void TellAFriendComposesTheGamesMessage()
         {
-            using (GameHarness harness = ProfileTests.Start(false))
+            using (GameHarness harness = new GameHarness())
             {
                 harness.ToMainMenu();
                 harness.Type("Down", "Down", "Down", "Down", "A");

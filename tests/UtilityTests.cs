@@ -15,31 +15,10 @@ namespace AvatarKarate.Tests
         /// <summary>The console's chatpad map is German: the underscore is Shift and the OemQuestion key.</summary>
         internal static readonly string[] ShowFps = { "text show", "key LeftShift+OemQuestion", "text fps", "key Enter" };
 
-        /// <summary>
-        /// Utility keeps the components it creates in static fields, so a game made after another would get the first
-        /// game's. Clears them, as a freshly started program has them.
-        /// </summary>
-        internal static void ResetUtility()
-        {
-            foreach (FieldInfo field in typeof(Utility).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                if (field.FieldType.Assembly != typeof(string).Assembly)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-        }
-
-        internal static GameHarness Start(bool purchased = false)
-        {
-            ResetUtility();
-            return new GameHarness(purchased);
-        }
-
         [Fact]
         public void TheConsoleRunsATypedCommandAndAnswersAnUnknownOne()
         {
-            using (GameHarness harness = Start())
+            using (GameHarness harness = new GameHarness())
             {
                 harness.Type("key OemTilde", "text help", "key Enter");
                 Assert.True(harness.Shows("\"# \""), "the tilde key opens the console");
@@ -55,7 +34,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void AConsoleCommandTogglesTheFrameRateOverlay()
         {
-            using (GameHarness harness = Start())
+            using (GameHarness harness = new GameHarness())
             {
                 harness.Type("key OemTilde");
                 harness.Type(ShowFps);
@@ -68,7 +47,7 @@ namespace AvatarKarate.Tests
         [Fact]
         public void XboxMangerSavesTheSettingsToAContainerAndLoadsThemBack()
         {
-            using (GameHarness harness = Start(purchased: true))
+            using (GameHarness harness = new GameHarness(true))
             {
                 harness.ToMainMenu();
                 string file = null;

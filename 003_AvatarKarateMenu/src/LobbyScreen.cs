@@ -83,6 +83,7 @@ namespace AvatarKarateMenu
                 {
                     // The host starts the match by itself as soon as every gamer is ready, so no
                     // extra confirm is needed in that case.
+                    networkSession.StartGame();
                 }
             }
         }

@@ -116,6 +116,7 @@ namespace AvatarKarateMenu
                 // the main player was signed out go back to start screen
                 GlobalSettings.LoadPressStartScreen = true;
                 GlobalSettings.playerIndexChoosen = false;
+                XboxManger.playerIndexChoosen = false;
                 XboxManger.BeginShowStorageDeviceSelector = true;
 
                 if (!NetworkSessionComponent.LeaveSession(screenManager))
@@ -296,6 +297,7 @@ namespace AvatarKarateMenu
                     {
                         GlobalSettings.PlayerSettings = new PlayerSettings();
                         GlobalSettings.PlayerSettings.CreateNewPlayerSettings();
+                        GlobalSettings.SavePlayerSettingsRequested = true;
                     }
 
                     AvatarKarateGame.Settings.CurrentOpponent = GlobalSettings.PlayerSettings.FindCurrentOpponent();

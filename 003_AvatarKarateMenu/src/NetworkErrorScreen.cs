@@ -46,7 +46,7 @@ namespace AvatarKarateMenu
                         return Resources.ErrorSessionNotFound;
 
                     case NetworkSessionJoinError.SessionNotJoinable:
-                        return Resources.ErrorSessionFull;
+                        return Resources.ErrorSessionNotJoinable;
                 }
             }
 

@@ -321,7 +321,7 @@ namespace AvatarKarateMenu
         {
             // hide avatar
             NetworkPlayer p = e.Gamer.Tag as NetworkPlayer;
-
+            p.RemoveAvatar();
 
             // Only the host ends a game in progress when someone leaves.
             if ( networkSession.IsHost && networkSession.SessionState == NetworkSessionState.Playing ) {

@@ -109,7 +109,7 @@ namespace AvatarKarateMenu
                     case 0:
                         GlobalSettings.PlayerSettings.MusicVolume--;
                         // Clamped to 0, the lowest index in graduationSettings.
-                        if (GlobalSettings.PlayerSettings.MusicVolume < -1)
+                        if (GlobalSettings.PlayerSettings.MusicVolume < 0)
                             GlobalSettings.PlayerSettings.MusicVolume = 0;
                         UtilityLib.SoundSystem.SetMusicVolume(GlobalSettings.PlayerSettings.MusicVolume);
                         MenuSoundSystem.SetMusicVolume(GlobalSettings.PlayerSettings.MusicVolume * 0.2f);

@@ -1,4 +1,4 @@
-// Stand-in for XNA Framework 3.1: Curve, CurveKey, CurveKeyCollection and their enums (real evaluation).
+// Stand-in for XNA Framework 3.1: Curve, CurveKey, CurveKeyCollection and CurveLoopType (real evaluation).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,16 +8,6 @@ namespace Microsoft.Xna.Framework
     public enum CurveLoopType
     {
         Constant,
-        Cycle,
-        CycleOffset,
-        Oscillate,
-        Linear,
-    }
-
-    public enum CurveContinuity
-    {
-        Smooth,
-        Step,
     }
 
     [Serializable]
@@ -25,27 +15,22 @@ namespace Microsoft.Xna.Framework
     {
         internal float position;
 
-        public CurveKey(float position, float value) : this(position, value, 0f, 0f, CurveContinuity.Smooth) { }
-        public CurveKey(float position, float value, float tangentIn, float tangentOut, CurveContinuity continuity)
+        public CurveKey(float position, float value)
         {
             this.position = position;
             Value = value;
-            TangentIn = tangentIn;
-            TangentOut = tangentOut;
-            Continuity = continuity;
         }
 
         public float Position { get { return position; } }
         public float Value { get; set; }
         public float TangentIn { get; set; }
         public float TangentOut { get; set; }
-        public CurveContinuity Continuity { get; set; }
 
         public int CompareTo(CurveKey other) { return position.CompareTo(other.position); }
         public bool Equals(CurveKey other)
         {
             return other != null && other.position == position && other.Value == Value && other.TangentIn == TangentIn
-                && other.TangentOut == TangentOut && other.Continuity == Continuity;
+                && other.TangentOut == TangentOut;
         }
         public override bool Equals(object obj) { return Equals(obj as CurveKey); }
         public override int GetHashCode() { return position.GetHashCode() + Value.GetHashCode(); }
@@ -114,7 +99,7 @@ namespace Microsoft.Xna.Framework
         public CurveKeyCollection Keys { get { return keys; } }
 
         /// <summary>
-        /// The value at a position: Hermite between keys (tangents per segment), the loop types outside them.
+        /// The value at a position: Hermite between keys (tangents per segment), the first or last key's value outside them.
         /// </summary>
         public float Evaluate(float position)
         {
@@ -128,50 +113,15 @@ namespace Microsoft.Xna.Framework
             }
             CurveKey first = keys[0];
             CurveKey last = keys[keys.Count - 1];
-            float length = last.Position - first.Position;
-            float offset = 0f;
-            if (position < first.Position || position > last.Position)
+            if (position < first.Position)
             {
-                bool before = position < first.Position;
-                CurveLoopType loop = before ? PreLoop : PostLoop;
-                int cycle = GetNumberOfCycle(position, first.Position, length);
-                switch (loop)
-                {
-                    case CurveLoopType.Constant:
-                        return before ? first.Value : last.Value;
-                    case CurveLoopType.Linear:
-                        return before ? first.Value - first.TangentIn * (first.Position - position) : last.Value + last.TangentOut * (position - last.Position);
-                    case CurveLoopType.Cycle:
-                        position -= cycle * length;
-                        break;
-                    case CurveLoopType.CycleOffset:
-                        position -= cycle * length;
-                        offset = cycle * (last.Value - first.Value);
-                        break;
-                    case CurveLoopType.Oscillate:
-                        position -= cycle * length;
-                        if (cycle % 2 != 0)
-                        {
-                            position = first.Position + last.Position - position;
-                        }
-                        break;
-                }
+                return first.Value;
             }
-            return EvaluateSegment(position) + offset;
-        }
-
-        private static int GetNumberOfCycle(float position, float start, float length)
-        {
-            if (length == 0f)
+            if (position > last.Position)
             {
-                return 0;
+                return last.Value;
             }
-            float cycle = (position - start) / length;
-            if (cycle < 0f)
-            {
-                cycle -= 1f;
-            }
-            return (int)cycle;
+            return EvaluateSegment(position);
         }
 
         private float EvaluateSegment(float position)
@@ -189,10 +139,6 @@ namespace Microsoft.Xna.Framework
                 return key0.Value;
             }
             float t = MathHelper.Clamp((position - key0.Position) / span, 0f, 1f);
-            if (key0.Continuity == CurveContinuity.Step)
-            {
-                return t >= 1f ? key1.Value : key0.Value;
-            }
             return MathHelper.Hermite(key0.Value, key0.TangentOut, key1.Value, key1.TangentIn, t);
         }
     }

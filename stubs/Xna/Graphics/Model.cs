@@ -1,5 +1,4 @@
 // Stand-in for XNA Framework 3.1: models (placeholders have one bone, one mesh and one part with a BasicEffect) and vertex/index buffers.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 

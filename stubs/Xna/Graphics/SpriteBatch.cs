@@ -158,14 +158,8 @@ namespace Microsoft.Xna.Framework.Graphics
 
         internal SpriteFont(string assetName)
         {
-            Name = assetName;
             LineSpacing = DefaultLineSpacing;
         }
-
-        /// <summary>
-        /// The asset name of the placeholder.
-        /// </summary>
-        internal string Name { get; private set; }
 
         public int LineSpacing { get; set; }
 
