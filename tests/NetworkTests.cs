@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using AvatarKarateGame;
 using AvatarKarateMenu;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Net;
-using UtilityLib;
 using Xunit;
 
 namespace AvatarKarate.Tests

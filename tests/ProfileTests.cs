@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Serialization;
 using AvatarKarateGame;
 using AvatarKarateMenu;

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using AvatarKarateMenu;
 using UtilityLib;
 using Xunit;
