@@ -13,19 +13,12 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     /// <summary>
     /// Presets the game names, all below 31 (the game creates one clip for each of 0 to 30).
-    /// Stand0 to Stand7 are the idle stances the menu casts from 0 to 7.
+    /// 0 to 7 are the idle stances (Stand0 and on) the menu casts.
     /// </summary>
     public enum AvatarAnimationPreset
     {
         Stand0,
-        Stand1,
-        Stand2,
-        Stand3,
-        Stand4,
-        Stand5,
-        Stand6,
-        Stand7,
-        Clap,
+        Clap = 8,
         Celebrate,
         FemaleAngry,
         FemaleLaugh,
@@ -175,7 +168,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public Vector3 AmbientLightColor { get; set; }
 
-        public Vector3 LightColor { get; set; }
+        public Vector3 LightColor { get; private set; }
 
         public Vector3 LightDirection { get; set; }
         #endregion

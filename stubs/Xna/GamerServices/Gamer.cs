@@ -230,6 +230,5 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public enum GamerPresenceMode
     {
-        None,
     }
 }

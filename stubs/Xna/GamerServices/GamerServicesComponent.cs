@@ -1,4 +1,4 @@
-// Stand-in for XNA Framework 3.1: the gamer services component and exceptions. Game.Tick drives the Guide, so the component has nothing to do.
+// Stand-in for XNA Framework 3.1: the gamer services component and the privilege exception. Game.Tick drives the Guide, so the component has nothing to do.
 using System;
 
 namespace Microsoft.Xna.Framework.GamerServices
@@ -15,14 +15,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     {
         public GamerPrivilegeException()
             : base("The gamer does not have the privilege for this operation.")
-        {
-        }
-    }
-
-    public class GamerServicesNotAvailableException : Exception
-    {
-        public GamerServicesNotAvailableException()
-            : base("Gamer services are not available.")
         {
         }
     }

@@ -9,8 +9,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 {
     public enum MessageBoxIcon
     {
-        None,
-        Warning,
+        Warning = 1,
     }
 
     /// <summary>

@@ -9,13 +9,6 @@ namespace Microsoft.Xna.Framework.Input
         Pressed,
     }
 
-    public enum GamePadDeadZone
-    {
-        None,
-        IndependentAxes,
-        Circular,
-    }
-
     [Flags]
     public enum Buttons
     {
@@ -54,45 +47,12 @@ namespace Microsoft.Xna.Framework.Input
 
         private ButtonState Get(Buttons button) { return (buttons & button) == button ? ButtonState.Pressed : ButtonState.Released; }
 
-        public ButtonState A { get { return Get(Buttons.A); } }
-        public ButtonState B { get { return Get(Buttons.B); } }
-        public ButtonState X { get { return Get(Buttons.X); } }
-        public ButtonState Y { get { return Get(Buttons.Y); } }
         public ButtonState Back { get { return Get(Buttons.Back); } }
-        public ButtonState Start { get { return Get(Buttons.Start); } }
-        public ButtonState BigButton { get { return Get(Buttons.BigButton); } }
-        public ButtonState LeftShoulder { get { return Get(Buttons.LeftShoulder); } }
-        public ButtonState RightShoulder { get { return Get(Buttons.RightShoulder); } }
-        public ButtonState LeftStick { get { return Get(Buttons.LeftStick); } }
-        public ButtonState RightStick { get { return Get(Buttons.RightStick); } }
 
         public static bool operator ==(GamePadButtons left, GamePadButtons right) { return left.buttons == right.buttons; }
         public static bool operator !=(GamePadButtons left, GamePadButtons right) { return !(left == right); }
         public override bool Equals(object obj) { return obj is GamePadButtons && this == (GamePadButtons)obj; }
         public override int GetHashCode() { return (int)buttons; }
-    }
-
-    public struct GamePadDPad
-    {
-        private ButtonState up, down, left, right;
-
-        public GamePadDPad(ButtonState upValue, ButtonState downValue, ButtonState leftValue, ButtonState rightValue)
-        {
-            up = upValue;
-            down = downValue;
-            left = leftValue;
-            right = rightValue;
-        }
-
-        public ButtonState Up { get { return up; } }
-        public ButtonState Down { get { return down; } }
-        public ButtonState Left { get { return left; } }
-        public ButtonState Right { get { return right; } }
-
-        public static bool operator ==(GamePadDPad a, GamePadDPad b) { return a.up == b.up && a.down == b.down && a.left == b.left && a.right == b.right; }
-        public static bool operator !=(GamePadDPad a, GamePadDPad b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is GamePadDPad && this == (GamePadDPad)obj; }
-        public override int GetHashCode() { return (int)up + ((int)down << 1) + ((int)left << 2) + ((int)right << 3); }
     }
 
     public struct GamePadThumbSticks
@@ -139,30 +99,14 @@ namespace Microsoft.Xna.Framework.Input
         private const float ButtonThreshold = 0.5f;
 
         private bool isConnected;
-        private int packetNumber;
         private GamePadThumbSticks thumbSticks;
         private GamePadTriggers triggers;
         private GamePadButtons buttons;
-        private GamePadDPad dPad;
-
-        public GamePadState(GamePadThumbSticks thumbSticks, GamePadTriggers triggers, GamePadButtons buttons, GamePadDPad dPad)
-            : this(true, 0, thumbSticks, triggers, buttons.buttons)
-        {
-            this.buttons.buttons |= (dPad.Up == ButtonState.Pressed ? Input.Buttons.DPadUp : 0) | (dPad.Down == ButtonState.Pressed ? Input.Buttons.DPadDown : 0)
-                | (dPad.Left == ButtonState.Pressed ? Input.Buttons.DPadLeft : 0) | (dPad.Right == ButtonState.Pressed ? Input.Buttons.DPadRight : 0);
-            this.dPad = dPad;
-        }
-
-        public GamePadState(Vector2 leftThumbStick, Vector2 rightThumbStick, float leftTrigger, float rightTrigger, params Buttons[] buttons)
-            : this(true, 0, new GamePadThumbSticks(leftThumbStick, rightThumbStick), new GamePadTriggers(leftTrigger, rightTrigger), Combine(buttons))
-        {
-        }
 
         /// <summary>The state the stand-in reports: buttons as held, plus the stick and trigger buttons their values imply.</summary>
-        internal GamePadState(bool isConnected, int packetNumber, GamePadThumbSticks thumbSticks, GamePadTriggers triggers, Buttons held)
+        internal GamePadState(bool isConnected, GamePadThumbSticks thumbSticks, GamePadTriggers triggers, Buttons held)
         {
             this.isConnected = isConnected;
-            this.packetNumber = packetNumber;
             this.thumbSticks = thumbSticks;
             this.triggers = triggers;
             Vector2 left = thumbSticks.Left, right = thumbSticks.Right;
@@ -177,31 +121,10 @@ namespace Microsoft.Xna.Framework.Input
             if (triggers.Left > ButtonThreshold) held |= Input.Buttons.LeftTrigger;
             if (triggers.Right > ButtonThreshold) held |= Input.Buttons.RightTrigger;
             buttons = new GamePadButtons(held);
-            dPad = new GamePadDPad(Pressed(held, Input.Buttons.DPadUp), Pressed(held, Input.Buttons.DPadDown), Pressed(held, Input.Buttons.DPadLeft), Pressed(held, Input.Buttons.DPadRight));
-        }
-
-        private static Buttons Combine(Buttons[] buttons)
-        {
-            Buttons result = 0;
-            if (buttons != null)
-            {
-                foreach (Buttons button in buttons)
-                {
-                    result |= button;
-                }
-            }
-            return result;
-        }
-
-        private static ButtonState Pressed(Buttons held, Buttons button)
-        {
-            return (held & button) == button ? ButtonState.Pressed : ButtonState.Released;
         }
 
         public bool IsConnected { get { return isConnected; } }
-        public int PacketNumber { get { return packetNumber; } }
         public GamePadButtons Buttons { get { return buttons; } }
-        public GamePadDPad DPad { get { return dPad; } }
         public GamePadThumbSticks ThumbSticks { get { return thumbSticks; } }
         public GamePadTriggers Triggers { get { return triggers; } }
 
@@ -227,12 +150,6 @@ namespace Microsoft.Xna.Framework.Input
             return TypedInput.GetPadState(playerIndex);
         }
 
-        /// <summary>Typed stick values are taken as already past the dead zone, so every dead zone reads them as typed.</summary>
-        public static GamePadState GetState(PlayerIndex playerIndex, GamePadDeadZone deadZoneMode)
-        {
-            return TypedInput.GetPadState(playerIndex);
-        }
-
         /// <summary>Keeps the motor speeds (nothing vibrates); false for a pad that is not connected.</summary>
         public static bool SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
         {
@@ -242,15 +159,6 @@ namespace Microsoft.Xna.Framework.Input
                 GamePad.rightMotor[(int)playerIndex] = MathHelper.Clamp(rightMotor, 0f, 1f);
             }
             return TypedInput.IsConnected(playerIndex);
-        }
-
-        /// <summary>The motor speeds last set for a pad: X the left (low-frequency) motor, Y the right one.</summary>
-        internal static Vector2 GetVibration(PlayerIndex playerIndex)
-        {
-            lock (leftMotor)
-            {
-                return new Vector2(leftMotor[(int)playerIndex], rightMotor[(int)playerIndex]);
-            }
         }
 
         internal static void ResetVibration()

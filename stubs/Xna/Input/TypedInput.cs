@@ -36,7 +36,6 @@ namespace Microsoft.Xna.Framework.Input
         private static readonly object sync = new object();
         private static Queue<Step> queue = new Queue<Step>();
         private static Step current;
-        private static int packetNumber;
         private static bool[] connected = { true, false, false, false };
 
         #endregion
@@ -83,7 +82,6 @@ namespace Microsoft.Xna.Framework.Input
                         continue;
                     }
                     current = step;
-                    packetNumber++;
                     step.Frames--;
                     if (step.Frames == 0)
                     {
@@ -125,7 +123,6 @@ namespace Microsoft.Xna.Framework.Input
             {
                 queue.Clear();
                 current = null;
-                packetNumber = 0;
                 connected = new bool[] { true, false, false, false };
             }
             GamePad.ResetVibration();
@@ -142,9 +139,9 @@ namespace Microsoft.Xna.Framework.Input
                 Step step = (current != null && current.Pad == (int)playerIndex) ? current : null;
                 if (step == null)
                 {
-                    return new GamePadState(true, packetNumber, new GamePadThumbSticks(), new GamePadTriggers(), 0);
+                    return new GamePadState(true, new GamePadThumbSticks(), new GamePadTriggers(), 0);
                 }
-                return new GamePadState(true, packetNumber, new GamePadThumbSticks(step.LeftStick, step.RightStick),
+                return new GamePadState(true, new GamePadThumbSticks(step.LeftStick, step.RightStick),
                     new GamePadTriggers(step.LeftTrigger, step.RightTrigger), step.Buttons);
             }
         }

@@ -138,7 +138,6 @@ namespace Microsoft.Xna.Framework.Net
 
         public bool AllowJoinInProgress
         {
-            get { return hub.AllowJoinInProgress; }
             set { hub.AllowJoinInProgress = value; }
         }
 

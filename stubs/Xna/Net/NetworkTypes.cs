@@ -37,7 +37,6 @@ namespace Microsoft.Xna.Framework.Net
 
     public enum SendDataOptions
     {
-        None = 0,
         InOrder = 2,
     }
 
@@ -82,11 +81,6 @@ namespace Microsoft.Xna.Framework.Net
 
     public class InviteAcceptedEventArgs : EventArgs
     {
-        public InviteAcceptedEventArgs(SignedInGamer gamer)
-        {
-            Gamer = gamer;
-        }
-
         public SignedInGamer Gamer { get; private set; }
     }
     #endregion
@@ -94,11 +88,6 @@ namespace Microsoft.Xna.Framework.Net
     #region Exceptions
     public class NetworkException : Exception
     {
-        public NetworkException()
-            : base("A network operation failed.")
-        {
-        }
-
         public NetworkException(string message)
             : base(message)
         {
