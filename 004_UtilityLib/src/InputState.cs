@@ -225,9 +225,7 @@ namespace UtilityLib
         public bool IsMenuUp(PlayerIndex? controllingPlayer)
         {
             PlayerIndex playerIndex;
-            return IsNewKeyPress(Keys.Up, controllingPlayer, out playerIndex) ||
-                   IsNewButtonPress(Buttons.DPadUp, controllingPlayer, out playerIndex) ||
-                   IsNewButtonPress(Buttons.LeftThumbstickUp, controllingPlayer, out playerIndex);
+            return IsNewDirectionPress(Keys.Up, Buttons.DPadUp, Buttons.LeftThumbstickUp, controllingPlayer, out playerIndex);
         }
 
         /// <summary>
@@ -236,9 +234,7 @@ namespace UtilityLib
         public bool IsMenuDown(PlayerIndex? controllingPlayer)
         {
             PlayerIndex playerIndex;
-            return IsNewKeyPress(Keys.Down, controllingPlayer, out playerIndex) ||
-                   IsNewButtonPress(Buttons.DPadDown, controllingPlayer, out playerIndex) ||
-                   IsNewButtonPress(Buttons.LeftThumbstickDown, controllingPlayer, out playerIndex);
+            return IsNewDirectionPress(Keys.Down, Buttons.DPadDown, Buttons.LeftThumbstickDown, controllingPlayer, out playerIndex);
         }
 
         /// <summary>
@@ -246,9 +242,7 @@ namespace UtilityLib
         /// </summary>
         public bool IsMenuLeft(PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
-            return IsNewKeyPress(Keys.Left, controllingPlayer, out playerIndex) ||
-                   IsNewButtonPress(Buttons.DPadLeft, controllingPlayer, out playerIndex) ||
-                   IsNewButtonPress(Buttons.LeftThumbstickLeft, controllingPlayer, out playerIndex);
+            return IsNewDirectionPress(Keys.Left, Buttons.DPadLeft, Buttons.LeftThumbstickLeft, controllingPlayer, out playerIndex);
         }
 
         public bool IsMenuLeft(PlayerIndex? controllingPlayer)
@@ -262,15 +256,23 @@ namespace UtilityLib
         /// </summary>
         public bool IsMenuRight(PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
-            return IsNewKeyPress(Keys.Right, controllingPlayer, out playerIndex) ||
-                   IsNewButtonPress(Buttons.DPadRight, controllingPlayer, out playerIndex) ||
-                   IsNewButtonPress(Buttons.LeftThumbstickRight, controllingPlayer, out playerIndex);
+            return IsNewDirectionPress(Keys.Right, Buttons.DPadRight, Buttons.LeftThumbstickRight, controllingPlayer, out playerIndex);
         }
 
         public bool IsMenuRight(PlayerIndex? controllingPlayer)
         {
             PlayerIndex playerIndex;
             return IsMenuRight(controllingPlayer, out playerIndex);
+        }
+
+        /// <summary>
+        /// A new press of one direction: its key, its D-pad button or the left stick tilted that way.
+        /// </summary>
+        bool IsNewDirectionPress(Keys key, Buttons dPad, Buttons thumbstick, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
+        {
+            return IsNewKeyPress(key, controllingPlayer, out playerIndex) ||
+                   IsNewButtonPress(dPad, controllingPlayer, out playerIndex) ||
+                   IsNewButtonPress(thumbstick, controllingPlayer, out playerIndex);
         }
 
         /// <summary>
