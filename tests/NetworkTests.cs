@@ -73,7 +73,7 @@ namespace AvatarKarate.Tests
         }
 
         [Fact]
-        public void AnotherMachineGetsTheGameSettingsItsStateMovesItsAvatarAndLeavingRemovesIt()
+        public void AnotherMachineJoiningIsNoticedGetsTheGameSettingsItsStateMovesItsAvatarAndLeavingRemovesIt()
         {
             using (GameHarness harness = new GameHarness(true))
             {
@@ -85,6 +85,8 @@ namespace AvatarKarate.Tests
                 LocalNetworkGamer gamer = remote.LocalGamers[0];
                 gamer.IsReady = true;
                 Assert.True(harness.RunUntil(() => harness.Shows("Player4 [0 ms]")));
+                Assert.True(harness.Shows("Player4 has joined the session"), "the notice of the join");
+                Assert.True(harness.RunUntil(() => !harness.Shows("Player4 has joined the session")), "the notice goes away");
                 harness.Type("A");
                 Assert.True(harness.RunUntil(() => harness.Shows("Fight!")));
 
@@ -103,7 +105,7 @@ namespace AvatarKarate.Tests
                 Assert.True(harness.RunUntil(() => avatar.AvatarMovement.TranslationNetwork == new Vector3(40, 0, -30), 60));
 
                 remote.Dispose();
-                Assert.True(harness.RunUntil(() => harness.Shows("Lobby")), "a gamer leaving ends the match");
+                Assert.True(harness.RunUntil(() => harness.Shows("Lobby") && harness.Shows("Player4 has left the session")), "a gamer leaving ends the match");
                 Assert.DoesNotContain(avatar, Avatars);
             }
         }

@@ -101,6 +101,7 @@ namespace AvatarKarateMenu
         public enum ComponentDrawOrder
         {
             ScreenManager = 100,
+            MessageDisplay = 105,
             FrameRateCounter = 110,
             DebugConsole = 120,
             /// <summary>

@@ -47,6 +47,11 @@ namespace AvatarKarateMenu
 
             game.Components.Add(screenManager);
 
+            // Registered before any network session starts, so NetworkSessionComponent finds it.
+            MessageDisplay messageDisplay = new MessageDisplay(game);
+            game.Components.Add(messageDisplay);
+            game.Services.AddService(typeof(IMessageDisplay), messageDisplay);
+
             MainMenuLoadingScreen.Load(screenManager, true, null, new GameScreen[]
             { new MainMenuBackgroundScreen(), new MainMenuScreen(), new PressStartScreen() }
 	        );
