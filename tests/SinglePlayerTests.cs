@@ -94,6 +94,27 @@ namespace AvatarKarate.Tests
         }
 
         [Fact]
+        public void AfterBuyingInTheTrialAWinOverTheFirstOpponentUnlocksTheSecond()
+        {
+            using (GameHarness harness = new GameHarness())
+            {
+                StartMatch(harness);
+                KickToTheEnd(harness);
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Opponent: Berlin Maryott")), "the trial's next opponent");
+                Microsoft.Xna.Framework.GamerServices.Guide.SetPurchased();
+                Assert.True(harness.RunUntil(() => harness.Shows("Opponent: Crashtest Dummy")), "the new profile's first opponent");
+                harness.Type("Down", "Down", "A");
+                Assert.True(harness.RunUntil(() => !GamePlay.ShowCountDown && Settings.useArtificialIntelligence));
+                KickToTheEnd(harness);
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Opponent: Sailor Girl")), "the second opponent is unlocked");
+                Assert.True(harness.RunUntil(() => Directory.GetFiles(harness.StorageRoot, "PlayerSettings.xml", SearchOption.AllDirectories).Any()));
+                Assert.True(Load<PlayerSettings>(harness, "PlayerSettings.xml").OpponentsUnlocked[1]);
+            }
+        }
+
+        [Fact]
         public void PauseStopsTheMatchAndExitReturnsToTheMainMenuWithTheRulesRestored()
         {
             using (GameHarness harness = new GameHarness())

@@ -21,12 +21,14 @@ namespace AvatarKarate.Tests
             {
                 harness.Type("key OemTilde", "text help", "key Enter");
                 Assert.True(harness.Shows("\"# \""), "the tilde key opens the console");
-                foreach (string command in new[] { "help", "history", "clear", "quit", "show_fps", "show_gc", "show_mem", "show_safearea" })
+                foreach (string command in new[] { "help", "history", "clear", "quit", "show_fps", "show_gc", "show_mem", "show_safearea", "show_svn" })
                 {
                     Assert.True(harness.Shows("text \"" + command + "\""), command);
                 }
                 harness.Type("text nonsense", "key Enter");
                 Assert.True(harness.Shows("unknown command: 'nonsense'"));
+                harness.Type("text show", "key LeftShift+OemQuestion", "text svn", "key Enter");
+                Assert.True(harness.Shows("text \"-1\""), "no product text in this build");
             }
         }
 

@@ -84,6 +84,9 @@ namespace AvatarKarateLoad
             Utility.FrameRateCounter.showMemory = Settings.showMemory;
             Utility.FrameRateCounter.showSafeArea = Settings.showSafeArea;
 
+            // Binds the console's show_svn command.
+            Utility.ReadSvnInformation();
+
             XmlSerializer XmlSettings = new XmlSerializer(typeof(int));
         }
 

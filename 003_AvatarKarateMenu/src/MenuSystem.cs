@@ -212,6 +212,7 @@ namespace AvatarKarateMenu
             {
                 // first create a new profile
                 GlobalSettings.PlayerSettings.CreateNewPlayerSettings();
+                AvatarKarateGame.Settings.CurrentOpponent = GlobalSettings.PlayerSettings.FindCurrentOpponent();
 
                 // set there changes in the singerplayer menu
                 SinglePlayerScreen.IsSetMenuEntryText = true;

@@ -234,9 +234,9 @@ namespace UtilityLib
             {
                 AssemblyProductAttribute p = (productAttributes[0] as AssemblyProductAttribute);
                 svnInformation = p.Product;
-
-                svn = svnInformation;
             }
+
+            svn = svnInformation;
 
             // Binds the debug console command on every call, and creating the console when it does
             // not exist yet.

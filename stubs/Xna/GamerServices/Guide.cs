@@ -113,6 +113,13 @@ namespace Microsoft.Xna.Framework.GamerServices
             result.Answer = delegate
             {
                 int signedIn = 0;
+                // The pad whose press opened the sign-in comes first.
+                PlayerIndex? pressed = TypedInput.LastPressedPad;
+                if (pressed != null && paneCount > 0 && Gamer.SignedInGamers[pressed.Value] == null)
+                {
+                    SignedInGamer.HostSignIn(pressed.Value);
+                    signedIn++;
+                }
                 for (PlayerIndex playerIndex = PlayerIndex.One; playerIndex <= PlayerIndex.Four && signedIn < paneCount; playerIndex++)
                 {
                     if (TypedInput.IsConnected(playerIndex) && Gamer.SignedInGamers[playerIndex] == null)

@@ -37,6 +37,7 @@ namespace Microsoft.Xna.Framework.Input
         private static Queue<Step> queue = new Queue<Step>();
         private static Step current;
         private static bool[] connected = { true, false, false, false };
+        private static PlayerIndex? lastPressedPad;
 
         #endregion
 
@@ -82,6 +83,10 @@ namespace Microsoft.Xna.Framework.Input
                         continue;
                     }
                     current = step;
+                    if (!IsEmpty(step))
+                    {
+                        lastPressedPad = (PlayerIndex)step.Pad;
+                    }
                     step.Frames--;
                     if (step.Frames == 0)
                     {
@@ -117,12 +122,25 @@ namespace Microsoft.Xna.Framework.Input
             }
         }
 
+        /// <summary>The pad of the last typed press, or null before any.</summary>
+        public static PlayerIndex? LastPressedPad
+        {
+            get
+            {
+                lock (sync)
+                {
+                    return lastPressedPad;
+                }
+            }
+        }
+
         public static void ResetHost()
         {
             lock (sync)
             {
                 queue.Clear();
                 current = null;
+                lastPressedPad = null;
                 connected = new bool[] { true, false, false, false };
             }
             GamePad.ResetVibration();
