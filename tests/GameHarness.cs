@@ -59,6 +59,7 @@ namespace AvatarKarate.Tests
         public static void ResetHost()
         {
             HostOutput.ResetHost();
+            HostOutput.KeepLines = true;
             TypedInput.ResetHost();
             Guide.ResetHost();
             NetworkSession.ResetHost();

@@ -108,6 +108,7 @@ namespace AvatarKarate.Tests
                 Assert.True(player.HasStrengthPowerUp);
                 Assert.Equal(3, player.StrengthPowerUp);
                 Assert.True(harness.Printed("sound powerup_power"));
+                Assert.True(harness.RunUntil(() => harness.Shows("Texture\\Gui\\PowerUps"), 5), "the icon shows");
                 Strike(harness, fighters, "A");
                 Assert.Equal(player.Strength + 3, fighters[1].AvatarPlayer.HitPointsTotal);
             }

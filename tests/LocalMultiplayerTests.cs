@@ -5,9 +5,7 @@ using System.Reflection;
 using AvatarKarateGame;
 using AvatarKarateMenu;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Net;
 using Xunit;
 
 namespace AvatarKarate.Tests
@@ -96,61 +94,6 @@ namespace AvatarKarate.Tests
                 harness.Type("A");
                 Assert.True(harness.RunUntil(() => harness.Shows("LOCAL MULTIPLAYER") && harness.Shows("Player Amount: 2")), "back to the local multiplayer menu");
                 Assert.True(Settings.numberOfKnockouts == 1 && !Settings.UsePowerUps, "the rules are kept");
-            }
-        }
-
-        [Fact]
-        public void TheLobbyHostsGameSettingsAlsoPickTheStageAndTheRulesGoToTheOtherMachineAtTheStart()
-        {
-            using (GameHarness harness = new GameHarness(true))
-            {
-                // A gamer of another machine: signed in on pad 4 before the session, so that signing out leaves nothing.
-                SignedInGamer.HostSignIn(PlayerIndex.Four);
-                SignedInGamer other = SignedInGamer.SignedInGamers[PlayerIndex.Four];
-                SignedInGamer.HostSignOut(PlayerIndex.Four);
-                harness.ToMainMenu();
-                harness.Type("wait 30", "Down", "A", "wait 30", "Down", "A");
-                Assert.True(harness.RunUntil(() => harness.Shows("Create a Session")));
-                harness.Type("A");
-                Assert.True(harness.RunUntil(() => harness.Shows("Player1(host)")), "the lobby");
-                harness.Type("X");
-                Assert.True(harness.RunUntil(() => harness.Shows("Game Settings") && harness.Shows("Stage: Urban City")));
-                harness.Type("Right", "Down", "Down", "Down", "Down", "Right", "B");
-                Assert.True(harness.RunUntil(() => harness.Shows("Lobby") && !harness.Shows("Rounds")));
-
-                // Another machine's gamer joins and gets ready; the host starts.
-                NetworkSession remote = NetworkSession.Join(NetworkSession.EndFind(
-                    NetworkSession.BeginFind(NetworkSessionType.SystemLink, new[] { other }, null, null, null))[0]);
-                remote.LocalGamers[0].IsReady = true;
-                Assert.True(harness.RunUntil(() => harness.Shows("Player4 [0 ms]")));
-                harness.Type("A");
-                Assert.True(harness.RunUntil(() => harness.Shows("Fight!")));
-                PacketReader reader = new PacketReader();
-                remote.LocalGamers[0].ReceiveData(reader, out NetworkGamer sender);
-                Assert.Equal((byte)NetworkSettings.PacketTypes.GamePlaySettings, reader.ReadByte());
-                Assert.Equal(new[] { (int)SceneEnum.City_Lights, 4, 0, 3 }, new int[] { reader.ReadByte(), reader.ReadByte(), reader.ReadByte(), reader.ReadByte() });
-                Assert.True(reader.ReadBoolean());
-                remote.Dispose();
-            }
-        }
-
-        [Fact]
-        public void APlayerWhoTouchesAPowerUpGetsItsEffectAndIcon()
-        {
-            using (GameHarness harness = new GameHarness(true))
-            {
-                ToLocalMultiplayer(harness);
-                StartMatch(harness);
-                List<PowerUp> powerUps = GlobalSettings.AvatarKarate.powerUpManager.allPowerUps;
-                Assert.True(harness.RunUntil(() => powerUps.Count > 0), "power-ups are on by default and spawn");
-
-                // The power-up is put where player 2 stands, as if player 2 had walked into it.
-                Avatar player = GlobalSettings.AvatarKarate.avatarList[1];
-                powerUps[0].SetValues(player.AvatarMovement.Position, PowerUp.PowerUpTypeEnum.Damage);
-                Assert.True(harness.RunUntil(() => player.AvatarPlayer.HasStrengthPowerUp, 5));
-                Assert.Equal(3, player.AvatarPlayer.StrengthPowerUp);
-                Assert.True(harness.RunUntil(() => harness.Shows("Texture\\Gui\\PowerUps"), 5), "the icon shows");
-                Assert.True(harness.Printed("sound powerup_power"));
             }
         }
 

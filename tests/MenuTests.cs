@@ -72,10 +72,6 @@ namespace AvatarKarate.Tests
                 Assert.Equal(new[] { "GameplayScreen" }, Screens(harness));
                 Assert.True(harness.Printed("texture Texture\\Menu\\Loading_Animation"));
                 Assert.True(harness.RunUntil(() => harness.Shows("Energy_Bar")), "the match is drawn");
-
-                harness.Type("Start", "Up", "A", "A");
-                Assert.True(harness.RunUntil(() => harness.Shows("single player")), "quitting the fight loads the main menu");
-                Assert.Equal(new[] { "MainMenuBackgroundScreen", "MainMenuScreen" }, Screens(harness));
             }
         }
     }

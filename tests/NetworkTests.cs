@@ -80,6 +80,10 @@ namespace AvatarKarate.Tests
                 SignedInGamer other = OtherMachineGamer();
                 SystemLink(harness, false);
                 Assert.True(harness.RunUntil(() => harness.Shows("Player1(host)")));
+                harness.Type("X");
+                Assert.True(harness.RunUntil(() => harness.Shows("Stage: Urban City")), "the host's game settings");
+                harness.Type("Down", "Down", "Down", "Down", "Right", "B");
+                Assert.True(harness.RunUntil(() => harness.Shows("Lobby") && !harness.Shows("Stage: ")));
                 NetworkSession remote = NetworkSession.Join(NetworkSession.EndFind(
                     NetworkSession.BeginFind(NetworkSessionType.SystemLink, new[] { other }, null, null, null))[0]);
                 LocalNetworkGamer gamer = remote.LocalGamers[0];
@@ -90,9 +94,13 @@ namespace AvatarKarate.Tests
                 harness.Type("A");
                 Assert.True(harness.RunUntil(() => harness.Shows("Fight!")));
 
-                // The host announced the game settings at the start, and then the states of every gamer.
+                // The host announced the game settings with the stage picked at the start, and then the states of every gamer.
+                PacketReader reader = new PacketReader();
+                NetworkGamer sender;
+                gamer.ReceiveData(reader, out sender);
+                Assert.Equal((int)NetworkSettings.PacketTypes.GamePlaySettings, reader.ReadByte());
+                Assert.Equal((int)SceneEnum.City_Lights, reader.ReadByte());
                 List<int> packets = Received(gamer);
-                Assert.Equal((int)NetworkSettings.PacketTypes.GamePlaySettings, packets.First());
                 Assert.Contains((int)NetworkSettings.PacketTypes.PlayerDataServerPacket, packets);
 
                 PacketWriter writer = new PacketWriter();

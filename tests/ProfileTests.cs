@@ -14,10 +14,10 @@ namespace AvatarKarate.Tests
     /// </summary>
     public class ProfileTests
     {
-        /// <summary>The game's container: the title's folder under the storage root, container "Avatar Karate".</summary>
+        /// <summary>The game's container: the title's folder under the storage root, then Utility.ContainerName.</summary>
         static string SaveFile(GameHarness harness, string name)
         {
-            string folder = Path.Combine(harness.StorageRoot, "AvatarKarateLoad", "Avatar Karate");
+            string folder = Path.Combine(harness.StorageRoot, "AvatarKarateLoad", Utility.ContainerName);
             Directory.CreateDirectory(folder);
             return Path.Combine(folder, name);
         }

@@ -133,6 +133,8 @@ namespace AvatarKarate.Tests
                 Assert.True(harness.RunUntil(() => harness.Shows("Do you really want to quit this fight?")));
                 harness.Type("A");
                 Assert.True(harness.RunUntil(() => harness.Shows("single player") && !harness.Shows("Paused")));
+                Assert.Equal(new[] { "MainMenuBackgroundScreen", "MainMenuScreen" },
+                    harness.Game.Components.OfType<ScreenManager>().Single().GetScreens().Select(screen => screen.GetType().Name));
                 Assert.Equal(5, Settings.numberOfRounds);
                 Assert.Equal(4, Settings.AvatarAmount);
                 Assert.False(Settings.useArtificialIntelligence);

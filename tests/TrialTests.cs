@@ -104,7 +104,7 @@ namespace AvatarKarate.Tests
             {
                 harness.ToMainMenu();
                 harness.Type("Down", "Down", "Down", "Down", "A");
-                Assert.True(harness.RunUntil(() => harness.Printed("guide: compose message \"Check out Avatar Karate")));
+                Assert.True(harness.RunUntil(() => harness.Printed("guide: compose message") && harness.Printed("20 different opponents")));
             }
         }
     }

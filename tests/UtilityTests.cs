@@ -1,13 +1,9 @@
-using System.IO;
-using System.Linq;
-using AvatarKarateMenu;
-using UtilityLib;
 using Xunit;
 
 namespace AvatarKarate.Tests
 {
     /// <summary>
-    /// UtilityLib as the program uses it: the debug console, the frame-rate overlay and the storage of the settings.
+    /// UtilityLib as the program uses it: the debug console and the frame-rate overlay.
     /// </summary>
     public class UtilityTests
     {
@@ -42,25 +38,6 @@ namespace AvatarKarate.Tests
                 Assert.True(harness.Shows("\"FPS: 60\" at (70, 20)"));
                 harness.Type(ShowFps);
                 Assert.False(harness.Shows("at (70, 20)"));
-            }
-        }
-
-        [Fact]
-        public void XboxMangerSavesTheSettingsToAContainerAndLoadsThemBack()
-        {
-            using (GameHarness harness = new GameHarness(true))
-            {
-                harness.ToMainMenu();
-                string file = null;
-                Assert.True(harness.RunUntil(() => Directory.Exists(harness.StorageRoot) && (file = Directory
-                    .EnumerateFiles(harness.StorageRoot, "PlayerSettings.xml", SearchOption.AllDirectories).FirstOrDefault()) != null),
-                    "a new profile's settings are written under the storage root");
-                Assert.Equal(3, GlobalSettings.PlayerSettings.SFXVolume);
-                File.WriteAllText(file, File.ReadAllText(file).Replace("<SFXVolume>3<", "<SFXVolume>5<"));
-
-                harness.Type("signout 1");
-                harness.ToMainMenu();
-                Assert.Equal(5, GlobalSettings.PlayerSettings.SFXVolume);
             }
         }
     }

@@ -33,10 +33,7 @@ namespace AvatarKarateGame
 
         private BoundingSphere boundingSphereAvatarNearByCollision;
 
-        // Index of the bodily part in the hit region and hit points of a player. The values follow
-        // where the spheres sit, not their names: the sphere named Head sits on bone 1 (lower
-        // back) and writes the legs slot 3, the one named Legs on bone 19 (the head) and writes
-        // the head slot 1.
+        // Index of the bodily part in the hit region and hit points of a player
         private const int hitRegionLegs = 1;
         private const int hitRegionStomach = 2;
         private const int hitRegionHead = 3;

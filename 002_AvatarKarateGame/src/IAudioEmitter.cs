@@ -1,5 +1,3 @@
-using Microsoft.Xna.Framework;
-
 namespace AvatarKarateGame
 {
     /// <summary>
@@ -7,9 +5,5 @@ namespace AvatarKarateGame
     /// </summary>
     public interface IAudioEmitter
     {
-        Vector3 Position { get; }
-        Vector3 Forward { get; }
-        Vector3 UpVector { get; }
-        Vector3 Velocity { get; }
     }
 }

@@ -9,9 +9,8 @@ using Microsoft.Xna.Framework.Net;
 namespace AvatarKarateMenu
 {
     /// <summary>
-    /// This menu screen lets the user choose whether to create a new
-    /// network session, or search for an existing session to join.
-    /// It is titled with the session type's entry of the multiplayer menu.
+    /// The menu after System Link or Player Match in the multiplayer menu, titled with that entry: it creates a
+    /// session of that type and opens its lobby, or looks for the sessions there are to join.
     /// </summary>
     class CreateOrFindSessionScreen : MenuScreen
     {
@@ -24,7 +23,7 @@ namespace AvatarKarateMenu
         #region Initialization
 
         /// <summary>
-        /// Constructor fills in the menu contents.
+        /// The two entries, create and find.
         /// </summary>
         public CreateOrFindSessionScreen(NetworkSessionType sessionType)
             : base(sessionType == NetworkSessionType.SystemLink ? Resources.MenuEntry_SystemLink : Resources.MenuEntry_PlayerMatch)
@@ -47,8 +46,8 @@ namespace AvatarKarateMenu
         #region Event Handlers
 
         /// <summary>
-        /// Event handler for when the Create Session menu entry is selected. The session is
-        /// created for the chosen local gamers while a busy screen waits for it.
+        /// Creates the session for the local gamers that NetworkSessionComponent chooses, while a busy screen
+        /// waits for it.
         /// </summary>
         void CreateSessionMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
@@ -69,8 +68,7 @@ namespace AvatarKarateMenu
         }
 
         /// <summary>
-        /// Event handler for when the busy screen has finished waiting for the session to be
-        /// created: the session gets its component and the lobby opens.
+        /// The session is created: it gets its component, and the lobby opens.
         /// </summary>
         void CreateSessionOperationCompleted(object sender, OperationCompletedEventArgs e)
         {
@@ -89,8 +87,8 @@ namespace AvatarKarateMenu
         }
 
         /// <summary>
-        /// Event handler for when the Find Sessions menu entry is selected. The results screen
-        /// goes below the busy screen, which hands it the sessions found.
+        /// Looks for sessions of the type. The results screen goes below the busy screen, which hands it the
+        /// sessions found.
         /// </summary>
         void FindSessionsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {

@@ -779,7 +779,7 @@ namespace AvatarKarateMenu
                 || menuTitle == Resources.title_LocalMultiplayer
                 || menuTitle == Resources.MenuEntry_PlayerMatch
                 || menuTitle == Resources.MenuEntry_SystemLink
-                || menuTitle == Resources.MenuEntry_Paused
+                || menuTitle == Resources.Paused
                 || menuTitle == "Game Settings")
             {
                 // The back hint is placed after the width of the padded select text, measured in

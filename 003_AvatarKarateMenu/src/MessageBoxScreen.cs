@@ -8,9 +8,8 @@ using UtilityLib;
 namespace AvatarKarateMenu
 {
     /// <summary>
-    /// A popup message box screen, used to display "are you sure?"
-    /// confirmation messages and notices. Select accepts it, cancel cancels it, and either way
-    /// it closes.
+    /// A box over the screens below it, with a question or a notice. Select raises Accepted and back raises
+    /// Cancelled; either closes the box.
     /// </summary>
     class MessageBoxScreen : GameScreen
     {
@@ -41,14 +40,14 @@ namespace AvatarKarateMenu
         #region Initialization
 
         /// <summary>
-        /// Constructor automatically includes the select and back hints.
+        /// A box with the select and back hints.
         /// </summary>
         public MessageBoxScreen(string message)
             : this(message, true)
         { }
 
         /// <summary>
-        /// Constructor lets the caller leave out the select and back hints.
+        /// A box with or without the select and back hints.
         /// </summary>
         public MessageBoxScreen(string message, bool includeUsageText)
         {
@@ -66,8 +65,7 @@ namespace AvatarKarateMenu
         #region Handle Input
 
         /// <summary>
-        /// Responds to user input, accepting or cancelling the message box. A null controlling
-        /// player lets every pad answer, and the events name the pad that did.
+        /// Only the controlling pad answers, or every pad when there is none; the events name the pad that did.
         /// </summary>
         public override void HandleInput(InputState input)
         {
@@ -105,37 +103,28 @@ namespace AvatarKarateMenu
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             SpriteFont font = GlobalSettings.FontBoldMedium;
 
-            // Darken down any other screens that were drawn beneath the popup.
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
-            // Center the message text in the viewport.
-            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
+            // The text block is the message and, one empty line under it, the hints; it sits in the middle of the
+            // screen, and the box reaches 32 pixels beyond it to the sides and 16 above and below.
             Vector2 textSize = font.MeasureString(message);
-            // The hint line sits one line below the message.
             if (includeUsageText)
                 textSize.Y += font.LineSpacing * 2;
-            Vector2 textPosition = (viewportSize - textSize) / 2;
 
-            // The background includes a border somewhat larger than the text itself.
-            const int hPad = 32;
-            const int vPad = 16;
+            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
+            Vector2 textPosition = (new Vector2(viewport.Width, viewport.Height) - textSize) / 2;
 
-            Rectangle backgroundRectangle = new Rectangle((int)textPosition.X - hPad,
-                                                          (int)textPosition.Y - vPad,
-                                                          (int)textSize.X + hPad * 2,
-                                                          (int)textSize.Y + vPad * 2);
+            Rectangle box = new Rectangle((int)textPosition.X - 32, (int)textPosition.Y - 16,
+                                          (int)textSize.X + 64, (int)textSize.Y + 32);
 
-            // Fade the popup alpha during transitions.
+            // The box fades in and out with the screen's transition.
             Color color = new Color(Color.White, TransitionAlpha);
             Color colorBlack = new Color((byte)0, (byte)0, (byte)0, TransitionAlpha);
 
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
 
-            // Draw the background rectangle.
-            spriteBatch.Draw(MenuSettings.textureMessageBoxBackground, backgroundRectangle, color);
+            spriteBatch.Draw(MenuSettings.textureMessageBoxBackground, box, color);
 
-            // Draw the message box text.
             spriteBatch.DrawString(font, message, textPosition + Vector2.One * GlobalSettings.ShadowOffset, colorBlack);
             spriteBatch.DrawString(font, message, textPosition, color);
 

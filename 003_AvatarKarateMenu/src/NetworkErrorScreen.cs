@@ -14,7 +14,7 @@ namespace AvatarKarateMenu
         #region Initialization
 
         /// <summary>
-        /// Constructs an error message box from the specified exception.
+        /// A box with the exception's message and no select and back hints.
         /// </summary>
         public NetworkErrorScreen(Exception exception)
             : base(GetErrorMessage(exception), false)
@@ -26,47 +26,22 @@ namespace AvatarKarateMenu
         /// </summary>
         static string GetErrorMessage(Exception exception)
         {
-            // Is this a GamerPrivilegeException?
-            if (exception is GamerPrivilegeException)
-            {
-                return Resources.ErrorGamerPrivilege;
-            }
-
-            // Is it a NetworkSessionJoinException?
             NetworkSessionJoinException joinException = exception as NetworkSessionJoinException;
 
-            if (joinException != null)
-            {
-                switch (joinException.JoinError)
-                {
-                    case NetworkSessionJoinError.SessionFull:
-                        return Resources.ErrorSessionFull;
-
-                    case NetworkSessionJoinError.SessionNotFound:
-                        return Resources.ErrorSessionNotFound;
-
-                    case NetworkSessionJoinError.SessionNotJoinable:
-                        return Resources.ErrorSessionNotJoinable;
-                }
-            }
-
-            // Is this a NetworkNotAvailableException?
+            if (exception is GamerPrivilegeException)
+                return Resources.ErrorGamerPrivilege;
+            if (joinException != null && joinException.JoinError == NetworkSessionJoinError.SessionFull)
+                return Resources.ErrorSessionFull;
+            if (joinException != null && joinException.JoinError == NetworkSessionJoinError.SessionNotFound)
+                return Resources.ErrorSessionNotFound;
+            if (joinException != null && joinException.JoinError == NetworkSessionJoinError.SessionNotJoinable)
+                return Resources.ErrorSessionNotJoinable;
             if (exception is NetworkNotAvailableException)
-            {
                 return Resources.ErrorNetworkNotAvailable;
-            }
-
-            // Is this a NetworkException?
+            // The trial version plays no network games.
             if (exception is NetworkException)
-            {
-                // The trial version plays no network games.
-                if (Guide.IsTrialMode)
-                    return Resources.ErrorTrialMode;
+                return Guide.IsTrialMode ? Resources.ErrorTrialMode : Resources.ErrorNetwork;
 
-                return Resources.ErrorNetwork;
-            }
-
-            // Otherwise just a generic error message.
             return Resources.ErrorUnknown;
         }
 

@@ -561,15 +561,6 @@ namespace AvatarKarateMenu {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Paused.
-        /// </summary>
-        public static string MenuEntry_Paused {
-            get {
-                return ResourceManager.GetString("MenuEntry_Paused", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Looks up a localized string similar to Player Match.
         /// </summary>
         public static string MenuEntry_PlayerMatch {

@@ -10,11 +10,10 @@ using UtilityLib;
 namespace AvatarKarateMenu
 {
     /// <summary>
-    /// The screen manager is a component which manages one or more GameScreen
-    /// instances. It maintains a stack of screens, calls their Update and Draw
-    /// methods at the appropriate times, and automatically routes input to the
-    /// topmost active screen. It also loads the menu fonts and owns the sprite
-    /// batch that every screen shares.
+    /// Holds the menu's screens, one over the other, as the game component that MenuSystem adds. Each frame it
+    /// reads the input once, lets every screen update with what lies above it, hands the input to the top screen
+    /// that is shown, and draws the screens from the bottom up. It loads the menu fonts, and its sprite batch is the
+    /// one every screen draws with.
     /// </summary>
     public class ScreenManager : DrawableGameComponent
     {
@@ -24,11 +23,6 @@ namespace AvatarKarateMenu
         /// The screens in the order they were added; the last one is on top.
         /// </summary>
         List<GameScreen> screens = new List<GameScreen>();
-        /// <summary>
-        /// The screens still to be updated in the current Update. A screen removed during the
-        /// update is taken out of this list too, so it is not updated again in that frame.
-        /// </summary>
-        List<GameScreen> screensToUpdate = new List<GameScreen>();
 
         /// <summary>
         /// The manager reads the pads and keyboards itself, once per Update, for the screens.
@@ -50,8 +44,7 @@ namespace AvatarKarateMenu
         #region Properties
 
         /// <summary>
-        /// A default SpriteBatch shared by all the screens. This saves
-        /// each screen having to bother creating their own local instance.
+        /// The sprite batch the screens draw with; the manager makes it when it loads its content.
         /// </summary>
         public SpriteBatch SpriteBatch
         {
@@ -63,7 +56,7 @@ namespace AvatarKarateMenu
         #region Initialization
 
         /// <summary>
-        /// Constructs a new screen manager component.
+        /// The manager draws at the screen manager's place in the components' draw order.
         /// </summary>
         public ScreenManager(Game game)
             : base(game)
@@ -73,7 +66,7 @@ namespace AvatarKarateMenu
         }
 
         /// <summary>
-        /// Initializes the screen manager component.
+        /// From here on, a screen that is added loads its content at once.
         /// </summary>
         public override void Initialize()
         {
@@ -125,35 +118,33 @@ namespace AvatarKarateMenu
         #region Update and Draw
 
         /// <summary>
-        /// Allows each screen to run logic. The screens are updated from the top down; only the
-        /// topmost screen that is transitioning on or active gets the input, and every screen
-        /// below a screen that is not a popup is told it is covered.
+        /// Updates the screens from the top one down. The first screen that is coming on or shown takes the input,
+        /// and the screens below it are told that another screen has the focus; a screen that is not a popup
+        /// covers all the screens below it.
         /// </summary>
         public override void Update(GameTime gameTime)
         {
-            // Read the keyboard and gamepad.
             input.Update(gameTime);
-
-            // Screens add and remove screens while they update, so the update runs over a copy.
-            screensToUpdate.Clear();
-            screensToUpdate.AddRange(screens);
 
             bool otherScreenHasFocus = false;
             bool coveredByOtherScreen = false;
 
-            while (screensToUpdate.Count > 0)
+            // Screens add and remove screens while they update: a screen added now waits for the next frame, and
+            // one removed by a screen above it is not updated any more.
+            GameScreen[] screensThisFrame = screens.ToArray();
+
+            for (int i = screensThisFrame.Length - 1; i >= 0; i--)
             {
-                // Pop the topmost screen off the waiting list.
-                GameScreen screen = screensToUpdate[screensToUpdate.Count - 1];
-                screensToUpdate.RemoveAt(screensToUpdate.Count - 1);
+                GameScreen screen = screensThisFrame[i];
+
+                if (!screens.Contains(screen))
+                    continue;
 
                 screen.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
                 if (screen.ScreenState == ScreenState.TransitionOn ||
                     screen.ScreenState == ScreenState.Active)
                 {
-                    // The first active screen we find gets the input, and it keeps the focus
-                    // from every screen below it.
                     if (!otherScreenHasFocus)
                     {
                         screen.HandleInput(input);
@@ -161,7 +152,6 @@ namespace AvatarKarateMenu
                         otherScreenHasFocus = true;
                     }
 
-                    // A screen that is not a popup covers all the screens below it.
                     if (!screen.IsPopup)
                         coveredByOtherScreen = true;
                 }
@@ -187,8 +177,8 @@ namespace AvatarKarateMenu
         #region Public Methods
 
         /// <summary>
-        /// Adds a new screen to the screen manager, on top of the others. A null controlling
-        /// player lets the screen take input from every player.
+        /// Puts the screen on top, controlled by the given pad, or by every pad when it is null. Once the manager
+        /// has its content, the screen loads its own at once.
         /// </summary>
         public void AddScreen(GameScreen screen, PlayerIndex? controllingPlayer)
         {
@@ -196,7 +186,6 @@ namespace AvatarKarateMenu
             screen.ScreenManager = this;
             screen.IsExiting = false;
 
-            // If we have a graphics device, tell the screen to load content.
             if (isInitialized)
             {
                 screen.LoadContent();
@@ -214,22 +203,18 @@ namespace AvatarKarateMenu
         }
 
         /// <summary>
-        /// Removes a screen from the screen manager. You should normally
-        /// use GameScreen.ExitScreen instead of calling this directly, so
-        /// the screen can gradually transition off rather than just being
-        /// instantly removed. The screen keeps its ScreenManager, because
-        /// screens remove themselves and then go on to add others.
+        /// Takes the screen out at once, as a screen does when its exit has faded out and a loading screen when it
+        /// is done. The screen keeps its ScreenManager, because screens remove themselves and then go on to add
+        /// others.
         /// </summary>
         public void RemoveScreen(GameScreen screen)
         {
-            // If we have a graphics device, tell the screen to unload content.
             if (isInitialized)
             {
                 screen.UnloadContent();
             }
 
             screens.Remove(screen);
-            screensToUpdate.Remove(screen);
         }
 
         /// <summary>
@@ -242,9 +227,8 @@ namespace AvatarKarateMenu
         }
 
         /// <summary>
-        /// Helper draws a translucent black fullscreen sprite, used for fading
-        /// screens in and out, and for darkening the background behind popups.
-        /// The alpha runs from 0 (nothing) to 255 (black).
+        /// Lays black over the whole screen, from 0 (not at all) to 255 (all black): screens fade with it, and
+        /// popups dim what lies under them.
         /// </summary>
         public void FadeBackBufferToBlack(int alpha)
         {

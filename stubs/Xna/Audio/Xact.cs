@@ -49,7 +49,7 @@ namespace Microsoft.Xna.Framework.Audio
     /// <summary>
     /// A handle on the engine's category state (volume), as XNA's struct is.
     /// </summary>
-    public struct AudioCategory : IEquatable<AudioCategory>
+    public struct AudioCategory
     {
         readonly AudioEngine engine;
         readonly string name;
@@ -68,21 +68,6 @@ namespace Microsoft.Xna.Framework.Audio
         public void SetVolume(float volume)
         {
             engine.SetCategoryVolume(name, volume);
-        }
-
-        public bool Equals(AudioCategory other)
-        {
-            return engine == other.engine && name == other.name;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is AudioCategory && Equals((AudioCategory)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return name == null ? 0 : name.GetHashCode();
         }
     }
 

@@ -31,8 +31,6 @@ namespace Microsoft.Xna.Framework.Content
 
         public ContentManager(IServiceProvider serviceProvider, string rootDirectory)
         {
-            if (serviceProvider == null)
-                throw new ArgumentNullException("serviceProvider");
             ServiceProvider = serviceProvider;
             RootDirectory = rootDirectory;
         }
@@ -47,9 +45,6 @@ namespace Microsoft.Xna.Framework.Content
         #region Load, Unload
         public virtual T Load<T>(string assetName)
         {
-            if (string.IsNullOrEmpty(assetName))
-                throw new ArgumentNullException("assetName");
-
             string key = assetName.Replace('/', '\\');
             lock (loadedAssets)
             {

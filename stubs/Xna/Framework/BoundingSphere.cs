@@ -1,6 +1,5 @@
 // Stand-in for XNA Framework 3.1: BoundingSphere and ContainmentType (real math).
 using System;
-using System.Globalization;
 
 namespace Microsoft.Xna.Framework
 {
@@ -12,7 +11,7 @@ namespace Microsoft.Xna.Framework
     }
 
     [Serializable]
-    public struct BoundingSphere : IEquatable<BoundingSphere>
+    public struct BoundingSphere
     {
         public Vector3 Center;
         public float Radius;
@@ -64,17 +63,6 @@ namespace Microsoft.Xna.Framework
         {
             float radii = Radius + sphere.Radius;
             return Vector3.DistanceSquared(Center, sphere.Center) <= radii * radii;
-        }
-
-        public static bool operator ==(BoundingSphere a, BoundingSphere b) { return a.Center == b.Center && a.Radius == b.Radius; }
-        public static bool operator !=(BoundingSphere a, BoundingSphere b) { return !(a == b); }
-        public bool Equals(BoundingSphere other) { return this == other; }
-        public override bool Equals(object obj) { return obj is BoundingSphere && this == (BoundingSphere)obj; }
-        public override int GetHashCode() { return Center.GetHashCode() + Radius.GetHashCode(); }
-        public override string ToString()
-        {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            return string.Format(culture, "{{Center:{0} Radius:{1}}}", Center.ToString(), Radius.ToString(culture));
         }
     }
 }

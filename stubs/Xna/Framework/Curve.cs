@@ -11,7 +11,7 @@ namespace Microsoft.Xna.Framework
     }
 
     [Serializable]
-    public class CurveKey : IEquatable<CurveKey>, IComparable<CurveKey>
+    public class CurveKey : IEquatable<CurveKey>
     {
         internal float position;
 
@@ -26,7 +26,6 @@ namespace Microsoft.Xna.Framework
         public float TangentIn { get; set; }
         public float TangentOut { get; set; }
 
-        public int CompareTo(CurveKey other) { return position.CompareTo(other.position); }
         public bool Equals(CurveKey other)
         {
             return other != null && other.position == position && other.Value == Value && other.TangentIn == TangentIn
@@ -49,10 +48,6 @@ namespace Microsoft.Xna.Framework
             get { return keys[index]; }
             set
             {
-                if (value == null)
-                {
-                    throw new ArgumentNullException();
-                }
                 if (keys[index].Position == value.Position)
                 {
                     keys[index] = value;
@@ -70,10 +65,6 @@ namespace Microsoft.Xna.Framework
 
         public void Add(CurveKey item)
         {
-            if (item == null)
-            {
-                throw new ArgumentNullException("item");
-            }
             int index = keys.Count;
             while (index > 0 && keys[index - 1].Position > item.Position)
             {

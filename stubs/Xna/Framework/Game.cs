@@ -50,18 +50,7 @@ namespace Microsoft.Xna.Framework
 
         public GameComponentCollection Components { get { return components; } }
         public GameServiceContainer Services { get { return services; } }
-        public ContentManager Content
-        {
-            get { return content; }
-            set
-            {
-                if (value == null)
-                {
-                    throw new ArgumentNullException();
-                }
-                content = value;
-            }
-        }
+        public ContentManager Content { get { return content; } }
         public GraphicsDevice GraphicsDevice
         {
             get
@@ -79,10 +68,6 @@ namespace Microsoft.Xna.Framework
             get { return targetElapsedTime; }
             set
             {
-                if (value <= TimeSpan.Zero)
-                {
-                    throw new ArgumentOutOfRangeException("value");
-                }
                 targetElapsedTime = value;
             }
         }

@@ -77,10 +77,5 @@ namespace Microsoft.Xna.Framework
                 }
             }
         }
-
-        protected override void SetItem(int index, IGameComponent item)
-        {
-            throw new NotSupportedException("Cannot set an item in a game component collection.");
-        }
     }
 }

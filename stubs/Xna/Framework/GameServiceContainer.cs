@@ -11,14 +11,6 @@ namespace Microsoft.Xna.Framework
         /// <summary>Adding a type that is already there throws, as XNA does.</summary>
         public void AddService(Type type, object provider)
         {
-            if (type == null)
-            {
-                throw new ArgumentNullException("type");
-            }
-            if (provider == null)
-            {
-                throw new ArgumentNullException("provider");
-            }
             if (services.ContainsKey(type))
             {
                 throw new ArgumentException("A service of this type is already present.", "type");
@@ -28,19 +20,11 @@ namespace Microsoft.Xna.Framework
 
         public void RemoveService(Type type)
         {
-            if (type == null)
-            {
-                throw new ArgumentNullException("type");
-            }
             services.Remove(type);
         }
 
         public object GetService(Type serviceType)
         {
-            if (serviceType == null)
-            {
-                throw new ArgumentNullException("serviceType");
-            }
             object provider;
             services.TryGetValue(serviceType, out provider);
             return provider;

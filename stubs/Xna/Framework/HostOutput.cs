@@ -9,8 +9,11 @@ namespace Microsoft.Xna.Framework
     /// </summary>
     internal static class HostOutput
     {
-        /// <summary>Every line printed since the last ResetHost, in order.</summary>
+        /// <summary>Every line printed since the last ResetHost, in order, while KeepLines is on.</summary>
         public static List<string> Lines = new List<string>();
+
+        /// <summary>Only the tests read Lines and turn this on: a program run keeps no lines, however long it runs.</summary>
+        public static bool KeepLines;
 
         /// <summary>The number of the frame being run (Game.Tick counts it up).</summary>
         public static long Frame;
@@ -19,7 +22,10 @@ namespace Microsoft.Xna.Framework
         {
             lock (Lines)
             {
-                Lines.Add(line);
+                if (KeepLines)
+                {
+                    Lines.Add(line);
+                }
                 Console.Out.WriteLine(line);
                 Console.Out.Flush();
             }

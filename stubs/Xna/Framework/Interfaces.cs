@@ -27,9 +27,6 @@ namespace Microsoft.Xna.Framework
     {
         GraphicsDevice GraphicsDevice { get; }
         event EventHandler DeviceCreated;
-        event EventHandler DeviceDisposing;
-        event EventHandler DeviceReset;
-        event EventHandler DeviceResetting;
     }
 
     public interface IGraphicsDeviceManager

@@ -1,12 +1,11 @@
 // Stand-in for XNA Framework 3.1: Matrix (real math: row vectors, right-handed; System.Numerics does the work).
 using System;
-using System.Globalization;
 using N = System.Numerics;
 
 namespace Microsoft.Xna.Framework
 {
     [Serializable]
-    public struct Matrix : IEquatable<Matrix>
+    public struct Matrix
     {
         public float M11, M12, M13, M14;
         public float M21, M22, M23, M24;
@@ -89,21 +88,7 @@ namespace Microsoft.Xna.Framework
         #region Operations
 
         public static Matrix operator *(Matrix matrix1, Matrix matrix2) { return FromNumerics(matrix1.ToNumerics() * matrix2.ToNumerics()); }
-        public static bool operator ==(Matrix matrix1, Matrix matrix2) { return matrix1.ToNumerics() == matrix2.ToNumerics(); }
-        public static bool operator !=(Matrix matrix1, Matrix matrix2) { return !(matrix1 == matrix2); }
 
         #endregion
-
-        public bool Equals(Matrix other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Matrix && this == (Matrix)obj; }
-        public override int GetHashCode() { return ToNumerics().GetHashCode(); }
-        public override string ToString()
-        {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            return "{ " + string.Format(culture, "{{M11:{0} M12:{1} M13:{2} M14:{3}}} ", M11, M12, M13, M14)
-                + string.Format(culture, "{{M21:{0} M22:{1} M23:{2} M24:{3}}} ", M21, M22, M23, M24)
-                + string.Format(culture, "{{M31:{0} M32:{1} M33:{2} M34:{3}}} ", M31, M32, M33, M34)
-                + string.Format(culture, "{{M41:{0} M42:{1} M43:{2} M44:{3}}} ", M41, M42, M43, M44) + "}";
-        }
     }
 }

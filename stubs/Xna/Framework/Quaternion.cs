@@ -1,12 +1,11 @@
 // Stand-in for XNA Framework 3.1: Quaternion (real math; System.Numerics does the work).
 using System;
-using System.Globalization;
 using N = System.Numerics;
 
 namespace Microsoft.Xna.Framework
 {
     [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float X;
         public float Y;
@@ -32,20 +31,5 @@ namespace Microsoft.Xna.Framework
             return FromNumerics(N.Quaternion.Lerp(quaternion1.ToNumerics(), quaternion2.ToNumerics(), amount));
         }
         public static void Lerp(ref Quaternion quaternion1, ref Quaternion quaternion2, float amount, out Quaternion result) { result = Lerp(quaternion1, quaternion2, amount); }
-
-        public static bool operator ==(Quaternion quaternion1, Quaternion quaternion2)
-        {
-            return quaternion1.X == quaternion2.X && quaternion1.Y == quaternion2.Y && quaternion1.Z == quaternion2.Z && quaternion1.W == quaternion2.W;
-        }
-        public static bool operator !=(Quaternion quaternion1, Quaternion quaternion2) { return !(quaternion1 == quaternion2); }
-
-        public bool Equals(Quaternion other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Quaternion && this == (Quaternion)obj; }
-        public override int GetHashCode() { return X.GetHashCode() + Y.GetHashCode() + Z.GetHashCode() + W.GetHashCode(); }
-        public override string ToString()
-        {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            return string.Format(culture, "{{X:{0} Y:{1} Z:{2} W:{3}}}", X.ToString(culture), Y.ToString(culture), Z.ToString(culture), W.ToString(culture));
-        }
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for XNA Framework 3.1: Vector2 (real math).
 using System;
-using System.Globalization;
 
 namespace Microsoft.Xna.Framework
 {
     [Serializable]
-    public struct Vector2 : IEquatable<Vector2>
+    public struct Vector2
     {
         public float X;
         public float Y;
@@ -39,14 +38,5 @@ namespace Microsoft.Xna.Framework
         public static Vector2 operator /(Vector2 value1, float divider) { float num = 1f / divider; return new Vector2(value1.X * num, value1.Y * num); }
         public static bool operator ==(Vector2 value1, Vector2 value2) { return value1.X == value2.X && value1.Y == value2.Y; }
         public static bool operator !=(Vector2 value1, Vector2 value2) { return !(value1 == value2); }
-
-        public bool Equals(Vector2 other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Vector2 && this == (Vector2)obj; }
-        public override int GetHashCode() { return X.GetHashCode() + Y.GetHashCode(); }
-        public override string ToString()
-        {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            return string.Format(culture, "{{X:{0} Y:{1}}}", X.ToString(culture), Y.ToString(culture));
-        }
     }
 }

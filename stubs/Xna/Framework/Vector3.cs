@@ -1,6 +1,5 @@
 // Stand-in for XNA Framework 3.1: Vector3 (real math, right-handed, row vectors).
 using System;
-using System.Globalization;
 
 namespace Microsoft.Xna.Framework
 {
@@ -69,12 +68,5 @@ namespace Microsoft.Xna.Framework
         public static bool operator !=(Vector3 value1, Vector3 value2) { return !(value1 == value2); }
 
         public bool Equals(Vector3 other) { return this == other; }
-        public override bool Equals(object obj) { return obj is Vector3 && this == (Vector3)obj; }
-        public override int GetHashCode() { return X.GetHashCode() + Y.GetHashCode() + Z.GetHashCode(); }
-        public override string ToString()
-        {
-            CultureInfo culture = CultureInfo.CurrentCulture;
-            return string.Format(culture, "{{X:{0} Y:{1} Z:{2}}}", X.ToString(culture), Y.ToString(culture), Z.ToString(culture));
-        }
     }
 }

@@ -7,7 +7,7 @@ namespace Microsoft.Xna.Framework.Graphics
     /// Four bytes packed as ARGB in one uint, as in XNA 3.1.
     /// </summary>
     [Serializable]
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         #region Fields
         uint packedValue;
@@ -93,26 +93,6 @@ namespace Microsoft.Xna.Framework.Graphics
         static byte LerpByte(byte value1, byte value2, float amount)
         {
             return (byte)Math.Clamp((int)Math.Round(value1 + (value2 - value1) * amount), 0, 255);
-        }
-
-        public bool Equals(Color other)
-        {
-            return packedValue == other.packedValue;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Color && Equals((Color)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return packedValue.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return "{R:" + R + " G:" + G + " B:" + B + " A:" + A + "}";
         }
         #endregion
 

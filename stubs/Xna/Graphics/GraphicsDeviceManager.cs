@@ -14,8 +14,6 @@ namespace Microsoft.Xna.Framework
         /// </summary>
         public GraphicsDeviceManager(Game game)
         {
-            if (game == null)
-                throw new ArgumentNullException("game");
             PreferredBackBufferWidth = DefaultBackBufferWidth;
             PreferredBackBufferHeight = DefaultBackBufferHeight;
             PreferredDepthStencilFormat = DepthFormat.Depth24;
@@ -44,8 +42,6 @@ namespace Microsoft.Xna.Framework
         public event EventHandler<PreparingDeviceSettingsEventArgs> PreparingDeviceSettings;
         public event EventHandler DeviceCreated;
         public event EventHandler DeviceDisposing;
-        public event EventHandler DeviceReset;
-        public event EventHandler DeviceResetting;
         #endregion
 
         #region Device

@@ -125,17 +125,11 @@ namespace Microsoft.Xna.Framework.Graphics
         #region Screen log
         static void RecordTexture(Texture2D texture)
         {
-            if (texture == null)
-                throw new ArgumentNullException("texture");
             ScreenLog.Record("texture " + texture.LogName);
         }
 
         static void RecordText(SpriteFont spriteFont, string text, Vector2 position)
         {
-            if (spriteFont == null)
-                throw new ArgumentNullException("spriteFont");
-            if (text == null)
-                throw new ArgumentNullException("text");
             ScreenLog.Record("text \"" + text.Replace("\r", "\\r").Replace("\n", "\\n") + "\" at (" + Round(position.X) + ", " + Round(position.Y) + ")");
         }
 
@@ -168,8 +162,6 @@ namespace Microsoft.Xna.Framework.Graphics
         /// </summary>
         public Vector2 MeasureString(string text)
         {
-            if (text == null)
-                throw new ArgumentNullException("text");
             if (text.Length == 0)
                 return Vector2.Zero;
             string[] lines = text.Replace("\r", "").Split('\n');

@@ -48,11 +48,6 @@ namespace Microsoft.Xna.Framework.Input
         private ButtonState Get(Buttons button) { return (buttons & button) == button ? ButtonState.Pressed : ButtonState.Released; }
 
         public ButtonState Back { get { return Get(Buttons.Back); } }
-
-        public static bool operator ==(GamePadButtons left, GamePadButtons right) { return left.buttons == right.buttons; }
-        public static bool operator !=(GamePadButtons left, GamePadButtons right) { return !(left == right); }
-        public override bool Equals(object obj) { return obj is GamePadButtons && this == (GamePadButtons)obj; }
-        public override int GetHashCode() { return (int)buttons; }
     }
 
     public struct GamePadThumbSticks
@@ -67,11 +62,6 @@ namespace Microsoft.Xna.Framework.Input
 
         public Vector2 Left { get { return left; } }
         public Vector2 Right { get { return right; } }
-
-        public static bool operator ==(GamePadThumbSticks a, GamePadThumbSticks b) { return a.left == b.left && a.right == b.right; }
-        public static bool operator !=(GamePadThumbSticks a, GamePadThumbSticks b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is GamePadThumbSticks && this == (GamePadThumbSticks)obj; }
-        public override int GetHashCode() { return left.GetHashCode() + right.GetHashCode(); }
     }
 
     public struct GamePadTriggers
@@ -86,11 +76,6 @@ namespace Microsoft.Xna.Framework.Input
 
         public float Left { get { return left; } }
         public float Right { get { return right; } }
-
-        public static bool operator ==(GamePadTriggers a, GamePadTriggers b) { return a.left == b.left && a.right == b.right; }
-        public static bool operator !=(GamePadTriggers a, GamePadTriggers b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is GamePadTriggers && this == (GamePadTriggers)obj; }
-        public override int GetHashCode() { return left.GetHashCode() + right.GetHashCode(); }
     }
 
     public struct GamePadState
@@ -130,14 +115,6 @@ namespace Microsoft.Xna.Framework.Input
 
         public bool IsButtonDown(Buttons button) { return (buttons.buttons & button) == button; }
         public bool IsButtonUp(Buttons button) { return (buttons.buttons & button) != button; }
-
-        public static bool operator ==(GamePadState a, GamePadState b)
-        {
-            return a.isConnected == b.isConnected && a.buttons == b.buttons && a.thumbSticks == b.thumbSticks && a.triggers == b.triggers;
-        }
-        public static bool operator !=(GamePadState a, GamePadState b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is GamePadState && this == (GamePadState)obj; }
-        public override int GetHashCode() { return buttons.GetHashCode() + thumbSticks.GetHashCode() + triggers.GetHashCode(); }
     }
 
     public static class GamePad

@@ -29,35 +29,6 @@ namespace Microsoft.Xna.Framework.Input
         {
             return pressedKeys == null ? new Keys[0] : (Keys[])pressedKeys.Clone();
         }
-
-        public static bool operator ==(KeyboardState a, KeyboardState b)
-        {
-            Keys[] keysA = a.GetPressedKeys();
-            Keys[] keysB = b.GetPressedKeys();
-            if (keysA.Length != keysB.Length)
-            {
-                return false;
-            }
-            foreach (Keys key in keysA)
-            {
-                if (!b.IsKeyDown(key))
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-        public static bool operator !=(KeyboardState a, KeyboardState b) { return !(a == b); }
-        public override bool Equals(object obj) { return obj is KeyboardState && this == (KeyboardState)obj; }
-        public override int GetHashCode()
-        {
-            int hash = 0;
-            foreach (Keys key in GetPressedKeys())
-            {
-                hash ^= (int)key;
-            }
-            return hash;
-        }
     }
 
     public static class Keyboard
