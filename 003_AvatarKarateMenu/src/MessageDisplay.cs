@@ -21,10 +21,18 @@ namespace AvatarKarateMenu
         static readonly TimeSpan messageDuration = TimeSpan.FromSeconds(3);
 
         /// <summary>
-        /// The notices on the screen, oldest first, and the time each has left.
+        /// A notice on the screen and the time it has left.
         /// </summary>
-        List<string> messages = new List<string>();
-        List<TimeSpan> messageTimesLeft = new List<TimeSpan>();
+        class Message
+        {
+            public string Text;
+            public TimeSpan TimeLeft;
+        }
+
+        /// <summary>
+        /// The notices on the screen, oldest first.
+        /// </summary>
+        List<Message> messages = new List<Message>();
 
         SpriteBatch spriteBatch;
         #endregion Fields
@@ -48,16 +56,12 @@ namespace AvatarKarateMenu
         /// </summary>
         public override void Update(GameTime gameTime)
         {
-            for (int i = messages.Count - 1; i >= 0; i--)
+            foreach (Message message in messages)
             {
-                messageTimesLeft[i] -= gameTime.ElapsedGameTime;
-
-                if (messageTimesLeft[i] <= TimeSpan.Zero)
-                {
-                    messages.RemoveAt(i);
-                    messageTimesLeft.RemoveAt(i);
-                }
+                message.TimeLeft -= gameTime.ElapsedGameTime;
             }
+
+            messages.RemoveAll(message => message.TimeLeft <= TimeSpan.Zero);
         }
 
         /// <summary>
@@ -73,11 +77,11 @@ namespace AvatarKarateMenu
 
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
-            foreach (string message in messages)
+            foreach (Message message in messages)
             {
                 // Right-aligned, so the notices stay clear of the screen titles on the left.
-                Vector2 size = GlobalSettings.FontMedium.MeasureString(message);
-                spriteBatch.DrawString(GlobalSettings.FontMedium, message, new Vector2(position.X - size.X, position.Y), Color.White);
+                Vector2 size = GlobalSettings.FontMedium.MeasureString(message.Text);
+                spriteBatch.DrawString(GlobalSettings.FontMedium, message.Text, new Vector2(position.X - size.X, position.Y), Color.White);
                 position.Y += size.Y;
             }
 
@@ -91,8 +95,7 @@ namespace AvatarKarateMenu
         /// </summary>
         public void ShowMessage(string message, params object[] parameters)
         {
-            messages.Add(string.Format(message, parameters));
-            messageTimesLeft.Add(messageDuration);
+            messages.Add(new Message { Text = string.Format(message, parameters), TimeLeft = messageDuration });
         }
         #endregion IMessageDisplay
     }

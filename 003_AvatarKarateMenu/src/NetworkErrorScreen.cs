@@ -27,14 +27,15 @@ namespace AvatarKarateMenu
         static string GetErrorMessage(Exception exception)
         {
             NetworkSessionJoinException joinException = exception as NetworkSessionJoinException;
+            NetworkSessionJoinError? joinError = joinException != null ? joinException.JoinError : (NetworkSessionJoinError?)null;
 
             if (exception is GamerPrivilegeException)
                 return Resources.ErrorGamerPrivilege;
-            if (joinException != null && joinException.JoinError == NetworkSessionJoinError.SessionFull)
+            if (joinError == NetworkSessionJoinError.SessionFull)
                 return Resources.ErrorSessionFull;
-            if (joinException != null && joinException.JoinError == NetworkSessionJoinError.SessionNotFound)
+            if (joinError == NetworkSessionJoinError.SessionNotFound)
                 return Resources.ErrorSessionNotFound;
-            if (joinException != null && joinException.JoinError == NetworkSessionJoinError.SessionNotJoinable)
+            if (joinError == NetworkSessionJoinError.SessionNotJoinable)
                 return Resources.ErrorSessionNotJoinable;
             if (exception is NetworkNotAvailableException)
                 return Resources.ErrorNetworkNotAvailable;
