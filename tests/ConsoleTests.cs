@@ -41,6 +41,9 @@ namespace AvatarKarate.Tests
                 Assert.False(harness.Shows("unknown command"));
                 harness.Type("text clear", "key Enter");
                 Assert.False(harness.Shows("history"));
+                // Up goes back through clear, history, clear; Down then comes forward to history.
+                harness.Type("key Up", "key Up", "key Up", "key Down");
+                Assert.True(harness.Shows("text \"history\""));
             }
         }
 

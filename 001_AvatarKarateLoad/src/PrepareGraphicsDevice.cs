@@ -54,16 +54,15 @@ namespace AvatarKarateLoad
             {
                 game.IsFixedTimeStep = true;
                 // One sixtieth of a second, matching a 60 Hz display.
-                game.TargetElapsedTime = TimeSpan.FromMilliseconds(16.6666666666667);
+                game.TargetElapsedTime = TimeSpan.FromTicks(166667);
                 graphicsDeviceManager.SynchronizeWithVerticalRetrace = true;
             }
         }
 
         void graphicsDeviceManager_PreparingDeviceSettings(object sender, PreparingDeviceSettingsEventArgs e)
         {
-            // Quality 1 with four samples must be supported by the adapter or device creation
-            // fails.
-            e.GraphicsDeviceInformation.PresentationParameters.MultiSampleQuality = 1;
+            // Quality 0 is the one level every adapter with four samples supports.
+            e.GraphicsDeviceInformation.PresentationParameters.MultiSampleQuality = 0;
             e.GraphicsDeviceInformation.PresentationParameters.MultiSampleType = MultiSampleType.FourSamples;
         }
 

@@ -436,9 +436,7 @@ namespace UtilityLib
 					// repeat it.
 					if (previousKeyboardState[key] == KeyState.Up)
 					{
-						// Backspace and Enter are tested on every newly pressed key, so with
-						// several new keys in one frame these branches can run more than once.
-						if (IsNewKeyPress(Keys.Back))
+						if (key == Keys.Back)
 						{
 							if (currentInputPosition > 0)
 							{
@@ -446,7 +444,7 @@ namespace UtilityLib
 							}
 							currentInputPosition = (int)MathHelper.Clamp(currentInputPosition - 1, 0, currentInputText.Length);
 						}
-						else if (IsNewKeyPress(Keys.Enter))
+						else if (key == Keys.Enter)
 						{
 							ProcessEnterKey(gameTime);
 						}
@@ -465,39 +463,42 @@ namespace UtilityLib
 							{
 								keyModifier = KeyModifier.None;
 							}
-							if (IsNewKeyPress(Keys.Left))
+							if (key == Keys.Left)
 							{
 								if (currentInputPosition > 0)
 								{
 									currentInputPosition--;
 								}
 							}
-							if (IsNewKeyPress(Keys.Right))
+							if (key == Keys.Right)
 							{
 								if (currentInputPosition < currentInputText.Length)
 								{
 									currentInputPosition++;
 								}
 							}
-							if (IsNewKeyPress(Keys.End))
+							if (key == Keys.End)
 							{
 								currentInputPosition = currentInputText.Length;
 							}
-							if (IsNewKeyPress(Keys.Home))
+							if (key == Keys.Home)
 							{
 								currentInputPosition = 0;
 							}
-							if (IsNewKeyPress(Keys.Up))
+							if (key == Keys.Up)
 							{
 								GetCommandFromHistory();
 								// Up loads the entry at the current index, then moves the index to
 								// the older entry for the next press.
 								historyIndex--;
 							}
-							if (IsNewKeyPress(Keys.Down))
+							if (key == Keys.Down)
 							{
+								// Up left the index one below the shown entry, so the newer one is
+								// two above it.
+								historyIndex += 2;
 								GetCommandFromHistory();
-								historyIndex++;
+								historyIndex--;
 							}
 							// Keys with no mapping, such as the arrows, fall through here without
 							// inserting anything.
@@ -530,14 +531,14 @@ namespace UtilityLib
 				DrawInputText();
 				DrawTextMessages();
 				spriteBatch.End();
+				// Restores the alpha blend setting that DrawBackground saved before forcing blending
+				// on, after End, which puts back the state of Begin.
+				graphicsDevice.RenderState.AlphaBlendEnable = blend;
 			}
 		}
 		
 		private void DrawInputText()
 		{
-			// Restores the alpha blend setting that DrawBackground saved before forcing blending
-			// on.
-			graphicsDevice.RenderState.AlphaBlendEnable = blend;
 			spriteBatch.DrawString(spriteFont, commandPrompt, promptPosition, textColor);
 			textPosition.Y = promptPosition.Y;
 			string currentInputString = currentInputText.ToString();
@@ -584,7 +585,7 @@ namespace UtilityLib
 			// Half-transparent background; the blend states below mix it with what is already
 			// drawn.
 			basicEffect.Alpha = 0.5f;
-			// Saves the caller's blend setting so DrawInputText can put it back.
+			// Saves the caller's blend setting so Draw can put it back after the sprite batch.
 			blend = graphicsDevice.RenderState.AlphaBlendEnable;
 			graphicsDevice.RenderState.AlphaBlendEnable = true;
 			graphicsDevice.RenderState.AlphaBlendOperation = BlendFunction.Add;

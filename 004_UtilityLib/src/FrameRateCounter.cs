@@ -105,6 +105,8 @@ namespace UtilityLib
 
 		protected override void UnloadContent()
 		{
+			spriteBatch.Dispose();
+			safeAreaTexture.Dispose();
 		}
 
 		public override void Update(GameTime gameTime)

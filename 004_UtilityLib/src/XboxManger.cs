@@ -604,8 +604,8 @@ namespace UtilityLib
                 if (storageResult.IsCompleted)
                 {
                     EndShowStorageDeviceSelector = false;
-                    // Subscribes through the StorageDevice field before that field is assigned,
-                    // while it is still the old value or null.
+                    // DeviceChanged is static, so this subscribes through the type, whatever the
+                    // StorageDevice field still holds.
                     StorageDevice.DeviceChanged += new EventHandler<EventArgs>(StorageDevice_DeviceChanged);
                     return Guide.EndShowStorageDeviceSelector(storageResult);
                 }
@@ -772,6 +772,7 @@ namespace UtilityLib
 
                 }
             }
+            fs.Close();
             return false;
         }
         #endregion
