@@ -74,5 +74,34 @@ namespace AvatarKarate.Tests
                 Assert.True(harness.RunUntil(() => harness.Shows("Energy_Bar")), "the match is drawn");
             }
         }
+
+        sealed class KeptScreen : GameScreen
+        {
+            public KeptScreen(double offSeconds)
+            {
+                TransitionOffTime = System.TimeSpan.FromSeconds(offSeconds);
+            }
+        }
+
+        [Fact]
+        public void AScreenExitedWithoutRemovalIsFlaggedAndStaysUntilItsRemovalIsAsked()
+        {
+            using (GameHarness harness = new GameHarness())
+            {
+                harness.ToMainMenu();
+                ScreenManager manager = harness.Game.Components.OfType<ScreenManager>().Single();
+                KeptScreen instant = new KeptScreen(0), fading = new KeptScreen(0.1);
+                manager.AddScreen(instant);
+                manager.AddScreen(fading);
+                instant.ExitScreen(false);
+                fading.ExitScreen(false);
+                Assert.True(harness.RunUntil(() => instant.ScreenRemoved && fading.ScreenRemoved, 60), "both are flagged");
+                harness.RunUntil(() => false, 10);
+                Assert.Contains(instant, manager.GetScreens());
+                Assert.Contains(fading, manager.GetScreens());
+                fading.ExitScreen(true);
+                Assert.True(harness.RunUntil(() => !manager.GetScreens().Contains(fading), 2), "asked, it is removed");
+            }
+        }
     }
 }

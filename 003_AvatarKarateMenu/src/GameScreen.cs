@@ -227,10 +227,9 @@ namespace AvatarKarateMenu {
                         ScreenManager.RemoveScreen(this);
                         return;
                     }
+                    // The screen stays flagged in the manager until its owner removes it, or
+                    // ExitScreen(true) asks for the removal.
                     isScreenRemoved = true;
-                    // The flag is reset so that a later plain ExitScreen() removes the screen
-                    // again.
-                    removeScreen = true;
                 }
             } else if (coveredByOtherScreen) {
                 // another screen is covering this one, so it should transition off
@@ -297,9 +296,9 @@ namespace AvatarKarateMenu {
         /// when it has a transition off time.
         /// </summary>
         public void ExitScreen() {
-            // On this path the screen is removed whatever removeScreen holds, without going
-            // through Update.
-            if (TransitionOffTime == TimeSpan.Zero) {
+            // A screen that is only to be flagged goes through Update, which flags it on the
+            // next frame.
+            if (TransitionOffTime == TimeSpan.Zero && removeScreen) {
                 // no transition time, so remove the screen immediately
                 ScreenManager.RemoveScreen(this);
                 return;

@@ -500,9 +500,8 @@ namespace AvatarKarateMenu
 
             if (gamer.IsLocal == false)
             {
-                // RoundtripTime is a TimeSpan and Milliseconds is only its millisecond component,
-                // 0 to 999, not the total; a round trip of 1.25 seconds shows as "[250 ms]".
-                gamertag += " [" + gamer.RoundtripTime.Milliseconds + " ms]";                 
+                // The whole round trip in milliseconds; 1.25 seconds shows as "[1250 ms]".
+                gamertag += " [" + (int)gamer.RoundtripTime.TotalMilliseconds + " ms]";                 
             }
 
             // Draw the gamertag text.

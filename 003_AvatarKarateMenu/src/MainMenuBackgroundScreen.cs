@@ -92,7 +92,9 @@ namespace AvatarKarateMenu
                 ScreenManager.GraphicsDevice.Clear(Color.Black);
 
                 // SaveState restores the device states changed below when End is called.
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend,SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                // Immediate draws each sprite at its Draw call, under the sampler states set
+                // after Begin; a Deferred batch would set its own states at End.
+                spriteBatch.Begin(SpriteBlendMode.AlphaBlend,SpriteSortMode.Immediate, SaveStateMode.SaveState);
 
                 // Wrap makes a source area past the texture edge repeat the image instead of
                 // stretching the edge pixels.

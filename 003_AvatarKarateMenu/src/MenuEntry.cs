@@ -181,7 +181,7 @@ namespace AvatarKarateMenu
             Color myColor = new Color(NothingBorderColor, screen.TransitionAlpha);
 
             // Set centered position
-            Vector2 origin = new Vector2(0, GlobalSettings.FontLarge.LineSpacing / 2);
+            Vector2 origin = new Vector2(0, GlobalSettings.FontBoldBig.LineSpacing / 2);
 
             // Draw shadow
             spriteBatch.DrawString(GlobalSettings.FontBoldBig, text, position + Vector2.One * (1 - scale) * 32.0f + Vector2.One * 1, myColor,

@@ -492,9 +492,9 @@ namespace AvatarKarateMenu
                 spriteBatch.End();
 
                 // The batch is restarted so that only the sprites drawn between this Begin and the
-                // next End go through the transparency effect. In Deferred mode sprites are drawn
-                // at End, so End must come before the effect pass is ended.
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                // next End go through the transparency effect. In Immediate mode each sprite is
+                // drawn at its Draw call, while the effect pass is on.
+                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
 
 
                 MenuSettings.effectTransparent.Begin();
@@ -571,7 +571,8 @@ namespace AvatarKarateMenu
                        new Color(Color.White, TransitionAlpha));
                     spriteBatch.End();
 
-                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                    // Immediate, so the sprites are drawn while the effect pass is on.
+                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
 
                     MenuSettings.effectTransparent.Begin();
                     MenuSettings.effectTransparent.CurrentTechnique.Passes[0].Begin();

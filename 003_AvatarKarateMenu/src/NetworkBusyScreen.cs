@@ -112,9 +112,8 @@ namespace AvatarKarateMenu
           SpriteBatch SB = this.ScreenManager.SpriteBatch;
           SpriteFont font = GlobalSettings.FontBoldBig;
 
-          // This local hides the message field, so the text passed to the constructor is not shown
-          // here.
-          string message = Resources.NetworkBusy;
+          // The text passed to the constructor, or the generic busy text when none was given.
+          string message = this.message ?? Resources.NetworkBusy;
 
           Viewport viewport = this.ScreenManager.GraphicsDevice.Viewport;
           Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);

@@ -40,7 +40,7 @@ namespace AvatarKarateMenu {
             }
             controllerTexture = MenuSettings.textureControllerSelection;
             gradientTexture = MenuSettings.textureMessageBoxBackground;
-            font = GlobalSettings.FontSmall;
+            font = GlobalSettings.FontMedium;
             viewport = UtilityLib.Utility.GraphicsDevice.Viewport;
             // Rows start at 20% of the width and 19% of the height, and each further row is 1.05
             // icon heights lower. For example, 1280x720 with a 100-pixel icon gives X 256 and rows
@@ -70,7 +70,7 @@ namespace AvatarKarateMenu {
                     showControllers[i] = true;
                 }
                 else {
-                    showControllers[i] = true;
+                    showControllers[i] = false;
                 }
             }
             PlayerIndex playerIndex;
