@@ -221,15 +221,17 @@ namespace AvatarKarateMenu {
                 // While exiting, the screen only ever fades towards 1, even if it is also covered.
                 if (!UpdateTransition(gameTime, transitionOffTime, 1)) {
                     // the transition has finished
-                    if (removeScreen) {
+                    // A screen flagged on an earlier frame stays until ExitScreen asks again.
+                    if (removeScreen && !isScreenRemoved) {
                         // The return is needed because the screen has left the manager and nothing
                         // after this may touch it.
                         ScreenManager.RemoveScreen(this);
                         return;
                     }
-                    // The screen stays flagged in the manager until its owner removes it, or
-                    // ExitScreen(true) asks for the removal.
                     isScreenRemoved = true;
+                    // The flag is reset so that a later plain ExitScreen() removes the screen
+                    // again.
+                    removeScreen = true;
                 }
             } else if (coveredByOtherScreen) {
                 // another screen is covering this one, so it should transition off
@@ -297,8 +299,8 @@ namespace AvatarKarateMenu {
         /// </summary>
         public void ExitScreen() {
             // A screen that is only to be flagged goes through Update, which flags it on the
-            // next frame.
-            if (TransitionOffTime == TimeSpan.Zero && removeScreen) {
+            // next frame; one already flagged has finished its transition.
+            if ((TransitionOffTime == TimeSpan.Zero || isScreenRemoved) && removeScreen) {
                 // no transition time, so remove the screen immediately
                 ScreenManager.RemoveScreen(this);
                 return;
