@@ -48,6 +48,21 @@ namespace AvatarKarate.Tests
             return types;
         }
 
+        /// <summary>The next packet of power-ups that has reached the gamer, read past its type; null when none came.</summary>
+        static PacketReader PowerUps(LocalNetworkGamer gamer)
+        {
+            PacketReader reader = new PacketReader();
+            NetworkGamer sender;
+            while (gamer.ReceiveData(reader, out sender) > 0)
+            {
+                if (reader.ReadByte() == (int)NetworkSettings.PacketTypes.PowerUpSpawnData)
+                {
+                    return reader;
+                }
+            }
+            return null;
+        }
+
         static List<Avatar> Avatars
         {
             get { return GlobalSettings.AvatarKarate.avatarList; }
@@ -112,6 +127,11 @@ namespace AvatarKarate.Tests
                 Avatar avatar = Avatars.Single(a => a.networkPlayer);
                 Assert.True(harness.RunUntil(() => avatar.AvatarMovement.TranslationNetwork == new Vector3(40, 0, -30), 60));
 
+                // A power-up that the host spawns comes in a packet of its own: its count, then a position and a type byte each.
+                PacketReader powerUps = null;
+                Assert.True(harness.RunUntil(() => (powerUps = PowerUps(gamer)) != null), "the host spawns power-ups");
+                Assert.Equal(2 + powerUps.ReadByte() * 13, powerUps.Length);
+
                 remote.Dispose();
                 Assert.True(harness.RunUntil(() => harness.Shows("Lobby") && harness.Shows("Player4 has left the session")), "a gamer leaving ends the match");
                 Assert.DoesNotContain(avatar, Avatars);
@@ -139,6 +159,26 @@ namespace AvatarKarate.Tests
                 host.Dispose();
                 Assert.True(harness.RunUntil(() => harness.Shows("single player")), "the host ending the session leaves it");
                 Assert.Null(GlobalSettings.AvatarKarate.networkSession);
+            }
+        }
+
+        [Fact]
+        public void TwoPadsOfAJoiningMachineEachSendTheirStateOnceAFrame()
+        {
+            using (GameHarness harness = new GameHarness(true))
+            {
+                NetworkSession host = NetworkSession.EndCreate(NetworkSession.BeginCreate(
+                    NetworkSessionType.SystemLink, new[] { OtherMachineGamer() }, 4, 0, null, null, null));
+                harness.Type("signin 2");
+                SystemLink(harness, true);
+                Assert.True(harness.RunUntil(() => harness.Shows("Player4 (3 open)")));
+                harness.Type("A");
+                Assert.True(harness.RunUntil(() => harness.Shows("Player1") && harness.Shows("Player2")), "both pads joined");
+                host.StartGame();
+                Assert.True(harness.RunUntil(() => harness.Shows("Fight!")));
+                Received(host.LocalGamers[0]);
+                harness.Game.Tick();
+                Assert.Equal(new[] { 0, 0 }, Received(host.LocalGamers[0]));
             }
         }
 

@@ -86,14 +86,19 @@ namespace AvatarKarateMenu
 
             // Reset once per Update, so at most one power-up spawn packet is applied per frame.
             readClientDataOnce = true;
+            // The packets of every local gamer are read, but the players are updated and sent
+            // once per frame for the whole machine.
             foreach ( LocalNetworkGamer gamer in networkSession.LocalGamers ) {
-                if ( gamer.IsHost ) {
+                if ( networkSession.IsHost ) {
                     ServerReadInputFromClients( gamer );
-                    UpdateServer(elapsedTime);
                 } else {
                     ClientReadGameStateFromServer( gamer );
-                    UpdateClient(elapsedTime);
                 }
+            }
+            if ( networkSession.IsHost ) {
+                UpdateServer(elapsedTime);
+            } else {
+                UpdateClient(elapsedTime);
             }
         }
 
@@ -119,10 +124,10 @@ namespace AvatarKarateMenu
             // send power up, if needed
             if (GlobalSettings.AvatarKarate.powerUpManager.PowerUpsToSend())
             {
-                // The power-up bytes stay in packetWriter until the next SendData on it, so they
-                // travel at the front of that packet.
+                // Sent at once in a packet of its own, as clients read nothing after the power-ups.
                 packetWriter.Write((byte)NetworkSettings.PacketTypes.PowerUpSpawnData);
                 GlobalSettings.AvatarKarate.powerUpManager.WritePowerUpToNetwork( packetWriter );
+                networkSession.LocalGamers[0].SendData( packetWriter, SendDataOptions.InOrder );
             }
 
             if ( allDataSent && sendPacketThisFrame ) {
@@ -137,7 +142,7 @@ namespace AvatarKarateMenu
                 }
 
                 LocalNetworkGamer lg = networkSession.Host as LocalNetworkGamer;
-                // The cast holds because UpdateServer only runs for a local host gamer. SendData
+                // The cast holds because UpdateServer only runs on the host's machine. SendData
                 // without a recipient goes to every gamer in the session.
                 lg.SendData( packetWriter, SendDataOptions.InOrder );
             }

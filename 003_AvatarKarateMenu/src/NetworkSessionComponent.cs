@@ -398,8 +398,8 @@ namespace AvatarKarateMenu
                 GameScreen[] screens = screenManager.GetScreens();
 
                 MessageBoxScreen messageBox = null;
-                // The end message is shown only when a MainMenuScreen is already present. The
-                // loading path below drops it.
+                // The end message is shown over the main menu, whether it is already present or
+                // loaded below.
                 if (!string.IsNullOrEmpty(sessionEndMessage))
                 {
                     messageBox = new MessageBoxScreen(sessionEndMessage, false);
@@ -427,7 +427,7 @@ namespace AvatarKarateMenu
 
                 // We are not part of the main menu. 
                 GameplayLoadingScreen.Load(screenManager, false, GlobalSettings.controllingPlayerIndex,
-                    new MainMenuBackgroundScreen(), new MainMenuScreen());
+                    new MainMenuBackgroundScreen(), new MainMenuScreen(), messageBox);
             }
         }
 

@@ -64,6 +64,7 @@ namespace AvatarKarateMenu
                                 break;
                             case MainMenuState.SignedOut:
                                 MenuEntries.Clear();
+                                MenuEntries.Add(signInMenuEntry);
                                 MenuEntries.Add(backMenuEntry);
                                 break;
                         }
@@ -81,6 +82,7 @@ namespace AvatarKarateMenu
         MenuEntry joinXboxLiveMenuEntry = new MenuEntry("Join Xbox LIVE Session");
         MenuEntry createSystemLinkMenuEntry = new MenuEntry("Create System Link Session", "Create a system link session");
         MenuEntry joinSystemLinkMenuEntry = new MenuEntry("Join System Link Session", "Join a system link session");
+        MenuEntry signInMenuEntry = new MenuEntry("Sign In", "Sign in a profile");
         MenuEntry backMenuEntry = new MenuEntry(Resources.MenuEntry_back, Resources.MenuEntry_back_comment);
 
         #endregion
@@ -133,7 +135,29 @@ namespace AvatarKarateMenu
 
         void QuickMatchSearchCompleted(object sender, OperationCompletedEventArgs e)
         {
-            AvailableNetworkSessionCollection availableSessions = NetworkSession.EndFind(e.AsyncResult);
+            AvailableNetworkSessionCollection availableSessions;
+            try
+            {
+                availableSessions = NetworkSession.EndFind(e.AsyncResult);
+            }
+            catch (NetworkException ex)
+            {
+                MessageBoxScreen box = new MessageBoxScreen("Failed searching for the session.");
+                box.Accepted += new EventHandler<PlayerIndexEventArgs>(FailedMessageBox);
+                box.Cancelled += new EventHandler<PlayerIndexEventArgs>(FailedMessageBox);
+                ScreenManager.AddScreen(box);
+                Console.WriteLine("Failed to search for session:  " + ex.Message);
+                return;
+            }
+            catch (GamerPrivilegeException ex)
+            {
+                MessageBoxScreen box = new MessageBoxScreen("You do not have permission to search for a session.");
+                box.Accepted += new EventHandler<PlayerIndexEventArgs>(FailedMessageBox);
+                box.Cancelled += new EventHandler<PlayerIndexEventArgs>(FailedMessageBox);
+                ScreenManager.AddScreen(box);
+                Console.WriteLine("Insufficient privilege to search for session:  " + ex.Message);
+                return;
+            }
             // A null or empty collection both lead to the "No matches" box.
             if (availableSessions != null && availableSessions.Count > 0)
             {
