@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using AvatarKarateGame;
 using AvatarKarateMenu;
 using Microsoft.Xna.Framework;
@@ -44,6 +45,8 @@ namespace AvatarKarate.Tests
                 harness.Type("wait 100");
                 Vector3 walked = fighters[1].AvatarMovement.WorldNormalized.Translation - computer;
                 Assert.True(Vector3.Dot(walked, Vector3.Normalize(player - computer)) > 150f, "the computer walked 150 towards the player");
+                // One footsteps cue plays while it walks, not a new one every frame.
+                Assert.Equal(1, HostOutput.Lines.Count(line => line == "sound sfx_footsteps_soft"));
             }
         }
 

@@ -519,6 +519,8 @@ namespace AvatarKarateGame
         /// </summary>
         public void StoreAvatarInformation(AvatarDescription avatarDescription)
         {
+            // The previous renderer is released before the new one replaces it.
+            UnloadAvatar();
             // open the avatar renderer with the just loaded avatar description
             AvatarRenderer = new AvatarRenderer(avatarDescription);
             avatarHeight = avatarDescription.Height;

@@ -199,9 +199,10 @@ namespace AvatarKarateGame
                     if (BoundingSphereAvatar.boundingSpherePlayer[indexPlayer] != null &&
                         BoundingSphereAvatar.boundingSpherePlayer[indexOpponent] != null)
                     {
-                        // Example: radii 10 and 12 with centres 15 apart give |22 - 15| = 7. A gap
-                        // of 30 also gives 8, so the value is always positive.
-                        distanceMatrix[indexPlayer, indexOpponent] = Math.Abs(BoundingSphereAvatar.boundingSpherePlayer[indexOpponent][(int)ShortBoundingSphere.padCollision].Radius +
+                        // The gap between the pads: radii 10 and 12 with centres 15 apart give
+                        // -(22 - 15) = -7, an overlap; centres 30 apart give 8, so the nearest
+                        // opponent has the smallest value.
+                        distanceMatrix[indexPlayer, indexOpponent] = -(BoundingSphereAvatar.boundingSpherePlayer[indexOpponent][(int)ShortBoundingSphere.padCollision].Radius +
                                                                                BoundingSphereAvatar.boundingSpherePlayer[indexPlayer][(int)ShortBoundingSphere.padCollision].Radius -
                                                                               (BoundingSphereAvatar.boundingSpherePlayer[indexOpponent][(int)ShortBoundingSphere.padCollision].Center -
                                                                                BoundingSphereAvatar.boundingSpherePlayer[indexPlayer][(int)ShortBoundingSphere.padCollision].Center).Length());
@@ -232,7 +233,7 @@ namespace AvatarKarateGame
 
                         // Negated so the player moves away from the opponent by the overlap
                         // amount.
-                        translation *= (-distanceMatrix[indexPlayer, indexOpponent] / 1f);
+                        translation *= (-Math.Abs(distanceMatrix[indexPlayer, indexOpponent]) / 1f);
 
                         avatarList[indexPlayer].AvatarAnimator.Translation += translation;
 

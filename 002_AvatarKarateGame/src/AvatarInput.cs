@@ -188,11 +188,11 @@ namespace AvatarKarateGame
            if (buttonPressedFirst != Button.None)
            {
                buttonPressedTime += gameTime.ElapsedGameTime;
-               // A press is decided only after the window passes. Pairs other than BA or BY keep
-               // the previous Current for that frame.
+               // A press is decided only after the window passes. Pairs other than BA or BY act
+               // as the first button alone. The next press gets a whole window of its own.
                if (buttonPressedTime > buttonPressedDuration)
                {
-                   buttonPressedTime -= buttonPressedDuration;
+                   buttonPressedTime = TimeSpan.Zero;
                    if (buttonPressedSecond == Button.None)
                    {
                        ButtonPressedCurrent = buttonPressedFirst;
@@ -204,6 +204,10 @@ namespace AvatarKarateGame
                    else if (buttonPressedFirst == Button.Y && buttonPressedSecond == Button.B || buttonPressedFirst == Button.B && buttonPressedSecond == Button.Y)
                    {
                        ButtonPressedCurrent = Button.BY;
+                   }
+                   else
+                   {
+                       ButtonPressedCurrent = buttonPressedFirst;
                    }
                    buttonPressedSecond = Button.None;
                    buttonPressedFirst = Button.None;

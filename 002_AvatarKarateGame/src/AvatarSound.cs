@@ -17,11 +17,12 @@ namespace AvatarKarateGame
         Vector3 position = Vector3.Zero;
         Vector3 upVector = Vector3.Up;
         Vector3 previousPosition = Vector3.Zero;
+        Cue footsteps;
         
-        public Vector3 Position { get; set; }
-        public Vector3 Forward { get; set; }
-        public Vector3 UpVector { get; set; }
-        public Vector3 Velocity { get; set; }
+        public Vector3 Position { get { return position; } set { position = value; } }
+        public Vector3 Forward { get { return forward; } set { forward = value; } }
+        public Vector3 UpVector { get { return upVector; } set { upVector = value; } }
+        public Vector3 Velocity { get { return velocity; } set { velocity = value; } }
 
         public void Update(GameTime gameTime, ref AvatarPlayer avatarPlayer, PlayerIndex playerIndex, Matrix world, AnimationType animationType)
         {
@@ -47,9 +48,10 @@ namespace AvatarKarateGame
             {
                 case AnimationType.Walk:
                     {
-                        // Walk has no start flag, so this cue is started again on every frame that
-                        // the walk animation is active.
-                        SoundSystem.Play2DCueAndForget("sfx_footsteps_soft");
+                        // Walk has no start flag, so a new footsteps cue is started only once the
+                        // previous one has ended, while the walk animation stays active.
+                        if (footsteps == null || !footsteps.IsPlaying)
+                            footsteps = SoundSystem.Play2DCue("sfx_footsteps_soft");
                         break;
                     }
                 case AnimationType.StrafeLeft:

@@ -185,8 +185,9 @@ namespace AvatarKarateGame
 
         private void DrawFullscreenQuad(Texture2D texture, int width, int height, Effect effect, IntermediateBuffer currentBuffer)
         {
-            // SpriteBlendMode.None forces SpriteBatch to draw directly into the render target
-            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            // SpriteBlendMode.None forces SpriteBatch to draw directly into the render target.
+            // Immediate mode draws each sprite at its Draw call, under the effect pass begun below.
+            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             
             // Begin effect if shader enabled
             if (ShowBuffer >= currentBuffer)
@@ -205,8 +206,6 @@ namespace AvatarKarateGame
 
             if (ShowBuffer >= currentBuffer)
             {
-                // Ended only after spriteBatch.End, because deferred sprites are drawn at End
-                // while the effect pass is still active.
                 effect.CurrentTechnique.Passes[0].End();
                 effect.End();
             }

@@ -120,8 +120,9 @@ namespace AvatarKarateGame
                     // screen, which is -Z.
                     currentTranslation = new Vector3(Utility.InputState.LeftThumbStick(Settings.CaptureCameraPlayerIndex).X * 5f * factor, 0, -Utility.InputState.LeftThumbStick(Settings.CaptureCameraPlayerIndex).Y * 5f * factor);
                 }
-                // The stored pan is applied even when the camera is fixed, so the last stick pan
-                // keeps drifting until control changes.
+                else
+                    currentTranslation = Vector3.Zero;
+                // A fixed camera has no pan, so it stays where it is.
                 Translation += Vector3.Transform(currentTranslation, Quaternion.CreateFromAxisAngle(Vector3.Up, Rotation));
             }
 

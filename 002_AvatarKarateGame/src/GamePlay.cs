@@ -1165,9 +1165,9 @@ namespace AvatarKarateGame
 
         public void DrawPressAtoContinue(SpriteBatch spriteBatch)
         {
-            // The positions are based on the preferred back buffer size read at startup, and the
-            // vertical position is multiplied by the width scale factor.
-            Vector2 pressAtoContinuePos = new Vector2(PreferredBackBufferWidth * 0.65f, PreferredBackBufferHeight * 0.825f);
+            // The vertical position is given in the 1280x720 layout and multiplied by the width
+            // scale factor; the horizontal one uses the preferred back buffer size read at startup.
+            Vector2 pressAtoContinuePos = new Vector2(PreferredBackBufferWidth * 0.65f, defaultResolutionHeight * 0.825f);
             int buttonImgSpasing = 36;
             int pressAtoContinueYOffset = 15;
             float shadowScale = 1.0f;

@@ -68,12 +68,12 @@ namespace AvatarKarateGame
             weightsParameter.SetValue(sampleWeights);
             offsetsParameter.SetValue(sampleOffsets);
 
-            // The sprite batch has to begin inside effect.Begin so that the quads it draws are
-            // shaded by each active pass rather than by the default sprite shader.
+            // In immediate mode each quad is drawn at its Draw call, so it is shaded by the pass
+            // begun just before it rather than by the default sprite shader.
             effect.Begin();
             // Draw using the spritebatch, which draws the texture as a quad
             // that fills the screen.
-            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState); 
+            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState); 
             // Each pass draws the whole texture again, so an effect with several passes draws the
             // quad several times.
             for (int a = 0; a < effect.CurrentTechnique.Passes.Count; a++)

@@ -50,7 +50,7 @@ namespace AvatarKarateGame
         /// <summary>
         /// Static, so the tags are shared by every Gui instance and can be set before one is built.
         /// </summary>
-        public static string[] gamerTag; // Gui gamer tag
+        public static string[] gamerTag = new string[4]; // Gui gamer tag, default size of avatarmax
         private Vector2[] gamerTagPosition; // Gui gamer tag position
         /// <summary>
         /// Offset from a bar's corner to its name text. Right-side players use the X part as a
@@ -98,7 +98,6 @@ namespace AvatarKarateGame
             // The arrays below hold four slots, so the avatar list must never hold more than four
             // players or Draw runs past their ends.
             this.gamerPicture = new Texture2D[4]; // Default size of avatarmax
-            gamerTag = new string[4]; // Default size of avatarmax
             this.healthBarEmptyPosition = new Vector2[4]; // Default size of avatarmax
 
 

@@ -285,7 +285,8 @@ namespace AvatarKarateGame
         private Vector3 GetPowerUpSpawnPosition()
         {
             Vector3 newPosition = Vector3.Zero;
-            newPosition.Y = 0.0f;
+            // Every power-up sits at Y = 27, so the spacing check below compares at that height.
+            newPosition.Y = 27.0f;
 
             bool spawnPowerUp = true;
 

@@ -306,9 +306,9 @@ namespace AvatarKarateGame
 
                 Settings.CounterMeshes++;
                 Settings.CounterParts += modelMesh.MeshParts.Count;
-                // Each face is counted as 12 bytes of index data, for example 1200 bytes gives 100
-                // faces.
-                Settings.CounterFaces += (modelMesh.IndexBuffer.SizeInBytes / 12);//index buffer = ushort = int16 = 2 * bytes
+                // Each face is counted as 6 bytes of index data (three 16-bit indices), for example
+                // 600 bytes gives 100 faces.
+                Settings.CounterFaces += (modelMesh.IndexBuffer.SizeInBytes / 6);//index buffer = ushort = int16 = 2 * bytes
                 // Each vertex is counted as 32 bytes, for example 3200 bytes gives 100 vertices.
                 Settings.CounterVertices += modelMesh.VertexBuffer.SizeInBytes / 32; /* VertexPositionNormalColorTexture */
             }
@@ -510,8 +510,8 @@ namespace AvatarKarateGame
                         model.Meshes[i].Effects[j].Parameters["Projection"].SetValue(camera.Projection);
                         model.Meshes[i].Effects[j].Parameters["View"].SetValue(view);
                         // Scale is applied after the translation, so the offset is scaled too:
-                        // (-140, 20, 80) ends up at (-210, 30, 120) before camera world.
-                        model.Meshes[i].Effects[j].Parameters["World"].SetValue(camera.World * Matrix.CreateTranslation(-140, 20, 80) * Matrix.CreateScale(1.5f));
+                        // (-140, 20, 80) ends up at (-210, 30, 120), and camera world comes last.
+                        model.Meshes[i].Effects[j].Parameters["World"].SetValue(Matrix.CreateTranslation(-140, 20, 80) * Matrix.CreateScale(1.5f) * camera.World);
                     }
 
                     model.Meshes[i].Draw();

@@ -23,6 +23,7 @@ namespace AvatarKarateGame
         VertexPositionNormalTexture[] shapeVertices;
         int shapeTriangles;
         VertexBuffer shapeBuffer;
+        VertexDeclaration shapeDeclaration;
 
         Texture2D texture;
 
@@ -72,6 +73,8 @@ namespace AvatarKarateGame
 
             // With a null pool, this effect shares no parameters with other effects.
             basicEffect = new BasicEffect(graphicsDevice, null);
+
+            shapeDeclaration = new VertexDeclaration(graphicsDevice, VertexPositionNormalTexture.VertexElements);
         }
 
         private void BuildCubeShape()
@@ -113,20 +116,20 @@ namespace AvatarKarateGame
             //vertexShapeData
 
             //Front
-            shapeVertices[0] = new VertexPositionNormalTexture(topLeftFront, Backnormal, uv0);
-            shapeVertices[1] = new VertexPositionNormalTexture(bottomLeftFront, Backnormal, uv2);
-            shapeVertices[2] = new VertexPositionNormalTexture(topRightFront, Backnormal, uv1);
-            shapeVertices[3] = new VertexPositionNormalTexture(bottomLeftFront, Backnormal, uv2);
-            shapeVertices[4] = new VertexPositionNormalTexture(bottomRightFront, Backnormal, uv3);
-            shapeVertices[5] = new VertexPositionNormalTexture(topRightFront, Backnormal, uv1);
+            shapeVertices[0] = new VertexPositionNormalTexture(topLeftFront, Frontnormal, uv0);
+            shapeVertices[1] = new VertexPositionNormalTexture(bottomLeftFront, Frontnormal, uv2);
+            shapeVertices[2] = new VertexPositionNormalTexture(topRightFront, Frontnormal, uv1);
+            shapeVertices[3] = new VertexPositionNormalTexture(bottomLeftFront, Frontnormal, uv2);
+            shapeVertices[4] = new VertexPositionNormalTexture(bottomRightFront, Frontnormal, uv3);
+            shapeVertices[5] = new VertexPositionNormalTexture(topRightFront, Frontnormal, uv1);
 
             //Back
-            shapeVertices[6] = new VertexPositionNormalTexture(topLeftBack, Frontnormal, uv1);
-            shapeVertices[7] = new VertexPositionNormalTexture(topRightBack, Frontnormal, uv0);
-            shapeVertices[8] = new VertexPositionNormalTexture(bottomLeftBack, Frontnormal, uv3);
-            shapeVertices[9] = new VertexPositionNormalTexture(bottomLeftBack, Frontnormal, uv3);
-            shapeVertices[10] = new VertexPositionNormalTexture(topRightBack, Frontnormal, uv0);
-            shapeVertices[11] = new VertexPositionNormalTexture(bottomRightBack, Frontnormal, uv2);
+            shapeVertices[6] = new VertexPositionNormalTexture(topLeftBack, Backnormal, uv1);
+            shapeVertices[7] = new VertexPositionNormalTexture(topRightBack, Backnormal, uv0);
+            shapeVertices[8] = new VertexPositionNormalTexture(bottomLeftBack, Backnormal, uv3);
+            shapeVertices[9] = new VertexPositionNormalTexture(bottomLeftBack, Backnormal, uv3);
+            shapeVertices[10] = new VertexPositionNormalTexture(topRightBack, Backnormal, uv0);
+            shapeVertices[11] = new VertexPositionNormalTexture(bottomRightBack, Backnormal, uv2);
 
             //Top
             shapeVertices[12] = new VertexPositionNormalTexture(topLeftFront, TopNormal, uv2);
@@ -163,10 +166,10 @@ namespace AvatarKarateGame
 
         private void BuildQuadShape()
         {
-            shapeTriangles = 4;
-            // 4 * 3 / 2 = 6 vertices: two triangles covering only the cube's front face, at z =
+            shapeTriangles = 2;
+            // 2 * 3 = 6 vertices: two triangles covering only the cube's front face, at z =
             // Position.Z - Size.Z.
-            shapeVertices = new VertexPositionNormalTexture[shapeTriangles * 3 / 2];
+            shapeVertices = new VertexPositionNormalTexture[shapeTriangles * 3];
 
             /////////////////////////////
             //cube corners
@@ -177,7 +180,7 @@ namespace AvatarKarateGame
 
             /////////////////////////////
             //normals
-            Vector3 Backnormal = new Vector3(0, 0, 1) * Size;
+            Vector3 Frontnormal = new Vector3(0, 0, -1) * Size;
 
             /////////////////////////////
             //texCoord
@@ -190,12 +193,12 @@ namespace AvatarKarateGame
             //vertexShapeData
 
             //Front
-            shapeVertices[0] = new VertexPositionNormalTexture(topLeftFront, Backnormal, uv0);
-            shapeVertices[1] = new VertexPositionNormalTexture(bottomLeftFront, Backnormal, uv2);
-            shapeVertices[2] = new VertexPositionNormalTexture(topRightFront, Backnormal, uv1);
-            shapeVertices[3] = new VertexPositionNormalTexture(bottomLeftFront, Backnormal, uv2);
-            shapeVertices[4] = new VertexPositionNormalTexture(bottomRightFront, Backnormal, uv3);
-            shapeVertices[5] = new VertexPositionNormalTexture(topRightFront, Backnormal, uv1);
+            shapeVertices[0] = new VertexPositionNormalTexture(topLeftFront, Frontnormal, uv0);
+            shapeVertices[1] = new VertexPositionNormalTexture(bottomLeftFront, Frontnormal, uv2);
+            shapeVertices[2] = new VertexPositionNormalTexture(topRightFront, Frontnormal, uv1);
+            shapeVertices[3] = new VertexPositionNormalTexture(bottomLeftFront, Frontnormal, uv2);
+            shapeVertices[4] = new VertexPositionNormalTexture(bottomRightFront, Frontnormal, uv3);
+            shapeVertices[5] = new VertexPositionNormalTexture(topRightFront, Frontnormal, uv1);
         }
 
 
@@ -236,12 +239,14 @@ namespace AvatarKarateGame
             basicEffect.Begin();
             basicEffect.CurrentTechnique.Passes[0].Begin();
 
-            // A new buffer and declaration are made on each call, sized for whichever shape was
-            // just built. The stride given to SetSource must match SizeInBytes.
+            // A new buffer is made on each call, sized for whichever shape was just built, and the
+            // previous one is released. The stride given to SetSource must match SizeInBytes.
+            if (shapeBuffer != null)
+                shapeBuffer.Dispose();
             shapeBuffer = new VertexBuffer(graphicsDevice, VertexPositionNormalTexture.SizeInBytes * shapeVertices.Length, BufferUsage.WriteOnly);
             shapeBuffer.SetData<VertexPositionNormalTexture>(shapeVertices);
             graphicsDevice.Vertices[0].SetSource(shapeBuffer, 0, VertexPositionNormalTexture.SizeInBytes);
-            graphicsDevice.VertexDeclaration = new VertexDeclaration(graphicsDevice, VertexPositionNormalTexture.VertexElements);
+            graphicsDevice.VertexDeclaration = shapeDeclaration;
             graphicsDevice.DrawPrimitives(PrimitiveType.TriangleList, 0, shapeTriangles);
 
             basicEffect.CurrentTechnique.Passes[0].End();
