@@ -32,7 +32,7 @@ namespace AvatarKarateLoad
         /// texture too.
         /// </summary>
         String[] textureLogoName = new String[] { LogoEnum.PriroFen.ToString(), LogoEnum.Bradeto.ToString() };
-        LogoEnum logoEnum = new LogoEnum();
+        LogoEnum logoEnum = LogoEnum.PriroFen;
 
         Vector2 logoPosition = Vector2.Zero;
 
@@ -75,7 +75,6 @@ namespace AvatarKarateLoad
 
             Utility.Game = this;
 
-            FrameRateCounter frameRateCounter = Utility.FrameRateCounter;
             // Drawn after the screens so the counter overlays them.
             Utility.FrameRateCounter.DrawOrder = (int)GlobalSettings.ComponentDrawOrder.FrameRateCounter;
 
@@ -244,7 +243,7 @@ namespace AvatarKarateLoad
                         textureLoadingAnimation.Height / 1),
                     new Rectangle(
                         (int)(textureLoadingAnimation.Width / 32.0f) * (frame % 32),
-                        (int)(textureLoadingAnimation.Height / 1.0f) * (int)(frame / 32),
+                        (int)(textureLoadingAnimation.Height / 1.0f) * (frame / 32),
                         textureLoadingAnimation.Width / 32,
                         textureLoadingAnimation.Height / 1),
                     Color.White);
