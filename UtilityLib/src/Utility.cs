@@ -141,7 +141,7 @@ namespace UtilityLib
             {
                 // Boxes the value so the reflection write lands on the box, then unboxes it back
                 // into o. Without this round trip, a struct would be changed on a copy.
-                object obj = (object)o;
+                object obj = o;
                 field.SetValue(obj, Value);
                 o = (TObjectType)obj;
             }
