@@ -141,9 +141,9 @@ namespace UtilityLib
             {
                 // Boxes the value so the reflection write lands on the box, then unboxes it back
                 // into o. Without this round trip, a struct would be changed on a copy.
-                object obj = o;
-                field.SetValue(obj, Value);
-                o = (TObjectType)obj;
+                object boxed = o;
+                field.SetValue(boxed, Value);
+                o = (TObjectType)boxed;
             }
         }
 
@@ -232,8 +232,8 @@ namespace UtilityLib
             object[] productAttributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyProductAttribute), true);
             if (productAttributes.Length > 0)
             {
-                AssemblyProductAttribute p = (productAttributes[0] as AssemblyProductAttribute);
-                svnInformation = p.Product;
+                AssemblyProductAttribute productAttribute = (productAttributes[0] as AssemblyProductAttribute);
+                svnInformation = productAttribute.Product;
             }
 
             svn = svnInformation;
@@ -371,9 +371,9 @@ namespace UtilityLib
         {
             game.Services.RemoveService(typeof(TInterface));
         }
-        public static void AddService<TInterface>(object obj)
+        public static void AddService<TInterface>(object service)
         {
-            game.Services.AddService(typeof(TInterface), obj);
+            game.Services.AddService(typeof(TInterface), service);
         }
         public static TInterface GetService<TInterface>()
         {
