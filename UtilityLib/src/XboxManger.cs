@@ -284,7 +284,6 @@ namespace UtilityLib
         //Method to show the message box
         public static void ShowMessageBox(PlayerIndex playerIndex, String title, String description, MessageBoxIcon icon, int focusButton, params string[] buttonNames)
         {
-            IEnumerable<String> buttons = buttonNames;
             // As with every Guide call here, a visible Guide means the message box is not shown at
             // all and the caller is not told.
             if (!Guide.IsVisible)
@@ -294,7 +293,7 @@ namespace UtilityLib
                     {
                         // Only one pending message box is tracked. A later call overwrites
                         // messageResult before the earlier callback has run.
-                        messageResult = Guide.BeginShowMessageBox(playerIndex, title, description, buttons, focusButton, icon,
+                        messageResult = Guide.BeginShowMessageBox(playerIndex, title, description, buttonNames, focusButton, icon,
                                                     new AsyncCallback(CloseMessageBox), null);
                     }
                     catch
