@@ -156,11 +156,11 @@ namespace UtilityLib
         }
 
         //Method to determine the player index from an the index of the selected player
-        public static PlayerIndex PlayerIndexOfSignedInGamer(int playerIndex)
+        public static PlayerIndex PlayerIndexOfSignedInGamer(int signedInGamerIndex)
         {
             // Takes a position in the signed-in list, not a pad number. With only pad Three signed
             // in, position 0 returns PlayerIndex.Three.
-            return Gamer.SignedInGamers[playerIndex].PlayerIndex;
+            return Gamer.SignedInGamers[signedInGamerIndex].PlayerIndex;
         }
 
         //Method to see if a PlayerIndex is in use
@@ -715,7 +715,7 @@ namespace UtilityLib
             return false; 
         }
 
-        public static bool LoadDataFromGameBinary<T>(ref T objectType, String path, String fileName)
+        public static bool LoadDataFromGameBinary<T>(ref T objectData, String path, String fileName)
         {
 
             // Plain string concatenation: path must carry its own separators relative to the title
@@ -750,7 +750,7 @@ namespace UtilityLib
                     //create XML master document
                     XmlSerializer serializer = new XmlSerializer(typeof(T));
 
-                    objectType = (T)serializer.Deserialize(fs);
+                    objectData = (T)serializer.Deserialize(fs);
                     return true;
                 }
                 catch
