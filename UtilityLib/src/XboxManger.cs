@@ -75,7 +75,7 @@ namespace UtilityLib
 
 
 
-        public static bool playerIndexChoosen = new bool();
+        public static bool playerIndexChoosen = false;
         public static PlayerIndex controllingPlayerIndex;
 
 
