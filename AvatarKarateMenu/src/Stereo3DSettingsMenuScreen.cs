@@ -102,14 +102,14 @@ namespace AvatarKarateMenu
             break;
           // Stepping down is clamped at RedCyan, so it stops at that end instead of wrapping.
           case 1 :
-            AvatarKarateGame.Settings.GlassType = (Stereo3DGlassTypeEnum)AvatarKarateGame.Settings.GlassType - 1;
+            AvatarKarateGame.Settings.GlassType = AvatarKarateGame.Settings.GlassType - 1;
             if (AvatarKarateGame.Settings.GlassType < Stereo3DGlassTypeEnum.RedCyan)
             AvatarKarateGame.Settings.GlassType = Stereo3DGlassTypeEnum.RedCyan;
             break;
           // EyeDistance is clamped at Small when stepping down and at Huge when stepping up, so
           // enum order sets the direction.
           case 2 :
-            AvatarKarateGame.Settings.EyeDistance = (Stereo3EyeDistanceEnum)AvatarKarateGame.Settings.EyeDistance - 1;
+            AvatarKarateGame.Settings.EyeDistance = AvatarKarateGame.Settings.EyeDistance - 1;
             if (AvatarKarateGame.Settings.EyeDistance < Stereo3EyeDistanceEnum.Small)
               AvatarKarateGame.Settings.EyeDistance = Stereo3EyeDistanceEnum.Small;
             break;
@@ -130,12 +130,12 @@ namespace AvatarKarateMenu
             break;
           case 1 :
             // Stepping up is clamped at GreenMagenta.
-            AvatarKarateGame.Settings.GlassType = (Stereo3DGlassTypeEnum)AvatarKarateGame.Settings.GlassType + 1;
+            AvatarKarateGame.Settings.GlassType = AvatarKarateGame.Settings.GlassType + 1;
             if (AvatarKarateGame.Settings.GlassType > Stereo3DGlassTypeEnum.GreenMagenta)
               AvatarKarateGame.Settings.GlassType = Stereo3DGlassTypeEnum.GreenMagenta;
             break;
           case 2 :
-            AvatarKarateGame.Settings.EyeDistance = (Stereo3EyeDistanceEnum)AvatarKarateGame.Settings.EyeDistance + 1;
+            AvatarKarateGame.Settings.EyeDistance = AvatarKarateGame.Settings.EyeDistance + 1;
             if (AvatarKarateGame.Settings.EyeDistance > Stereo3EyeDistanceEnum.Huge)
               AvatarKarateGame.Settings.EyeDistance = Stereo3EyeDistanceEnum.Huge;
             break;
