@@ -207,7 +207,7 @@ namespace AvatarKarateMenu
                 // measured only to centre the whole line.
                 string text = @"Press     to start";
 
-                position = new Vector2(GlobalSettings.PreferredBackBufferWidth / 2 - GlobalSettings.FontLarge.MeasureString((string)text).X / 2,
+                position = new Vector2(GlobalSettings.PreferredBackBufferWidth / 2 - GlobalSettings.FontLarge.MeasureString(text).X / 2,
                     GlobalSettings.PreferredBackBufferHeight - 355 + 180);
 
                 // Drawing twice, offset by one pixel in each diagonal, gives the text a shadow.
@@ -217,14 +217,14 @@ namespace AvatarKarateMenu
 
                 // The glyph sits 25 pixels above the text line, starting after the measured width
                 // of "Press ".
-                position = new Vector2(GlobalSettings.PreferredBackBufferWidth / 2 - GlobalSettings.FontLarge.MeasureString((string)text).X / 2
+                position = new Vector2(GlobalSettings.PreferredBackBufferWidth / 2 - GlobalSettings.FontLarge.MeasureString(text).X / 2
                                         + GlobalSettings.FontLarge.MeasureString(@"Press ").X, GlobalSettings.PreferredBackBufferHeight - 380 + 180); ;                
 
                 // The glyph is drawn at half scale from the controller font.
                 spriteBatch.DrawString(GlobalSettings.FontController, "%", position, myControllerIconColor, 0.0f, Vector2.Zero,
                    0.5f, SpriteEffects.None, 0.0f);
 
-                position = new Vector2(GlobalSettings.PreferredBackBufferWidth / 2 - GlobalSettings.FontLarge.MeasureString((string)text).X / 2 
+                position = new Vector2(GlobalSettings.PreferredBackBufferWidth / 2 - GlobalSettings.FontLarge.MeasureString(text).X / 2 
                     + GlobalSettings.FontLarge.MeasureString(@"Press     ").X, GlobalSettings.PreferredBackBufferHeight - 355 + 180);
 
                 spriteBatch.DrawString(GlobalSettings.FontLarge, @"to start", new Vector2(position.X - 1 , position.Y - 1), myShadowColor);
