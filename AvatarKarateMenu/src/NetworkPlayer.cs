@@ -347,8 +347,8 @@ namespace AvatarKarateMenu
             {
                 if (packetReader.Position < packetReader.Length)
                 {
-                    Byte playerIndex = (Byte)packetReader.ReadByte();
-                    if (networkIndex != (int)playerIndex)
+                    Byte playerIndex = packetReader.ReadByte();
+                    if (networkIndex != playerIndex)
                     {
                         // Entry 0 is never sent, so the loop reads only entries 1 to 3.
                         for (int i = 1; i < 4; i++)
@@ -362,7 +362,7 @@ namespace AvatarKarateMenu
                         {
                             // The writer shifts each region in from the right, so entry 3 arrives
                             // in the lowest bit and is unpacked first.
-                            readRegionBitField = (int)packetReader.ReadByte();
+                            readRegionBitField = packetReader.ReadByte();
                             // The last region written sits in the lowest bit
                             for (int i = 3; i >= 1; i--)
                             {
