@@ -132,7 +132,7 @@ namespace AvatarKarateMenu
                         // Darken background when in-game.
                         ScreenManager.FadeBackBufferToBlack(
                             (int)
-                            ((float)(255) *
+                            (255 *
                             GlobalSettings.PauseMenuOneMinusAlphaValue));
                     }
                 }
