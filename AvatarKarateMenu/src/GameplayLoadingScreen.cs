@@ -265,13 +265,12 @@ namespace AvatarKarateMenu
 
                 // The value is in seconds, so RotationAngle advances one radian per second of wall
                 // time.
-                float totalMilliseconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
+                float elapsedSeconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
-                RotationAngle += totalMilliseconds;
+                RotationAngle += elapsedSeconds;
 
-                float circle = MathHelper.TwoPi;
                 // Keeps the angle within one turn, [0, 2π).
-                RotationAngle = RotationAngle % circle;
+                RotationAngle = RotationAngle % MathHelper.TwoPi;
 
                 // Draw the animation. This is done in the background thread because there's
                 // no need to synchronize with the main thread since we don't modify any
