@@ -143,16 +143,16 @@ namespace AvatarKarateMenu
           SB.DrawString(font, message, textPosition, color);
 
           // Draw the progress indicator
-          float scale = (float)gameTime.TotalGameTime.TotalSeconds * 3;
+          float angle = (float)gameTime.TotalGameTime.TotalSeconds * 3;
 
           // The icon is centred horizontally and sits at the bottom of the content area.
           Vector2 progressCenter =
               new Vector2(textPosition.X + messageSize.X / 2,
                           textPosition.Y + messageSize.Y - progressSize.Y / 2);
-          // The scale value is passed as rotation, so the icon spins at 3 radians per second of
+          // The angle value is passed as rotation, so the icon spins at 3 radians per second of
           // total game time; its origin is the icon centre.
           SB.Draw(progressTexture, progressCenter, null, color,
-                                    scale,
+                                    angle,
                                     progressSize / 2, 1,
                                     SpriteEffects.None, 0);
 
