@@ -229,14 +229,14 @@ namespace AvatarKarateMenu
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
 
             // Even indices stand on the left at x 70 and odd ones on the right at x 980.
-            Vector2 position2 = new Vector2(70 + (opponentIndex % 2) * (1280 - 370), 720 - 480);
+            Vector2 characterPosition = new Vector2(70 + (opponentIndex % 2) * (1280 - 370), 720 - 480);
             Rectangle sourceRect = new Rectangle(0, 0, 256, 512);
             // The sheet is 8 columns by 3 rows, so index 13 is column 5, row 1. The source size is
             // fixed at 256 by 512, which matches the computed offsets only when the sheet is 2048
             // by 1536.
             sourceRect.X += (textureCharacter.Width / 8) * (opponentIndex % 8);
             sourceRect.Y += (textureCharacter.Height / 3) * (opponentIndex / 8);
-            spriteBatch.Draw(textureCharacter, position2, sourceRect, drawColorCharacter, 0.0f, Vector2.Zero, 0.9f, SpriteEffects.None, 0.0f);
+            spriteBatch.Draw(textureCharacter, characterPosition, sourceRect, drawColorCharacter, 0.0f, Vector2.Zero, 0.9f, SpriteEffects.None, 0.0f);
             spriteBatch.End();
         }
         #endregion Update and Draw
