@@ -194,12 +194,12 @@ namespace AvatarKarateMenu
         public void CreateNewHighscore()
         {
 
-			int y = 20;                                              //Number of opponents
+			int numberOfOpponents = 20;                                              //Number of opponents
 
-			HighscoreValue = new int[y][];
-			HighscoreGamertag = new string[y][];
+			HighscoreValue = new int[numberOfOpponents][];
+			HighscoreGamertag = new string[numberOfOpponents][];
 			
-			for (int i = 0; i < y; i++)
+			for (int i = 0; i < numberOfOpponents; i++)
 			{
 				HighscoreValue[i] = new int[10];
 				HighscoreGamertag[i] = new string[10];
