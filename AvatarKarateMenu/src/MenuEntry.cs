@@ -147,19 +147,19 @@ namespace AvatarKarateMenu
 
             // Unselected entries use GUIMenuColorEntry on full screens and white on pop-ups.
             // Selected entries use GUIMenuColorSelect in both cases.
-            Color NothingColor;
+            Color textColor;
             // If not pop up menu screen
             if (!isPopUp)
             {
                 // Set select and non select color
-                NothingColor = (isSelected) ? GlobalSettings.GUIMenuColorSelect : GlobalSettings.GUIMenuColorEntry;
+                textColor = (isSelected) ? GlobalSettings.GUIMenuColorSelect : GlobalSettings.GUIMenuColorEntry;
             }
             else
             {
                 // Set select color, otherwise white.
-                NothingColor = (isSelected) ? GlobalSettings.GUIMenuColorSelect : Color.White;
+                textColor = (isSelected) ? GlobalSettings.GUIMenuColorSelect : Color.White;
             }
-            Color NothingBorderColor = (isSelected) ? GlobalSettings.GUIMenuColorSelectBorder : GlobalSettings.GUIMenuColorEntryBorder;
+            Color borderColor = (isSelected) ? GlobalSettings.GUIMenuColorSelectBorder : GlobalSettings.GUIMenuColorEntryBorder;
 
             // Handle selection fade
             float pulsate = 1;
@@ -178,7 +178,7 @@ namespace AvatarKarateMenu
 
             // The border colour draws two copies offset by +1 and -1 pixels, which gives an
             // outline around the main text.
-            Color myColor = new Color(NothingBorderColor, screen.TransitionAlpha);
+            Color myColor = new Color(borderColor, screen.TransitionAlpha);
 
             // Set centered position
             Vector2 origin = new Vector2(0, GlobalSettings.FontBoldBig.LineSpacing / 2);
@@ -190,7 +190,7 @@ namespace AvatarKarateMenu
             spriteBatch.DrawString(GlobalSettings.FontBoldBig, text, position + Vector2.One * (1 - scale) * 32.0f - Vector2.One * 1, myColor,
                                 0, origin, scale, SpriteEffects.None, 0);
             // The main text is drawn last so it sits over both outline copies.
-            myColor = new Color(NothingColor, screen.TransitionAlpha);
+            myColor = new Color(textColor, screen.TransitionAlpha);
 
 
             // Draw main text
