@@ -314,9 +314,9 @@ namespace AvatarKarateMenu
                     if (gamer.IsLocal == true)
                     {
 
-                        Color coloroot = new Color(255, 255, 255, TransitionAlpha);
+                        Color colorbutton = new Color(255, 255, 255, TransitionAlpha);
                         Color colorfont = new Color(GlobalSettings.GUIMenuColorText, TransitionAlpha);
-                        Color colorfontroot = new Color(0, 0, 0, TransitionAlpha);
+                        Color colorfontborder = new Color(0, 0, 0, TransitionAlpha);
 
                         int additionalx = 36, additionaly = 15;
 
@@ -327,17 +327,17 @@ namespace AvatarKarateMenu
                         // The button glyph is drawn at titleTextScale, and its label is placed 36
                         // pixels right and 15 pixels down from it.
                         spriteBatch.DrawString(GlobalSettings.FontController, "'", 
-                            specialPosition * GlobalSettings.PreferredBackBufferScaleWidth, coloroot, 0, Vector2.Zero, titleTextScale, SpriteEffects.None, 0);
+                            specialPosition * GlobalSettings.PreferredBackBufferScaleWidth, colorbutton, 0, Vector2.Zero, titleTextScale, SpriteEffects.None, 0);
                       
 
                         specialPosition.X += additionalx;
                         specialPosition.Y += additionaly;
                         spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Ready", 
                                 specialPosition * GlobalSettings.PreferredBackBufferScaleWidth - Vector2.One, 
-                            colorfontroot, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                            colorfontborder, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                         spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Ready",
                                 specialPosition * GlobalSettings.PreferredBackBufferScaleWidth + Vector2.One, 
-                            colorfontroot, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                            colorfontborder, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                         spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Ready", 
                             specialPosition * GlobalSettings.PreferredBackBufferScaleWidth,
                             colorfont, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
@@ -347,17 +347,17 @@ namespace AvatarKarateMenu
                         
                         
                         spriteBatch.DrawString(GlobalSettings.FontController, ")",
-                            specialPosition * GlobalSettings.PreferredBackBufferScaleWidth, coloroot, 0, Vector2.Zero, titleTextScale, SpriteEffects.None, 0);
+                            specialPosition * GlobalSettings.PreferredBackBufferScaleWidth, colorbutton, 0, Vector2.Zero, titleTextScale, SpriteEffects.None, 0);
 
 
                         specialPosition.X += additionalx;
                         specialPosition.Y += additionaly;
                         spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Not ready",
                             specialPosition * GlobalSettings.PreferredBackBufferScaleWidth - Vector2.One,
-                        colorfontroot, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                        colorfontborder, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                         spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Not ready",
                             specialPosition * GlobalSettings.PreferredBackBufferScaleWidth + Vector2.One,
-                        colorfontroot, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                        colorfontborder, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                         spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Not ready",
                             specialPosition * GlobalSettings.PreferredBackBufferScaleWidth,
                         colorfont, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
@@ -367,17 +367,17 @@ namespace AvatarKarateMenu
                         
                        
                         spriteBatch.DrawString(GlobalSettings.FontController, "(",
-                            specialPosition * GlobalSettings.PreferredBackBufferScaleWidth, coloroot, 0, Vector2.Zero, titleTextScale, SpriteEffects.None, 0);
+                            specialPosition * GlobalSettings.PreferredBackBufferScaleWidth, colorbutton, 0, Vector2.Zero, titleTextScale, SpriteEffects.None, 0);
 
 
                         specialPosition.X += additionalx;
                         specialPosition.Y += additionaly;
                         spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Sign In",
                             specialPosition * GlobalSettings.PreferredBackBufferScaleWidth - Vector2.One,
-                        colorfontroot, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                        colorfontborder, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                         spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Sign In",
                             specialPosition * GlobalSettings.PreferredBackBufferScaleWidth + Vector2.One,
-                        colorfontroot, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                        colorfontborder, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                         spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Sign In",
                             specialPosition * GlobalSettings.PreferredBackBufferScaleWidth,
                         colorfont, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
@@ -391,16 +391,16 @@ namespace AvatarKarateMenu
                             specialPosition.Y += transitionOffset * 100;
                             
                             spriteBatch.DrawString(GlobalSettings.FontController, "&",
-                                specialPosition * GlobalSettings.PreferredBackBufferScaleWidth, coloroot, 0, Vector2.Zero, titleTextScale, SpriteEffects.None, 0);
+                                specialPosition * GlobalSettings.PreferredBackBufferScaleWidth, colorbutton, 0, Vector2.Zero, titleTextScale, SpriteEffects.None, 0);
 
                             specialPosition.X += additionalx;
                             specialPosition.Y += additionaly;
                             spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Game Settings",
                                 specialPosition * GlobalSettings.PreferredBackBufferScaleWidth - Vector2.One,
-                            colorfontroot, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                            colorfontborder, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                             spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Game Settings",
                                 specialPosition * GlobalSettings.PreferredBackBufferScaleWidth + Vector2.One,
-                            colorfontroot, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                            colorfontborder, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                             spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Game Settings",
                                 specialPosition * GlobalSettings.PreferredBackBufferScaleWidth,
                             colorfont, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
@@ -411,7 +411,7 @@ namespace AvatarKarateMenu
                             
                            
                             spriteBatch.DrawString(GlobalSettings.FontController, "-",
-                                specialPosition * GlobalSettings.PreferredBackBufferScaleWidth, coloroot, 0, Vector2.Zero, titleTextScale, SpriteEffects.None, 0);
+                                specialPosition * GlobalSettings.PreferredBackBufferScaleWidth, colorbutton, 0, Vector2.Zero, titleTextScale, SpriteEffects.None, 0);
 
 
                             // The Invite label gets an extra 50 pixels of horizontal offset, and
@@ -421,10 +421,10 @@ namespace AvatarKarateMenu
                             
                             spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Invite",
                                 specialPosition * GlobalSettings.PreferredBackBufferScaleWidth - Vector2.One,
-                            colorfontroot, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                            colorfontborder, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                             spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Invite",
                                 specialPosition * GlobalSettings.PreferredBackBufferScaleWidth + Vector2.One,
-                            colorfontroot, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                            colorfontborder, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                             spriteBatch.DrawString(GlobalSettings.FontBoldMedium, "Invite",
                                 specialPosition * GlobalSettings.PreferredBackBufferScaleWidth,
                             colorfont, 0, Vector2.Zero, scale, SpriteEffects.None, 0);
