@@ -104,7 +104,7 @@ namespace AvatarKarateMenu
                 }
 
                 // No more local gamers are added once the session has 4 or more gamers in all.
-                if (add && GlobalSettings.AvatarKarate.networkSession.AllGamers.Count < 4)
+                if (add && GlobalSettings.AvatarKarate.networkSession.AllGamers.Count < NetworkSettings.maxGamers)
                 {
                     GlobalSettings.AvatarKarate.networkSession.AddLocalGamer(e.Gamer);
                 }

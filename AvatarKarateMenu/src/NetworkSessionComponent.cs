@@ -291,7 +291,7 @@ namespace AvatarKarateMenu
             foreach (SignedInGamer gamer in SignedInGamer.SignedInGamers)
             {
                 // At most four local gamers are chosen.
-                if (chosenGamers.Count >= 4)
+                if (chosenGamers.Count >= NetworkSettings.maxLocalGamers)
                     break;
 
                 // Add any others who are not yet part of the session, and who might

@@ -201,7 +201,7 @@ namespace AvatarKarateMenu
             try
             {
                 // Create a session of the requested type
-                IAsyncResult asyncResult = NetworkSession.BeginCreate(sessionType, 1, 4, null, null);
+                IAsyncResult asyncResult = NetworkSession.BeginCreate(sessionType, 1, NetworkSettings.maxGamers, null, null);
                 NetworkBusyScreen networkBusyScreen = new NetworkBusyScreen("Creating a session...", asyncResult);
                 networkBusyScreen.OperationCompleted += new EventHandler<OperationCompletedEventArgs>(SessionCreated);
                 ScreenManager.AddScreen(networkBusyScreen);
