@@ -123,8 +123,7 @@ namespace AvatarKarateMenu
                 // Slot 0 stays null until the host has written it, and until then this player
                 // keeps its own values. Slots 1 and 2 are read with Value, so they must be set
                 // whenever slot 0 is set.
-                int? tmp = networkSession.SessionProperties[0];
-                if (tmp != null)
+                if (networkSession.SessionProperties[0] != null)
                 {
                     packetLoss = networkSession.SessionProperties[0].Value;
                     NetworkSettings.framesBetweenPackets = networkSession.SessionProperties[1].Value;
