@@ -219,10 +219,6 @@ namespace AvatarKarateMenu
                 spriteBatch.Draw(MenuSettings.textureControllerDescription, fullscreen,
                                 new Color(fade, fade, fade, fade));  
 
-                Vector2 lowerRightCornerPos = new Vector2(viewport.Width * 0.9f, viewport.Height * 0.9f);
-
-                Color WhiteWithFade = new Color(Color.White, TransitionAlpha);
-
                 // The timer advances per Draw call, not per unit of time, so the speed depends on
                 // how often Draw runs, on either thread. Each call moves 0.04 * 32 = 1.28 frames,
                 // e.g. timer 0.04 gives frame 1 and 0.12 gives frame 3. The frame wraps after 32.

@@ -394,7 +394,6 @@ namespace AvatarKarateMenu
 
         private bool HandlePlayerInput(InputState input, PlayerIndex playerIndex)
         {
-            KeyboardState keyboardState = input.CurrentKeyboardStates[(int)playerIndex];
             GamePadState gamePadState = input.CurrentGamePadStates[(int)playerIndex];
 
             // A pad that was connected last frame and is not now counts as a request to pause.

@@ -81,8 +81,6 @@ namespace AvatarKarateMenu
 
         public override void LoadContent()
         {
-            ContentManager content = ScreenManager.Game.Content;
-
             textureCharacter = MenuSettings.textureHighscoreCharacter;
             spriteBatch = ScreenManager.SpriteBatch;
         }

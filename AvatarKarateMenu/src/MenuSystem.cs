@@ -77,8 +77,6 @@ namespace AvatarKarateMenu
         {
             PlayerIndex playerIndex = e.Gamer.PlayerIndex;
 
-            int index = (Int32)playerIndex;
-
             GlobalSettings.playerGamerTags[(int)playerIndex] = XboxManger.GetGamerTag(playerIndex);
             GlobalSettings.playerGamerPictures[(int)playerIndex] = XboxManger.GetGamerPicture(playerIndex);
             GlobalSettings.playerAvatars[(int)playerIndex] = new AvatarKarateGame.Avatar(playerIndex);
