@@ -219,10 +219,6 @@ namespace AvatarKarateMenu
                 spriteBatch.Draw(MenuSettings.textureControllerDescription, fullscreen,
                                 new Color(fade, fade, fade, fade));  
 
-                Vector2 lowerRightCornerPos = new Vector2(viewport.Width * 0.9f, viewport.Height * 0.9f);
-
-                Color WhiteWithFade = new Color(Color.White, TransitionAlpha);
-
                 // The timer advances per Draw call, not per unit of time, so the speed depends on
                 // how often Draw runs, on either thread. Each call moves 0.04 * 32 = 1.28 frames,
                 // e.g. timer 0.04 gives frame 1 and 0.12 gives frame 3. The frame wraps after 32.
@@ -265,13 +261,12 @@ namespace AvatarKarateMenu
 
                 // The value is in seconds, so RotationAngle advances one radian per second of wall
                 // time.
-                float totalMilliseconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
+                float elapsedSeconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
-                RotationAngle += totalMilliseconds;
+                RotationAngle += elapsedSeconds;
 
-                float circle = MathHelper.TwoPi;
                 // Keeps the angle within one turn, [0, 2π).
-                RotationAngle = RotationAngle % circle;
+                RotationAngle = RotationAngle % MathHelper.TwoPi;
 
                 // Draw the animation. This is done in the background thread because there's
                 // no need to synchronize with the main thread since we don't modify any

@@ -77,8 +77,6 @@ namespace AvatarKarateMenu
         {
             PlayerIndex playerIndex = e.Gamer.PlayerIndex;
 
-            int index = (Int32)playerIndex;
-
             GlobalSettings.playerGamerTags[(int)playerIndex] = XboxManger.GetGamerTag(playerIndex);
             GlobalSettings.playerGamerPictures[(int)playerIndex] = XboxManger.GetGamerPicture(playerIndex);
             GlobalSettings.playerAvatars[(int)playerIndex] = new AvatarKarateGame.Avatar(playerIndex);
@@ -104,7 +102,7 @@ namespace AvatarKarateMenu
                 }
 
                 // No more local gamers are added once the session has 4 or more gamers in all.
-                if (add && GlobalSettings.AvatarKarate.networkSession.AllGamers.Count < 4)
+                if (add && GlobalSettings.AvatarKarate.networkSession.AllGamers.Count < NetworkSettings.maxGamers)
                 {
                     GlobalSettings.AvatarKarate.networkSession.AddLocalGamer(e.Gamer);
                 }
