@@ -116,11 +116,11 @@ namespace AvatarKarateGame
 
                 // Only these presets are mirrored at load time, and the stored keyframes are
                 // changed in place.
-                if (animationNames[j] == ((CustomAnimationPreset)CustomAnimationPreset.KickLeft).ToString() ||
-                     animationNames[j] == ((CustomAnimationPreset)CustomAnimationPreset.KickDownLeft).ToString() ||
-                     animationNames[j] == ((CustomAnimationPreset)CustomAnimationPreset.KickUpLeft).ToString() ||
-                    animationNames[j] == ((CustomAnimationPreset)CustomAnimationPreset.PunchLeft).ToString() ||
-                    animationNames[j] == ((CustomAnimationPreset)CustomAnimationPreset.Throw).ToString())
+                if (animationNames[j] == CustomAnimationPreset.KickLeft.ToString() ||
+                     animationNames[j] == CustomAnimationPreset.KickDownLeft.ToString() ||
+                     animationNames[j] == CustomAnimationPreset.KickUpLeft.ToString() ||
+                    animationNames[j] == CustomAnimationPreset.PunchLeft.ToString() ||
+                    animationNames[j] == CustomAnimationPreset.Throw.ToString())
                 {
                     for (int k = 0; k < customAvatarAnimationData.Keyframes.Count; k++)
                     {
