@@ -324,7 +324,7 @@ namespace AvatarKarateGame
                             // Fades from c back to the base colour over timeAvatarHittedDuration.
                             // With 300 ms left the amount is 0 (full c), and with 150 ms left it
                             // is 0.5.
-                            AvatarRenderer.AmbientLightColor = Color.Lerp(c, lightColor, 1 - ((float)timeAvatarHitted) / timeAvatarHittedDuration).ToVector3();
+                            AvatarRenderer.AmbientLightColor = Color.Lerp(c, lightColor, 1 - timeAvatarHitted / timeAvatarHittedDuration).ToVector3();
                             // Counts down in whole milliseconds of Draw's elapsed time, so 16.67
                             // ms subtracts 16. It may go below zero, which the > 0 test treats as
                             // finished.
