@@ -908,7 +908,7 @@ namespace AvatarKarateGame
                 float excellentRoundScale = 2.0f;
                 // The alpha follows half a sine wave over excellentRoundTimeEnd. It peaks at 255
                 // after 1 second and returns to 0 at 2 seconds.
-                byte excellentRoundTextAlpha = (byte)((double)((255) * System.Math.Sin(((float)excellentRoundTimer.TotalMilliseconds / (float)excellentRoundTimeEnd.TotalMilliseconds) * Math.PI)));
+                byte excellentRoundTextAlpha = (byte)((255) * System.Math.Sin(((float)excellentRoundTimer.TotalMilliseconds / (float)excellentRoundTimeEnd.TotalMilliseconds) * Math.PI));
 
                 if (excellentRoundTextAlpha < 0)
                 {
