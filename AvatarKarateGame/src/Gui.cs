@@ -213,7 +213,7 @@ namespace AvatarKarateGame
                     if (hitPointsTotalFire < 400)
                     {
                         hitPointsTotalFire = hitPointsTotalFire + 100;
-                        hitPointsTotalFireAdjust = (int)((float)(hitPointsTotalFire));
+                        hitPointsTotalFireAdjust = hitPointsTotalFire;
                     }
                     else
                     {
@@ -245,7 +245,7 @@ namespace AvatarKarateGame
                     if (hitPointsTotalFull < 400)
                     {
                         hitPointsTotalFull = hitPointsTotalFull + 100;
-                        hitPointsTotalFullAdjust = (int)((float)(hitPointsTotalFull));
+                        hitPointsTotalFullAdjust = hitPointsTotalFull;
                     }
                     else
                     {
