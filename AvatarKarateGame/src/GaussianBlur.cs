@@ -176,8 +176,7 @@ namespace AvatarKarateGame
         {
             // The spread is fixed at 4, so the blur width can only change through the sample count
             // or dx/dy.
-            float theta = 4.0f;
-            float standardDeviation = theta;
+            float standardDeviation = 4.0f;
 
             // The leading factor uses sqrt(2*pi*sigma) instead of sigma*sqrt(2*pi), but because
             // the weights are normalized afterwards only the exponential term affects the result.
