@@ -76,11 +76,11 @@ namespace AvatarKarateGame
             spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState); 
             // Each pass draws the whole texture again, so an effect with several passes draws the
             // quad several times.
-            for (int a = 0; a < effect.CurrentTechnique.Passes.Count; a++)
+            for (int i = 0; i < effect.CurrentTechnique.Passes.Count; i++)
             {
-                effect.CurrentTechnique.Passes[a].Begin();
+                effect.CurrentTechnique.Passes[i].Begin();
                 spriteBatch.Draw(texture, Vector2.Zero, Color.White);
-                effect.CurrentTechnique.Passes[a].End();
+                effect.CurrentTechnique.Passes[i].End();
             }
             spriteBatch.End();
             effect.End();
