@@ -31,17 +31,17 @@ namespace AvatarKarateGame
         /// Arc is the camera's pitch about the X axis in radians; it starts at pi/10 and is clamped
         /// to ±pi/5 unless the camera is fixed.
         /// </summary>
-        public float Arc = 0.31415927f;
+        public float Arc = ARC_DEFAULT;
         public float ArcFactor = 0.002f, ArcOffset = 250;
 
-        public float Distance = 250f;
+        public float Distance = DISTANCE_DEFAULT;
         public float DistanceFactor = 1.3f, DistanceOffset = 60;
 
         /// <summary>
         /// Rotation starts at pi, which turns the camera half a circle about Y to face the scene
         /// from the opposite side.
         /// </summary>
-        public float Rotation = 3.1415927f;
+        public float Rotation = ROTATION_DEFAULT;
         public float RotationFactor = 0.002f;
 
         public Vector3 Translation = Vector3.Zero;
