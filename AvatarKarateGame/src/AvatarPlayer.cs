@@ -171,14 +171,14 @@ namespace AvatarKarateGame
                 this.strengthPowerUpTimer += gameTime.ElapsedGameTime.Milliseconds;
                 // At about 60 frames a second (roughly 16 ms a frame), the boost expires after
                 // roughly 1250 frames.
-                if (this.strengthPowerUpTimer > 20000)
+                if (this.strengthPowerUpTimer > PowerUp.strengthPowerEffectUpDuration)
                     this.ResetStrengthPowerUp();
             }
 
             if (this.HasSpeedPowerUp)
             {
                 this.speedPowerUpTimer += gameTime.ElapsedGameTime.Milliseconds;
-                if (this.speedPowerUpTimer > 20000)
+                if (this.speedPowerUpTimer > PowerUp.speedPowerEffectUpDuration)
                     this.ResetSpeedPowerUp();
             }
         }
