@@ -91,7 +91,7 @@ namespace AvatarKarateGame
                     {
                         if (!this.powerUpCollision &&
                             allPowerUps[powerUpIndex].powerUpBoundingSphere.Intersects(
-                            BoundingSphereAvatar.boundingSpherePlayer[i][10]))
+                            BoundingSphereAvatar.boundingSpherePlayer[i][(int)ShortBoundingSphere.padCalculated]))
                         {
                             PowerUpCollision(i, avatarList[i].networkPlayer);
                         }
@@ -190,12 +190,12 @@ namespace AvatarKarateGame
                         {
                             currentPowerUp = powerUpPool.Pop();
                             currentPowerUp.SetValues(GetPowerUpSpawnPosition(),
-                                (PowerUp.PowerUpTypeEnum)Utility.Random.Next(3));
+                                (PowerUp.PowerUpTypeEnum)Utility.Random.Next((int)PowerUp.PowerUpTypeEnum._EnumLength));
                         }
                         else
                         {
                             currentPowerUp = new PowerUp(GetPowerUpSpawnPosition(),
-                                (PowerUp.PowerUpTypeEnum)Utility.Random.Next(3));
+                                (PowerUp.PowerUpTypeEnum)Utility.Random.Next((int)PowerUp.PowerUpTypeEnum._EnumLength));
                         }
 
                         // A power-up taken when there is no room is dropped and is not returned to
