@@ -104,22 +104,22 @@ namespace AvatarKarateGame
                             avatarAnimator.CurrentAnimationType == AnimationType.KickHalfRotate ||
                             avatarAnimator.CurrentAnimationType == AnimationType.KickFullRotate)
                         {
-                            currentBoundingBoxCenter = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][7].Center;
+                            currentBoundingBoxCenter = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][(int)BodilyBoundingSphere.LowerLegRight].Center;
                         }
                         else if (avatarAnimator.CurrentAnimationType == AnimationType.PunchRight)
                         {
-                            currentBoundingBoxCenter = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][5].Center;
+                            currentBoundingBoxCenter = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][(int)BodilyBoundingSphere.LowerArmRight].Center;
                         }
                         else if (avatarAnimator.CurrentAnimationType == AnimationType.KickLeft ||
                                 avatarAnimator.CurrentAnimationType == AnimationType.KickUpLeft ||
                                 avatarAnimator.CurrentAnimationType == AnimationType.KickDownLeft)
                         {
-                            currentBoundingBoxCenter = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][6].Center;
+                            currentBoundingBoxCenter = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][(int)BodilyBoundingSphere.LowerLegLeft].Center;
                         }
                         else if (avatarAnimator.CurrentAnimationType == AnimationType.PunchLeft ||
                                 avatarAnimator.CurrentAnimationType == AnimationType.Slap)
                         {
-                            currentBoundingBoxCenter = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][4].Center;
+                            currentBoundingBoxCenter = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][(int)BodilyBoundingSphere.LowerArmLeft].Center;
                         }
 
                         // An unchanged center is skipped, so the curve never receives the same
@@ -206,7 +206,7 @@ namespace AvatarKarateGame
                                 if (point.Y > 10.0f)
                                 {
                                     // Check distance and no particle should not be created if the distance is too long
-                                    if ((BoundingSphereAvatar.boundingSpherePlayer[playerIndex][8].Center - point).LengthSquared() < 8000.0f)
+                                    if ((BoundingSphereAvatar.boundingSpherePlayer[playerIndex][(int)ShortBoundingSphere.bodySummation].Center - point).LengthSquared() < 8000.0f)
                                     {
                                         // Next(-1, 2) returns -1, 0 or 1, so each axis is jittered
                                         // by -0.25, 0 or 0.25.
@@ -249,8 +249,8 @@ namespace AvatarKarateGame
                     timeDustRandomValue = (float)Utility.Random.Next(2, 4); // Add more particles randomly (with this value)
 
                     // Swap feet (or the feet that is at the bottom)
-                    boundingBoxFootLeft = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][6].Center;
-                    boundingBoxFootRight = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][7].Center;
+                    boundingBoxFootLeft = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][(int)BodilyBoundingSphere.LowerLegLeft].Center;
+                    boundingBoxFootRight = BoundingSphereAvatar.boundingSpherePlayer[playerIndex][(int)BodilyBoundingSphere.LowerLegRight].Center;
 
                     // Dust goes under the lower foot. On equal heights the right foot is used.
                     if (boundingBoxFootLeft.Y < boundingBoxFootRight.Y)
