@@ -355,7 +355,7 @@ namespace AvatarKarateGame
         {
             if (aiControlledAvatar.IsLoadedCompletly)
             {
-                if ((int)Settings.currentAiLevel == 0) // if ai level easy
+                if (Settings.currentAiLevel == AiLevel.Easy) // if ai level easy
                 {
                     if (!stopMovement)
                     {
@@ -453,8 +453,8 @@ namespace AvatarKarateGame
         {
             bool enemyPlayerFacing = false;
 
-            Vector3 toTarget = BoundingSphereAvatar.boundingSpherePlayer[0][8].Center -
-                BoundingSphereAvatar.boundingSpherePlayer[1][8].Center;
+            Vector3 toTarget = BoundingSphereAvatar.boundingSpherePlayer[0][(int)ShortBoundingSphere.bodySummation].Center -
+                BoundingSphereAvatar.boundingSpherePlayer[1][(int)ShortBoundingSphere.bodySummation].Center;
 
             toTarget.Y = 0;
 
@@ -580,7 +580,7 @@ namespace AvatarKarateGame
             else
             {
                 // With no candidate the result is doing nothing.
-                return 3;
+                return (int)AiAction.DoNothing;
             }
         }
 
@@ -601,28 +601,28 @@ namespace AvatarKarateGame
                     // no Button pressed
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.None;
 
-                    pressedButtons[3] += 1;
+                    pressedButtons[(int)AiAction.DoNothing] += 1;
 
                     break;
                 case AiAction.Punch:
                     // A Button press for punch
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.A;
 
-                    pressedButtons[4] += 1;
+                    pressedButtons[(int)AiAction.Punch] += 1;
 
                     break;
                 case AiAction.Kick:
                     // B Button press for kick
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.B;
                     
-                    pressedButtons[5] += 1;
+                    pressedButtons[(int)AiAction.Kick] += 1;
 
                     break;
                 case AiAction.TurnKick:
                     // X Button press for turn kick
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.X;
                     
-                    pressedButtons[6] += 1;
+                    pressedButtons[(int)AiAction.TurnKick] += 1;
                     
                     break;
             }
@@ -635,7 +635,7 @@ namespace AvatarKarateGame
                 case AiAction.DoNothing:
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.None;
                     
-                    pressedButtons[3] += 1;
+                    pressedButtons[(int)AiAction.DoNothing] += 1;
                     
                     break;
                 case AiAction.Block:
@@ -649,7 +649,7 @@ namespace AvatarKarateGame
                 case AiAction.Jump:
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.Y;
                     
-                    pressedButtons[2] += 1;
+                    pressedButtons[(int)AiAction.Jump] += 1;
                     
                     break;
             }
@@ -662,7 +662,7 @@ namespace AvatarKarateGame
         {
             aiControlledAvatar.AvatarAnimator.TriggerPressed = true;
 
-            pressedButtons[0] += 1;
+            pressedButtons[(int)AiAction.Block] += 1;
         }
 
         /// <summary>
@@ -675,11 +675,11 @@ namespace AvatarKarateGame
             {
                 case 0:
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.LeftShoulder;
-                    pressedButtons[1] += 1;
+                    pressedButtons[(int)AiAction.Evade] += 1;
                     break;
                 case 1:
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.RightShoulder;
-                    pressedButtons[1] += 1;
+                    pressedButtons[(int)AiAction.Evade] += 1;
                     break;
             }
         }
@@ -733,17 +733,17 @@ namespace AvatarKarateGame
                 case 0:
                     // A Button - Punch
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.A;
-                    pressedButtons[4] += 1;
+                    pressedButtons[(int)AiAction.Punch] += 1;
                     break;
                 case 1:
                     // B Button - Kick
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.B;
-                    pressedButtons[5] += 1;
+                    pressedButtons[(int)AiAction.Kick] += 1;
                     break;
                 case 2:
                     // no Button
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.None;
-                    pressedButtons[3] += 1;
+                    pressedButtons[(int)AiAction.DoNothing] += 1;
                     break;
             }
         }
@@ -755,22 +755,22 @@ namespace AvatarKarateGame
                 case 0:
                     // Left Should Button - SideStep left
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.LeftShoulder;
-                    pressedButtons[1] += 1;
+                    pressedButtons[(int)AiAction.Evade] += 1;
                     break;
                 case 1:
                     // Right Should Button - Sidestep right
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.RightShoulder;
-                    pressedButtons[1] += 1;
+                    pressedButtons[(int)AiAction.Evade] += 1;
                     break;
                 case 2:
                     // Y Button - Jump
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.Y;
-                    pressedButtons[2] += 1;
+                    pressedButtons[(int)AiAction.Jump] += 1;
                     break;
                 case 3:
                     // no Button
                     aiControlledAvatar.AvatarInput.ButtonPressedCurrent = Button.None;
-                    pressedButtons[3] += 1;
+                    pressedButtons[(int)AiAction.DoNothing] += 1;
                     break;
             }
         }
