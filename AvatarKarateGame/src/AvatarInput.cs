@@ -74,18 +74,18 @@ namespace AvatarKarateGame
                             // unnormalized direction such as (1, 1).
                             avatar.AvatarAnimator.LeftThumbStickLength = 1;
 
-                            Vector2 temp = Vector2.Zero;
+                            Vector2 direction = Vector2.Zero;
 
                             if (Utility.InputState.IsButtonDown(Buttons.DPadDown, playerIndex))
-                                temp -= Vector2.UnitY;
+                                direction -= Vector2.UnitY;
                             if (Utility.InputState.IsButtonDown(Buttons.DPadUp, playerIndex))
-                                temp += Vector2.UnitY;
+                                direction += Vector2.UnitY;
                             if (Utility.InputState.IsButtonDown(Buttons.DPadLeft, playerIndex))
-                                temp -= Vector2.UnitX;
+                                direction -= Vector2.UnitX;
                             if (Utility.InputState.IsButtonDown(Buttons.DPadRight, playerIndex))
-                                temp += Vector2.UnitX;
+                                direction += Vector2.UnitX;
 
-                            avatar.AvatarAnimator.LeftThumbStickDirection = temp;
+                            avatar.AvatarAnimator.LeftThumbStickDirection = direction;
                         }
                     }
                     else
