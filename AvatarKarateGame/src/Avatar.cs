@@ -318,13 +318,13 @@ namespace AvatarKarateGame
                         {
                             Color lightColor = new Color(avatarRendererAmbientLightColor);
                             Color color = Color.Red;
-                            // c is one third red and two thirds base ambient. For a base of
+                            // hitColor is one third red and two thirds base ambient. For a base of
                             // (1,1,1) that gives (1, 0.67, 0.67).
-                            Color c = new Color((color.ToVector3() + 2 * avatarRendererAmbientLightColor) / 3.0f);
-                            // Fades from c back to the base colour over timeAvatarHittedDuration.
-                            // With 300 ms left the amount is 0 (full c), and with 150 ms left it
+                            Color hitColor = new Color((color.ToVector3() + 2 * avatarRendererAmbientLightColor) / 3.0f);
+                            // Fades from hitColor back to the base colour over timeAvatarHittedDuration.
+                            // With 300 ms left the amount is 0 (full hitColor), and with 150 ms left it
                             // is 0.5.
-                            AvatarRenderer.AmbientLightColor = Color.Lerp(c, lightColor, 1 - timeAvatarHitted / timeAvatarHittedDuration).ToVector3();
+                            AvatarRenderer.AmbientLightColor = Color.Lerp(hitColor, lightColor, 1 - timeAvatarHitted / timeAvatarHittedDuration).ToVector3();
                             // Counts down in whole milliseconds of Draw's elapsed time, so 16.67
                             // ms subtracts 16. It may go below zero, which the > 0 test treats as
                             // finished.
