@@ -615,7 +615,7 @@ namespace AvatarKarateGame
                 int knockoutPointsTotal = 0;
                 int numberOfKicksInFirstPlace = 0;
                 int numberOfKicksInSecondPlace = 0;
-                int lowestScore = 0;
+                int roundsLeft = 0;
                 // Determine if the game has ended due to a win with
                 // knock out limit
                 for (int i = 0; i < avatarList.Count; i++)
@@ -655,14 +655,14 @@ namespace AvatarKarateGame
                 }
                 // Because every knockout ends a round, rounds minus total knockouts is the number
                 // of rounds left.
-                lowestScore = Settings.numberOfRounds - knockoutPointsTotal;
+                roundsLeft = Settings.numberOfRounds - knockoutPointsTotal;
                 // The game ends early when the leader can no longer be caught, even if the
                 // runner-up won every remaining round. For example, with 5 rounds and scores of 3
                 // and 0, 2 rounds are left, and 3 > 0 + 2 ends the game.
                 if (Settings.numberOfRounds != 0 &&
                     numberOfKicksInFirstPlace >
                     numberOfKicksInSecondPlace +
-                     lowestScore)
+                     roundsLeft)
                 {
                     gameOverMessage = "Knockout limit reached!";
                     IsGameOver = true;
