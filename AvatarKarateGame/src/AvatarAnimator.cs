@@ -1207,13 +1207,13 @@ namespace AvatarKarateGame
 
 			if (isCustomAnimation)
 			{
-				TimeSpan length = animationManager.customAnimations[playerIndex, index].CurrentPosition;
-				result = (float)length.TotalMilliseconds;
+				TimeSpan position = animationManager.customAnimations[playerIndex, index].CurrentPosition;
+				result = (float)position.TotalMilliseconds;
 			}
 			else
 			{
-				TimeSpan length = IdleAnimations[index].CurrentPosition;
-				result = (float)length.TotalMilliseconds;
+				TimeSpan position = IdleAnimations[index].CurrentPosition;
+				result = (float)position.TotalMilliseconds;
 			}
 
 			return result;
