@@ -76,11 +76,11 @@ namespace AvatarKarateGame
             spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState); 
             // Each pass draws the whole texture again, so an effect with several passes draws the
             // quad several times.
-            for (int a = 0; a < effect.CurrentTechnique.Passes.Count; a++)
+            for (int i = 0; i < effect.CurrentTechnique.Passes.Count; i++)
             {
-                effect.CurrentTechnique.Passes[a].Begin();
+                effect.CurrentTechnique.Passes[i].Begin();
                 spriteBatch.Draw(texture, Vector2.Zero, Color.White);
-                effect.CurrentTechnique.Passes[a].End();
+                effect.CurrentTechnique.Passes[i].End();
             }
             spriteBatch.End();
             effect.End();
@@ -176,8 +176,7 @@ namespace AvatarKarateGame
         {
             // The spread is fixed at 4, so the blur width can only change through the sample count
             // or dx/dy.
-            float theta = 4.0f;
-            float standardDeviation = theta;
+            float standardDeviation = 4.0f;
 
             // The leading factor uses sqrt(2*pi*sigma) instead of sigma*sqrt(2*pi), but because
             // the weights are normalized afterwards only the exponential term affects the result.
